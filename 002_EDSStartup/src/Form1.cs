@@ -304,7 +304,7 @@ namespace EDS_Startup
             }
             
             //Get response
-            MyRS232.GetString(ref sRet, "\r\n");
+            MyRS232.GetString(out sRet, "\r\n");
 
             //Test validity of response
             if(iCnt <= iTimeout_ms)
@@ -346,7 +346,7 @@ namespace EDS_Startup
             }
 
             //Get response
-            MyRS232.GetString(ref sRet, "\r\n");
+            MyRS232.GetString(out sRet, "\r\n");
 
             //Test validity of response
             if(iCnt <= iTimeout_ms)

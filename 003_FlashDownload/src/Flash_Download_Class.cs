@@ -334,7 +334,7 @@ namespace Flash_Download
                 {
                     string Temp1 = "";
                     System.Threading.Thread.Sleep(10);
-                    this.IPS.GetBufferContent(ref Temp1);
+                    this.IPS.GetBufferContent(out Temp1);
                     if (Temp1.Length != 0)
                     {
                         if (Temp1[0] == 'd')
@@ -407,7 +407,7 @@ namespace Flash_Download
                                 }
                                 passTimeout--;
 
-                                IPS.GetBufferContent(ref sTemp);
+                                IPS.GetBufferContent(out sTemp);
                                 // The raw reply is passed to the hook before it is parsed, so an
                                 // overriding class can log the protocol exchange.
                                 SetDebugInfo("1:" + sTemp);
@@ -425,7 +425,7 @@ namespace Flash_Download
                                             if (sTemp.Length < 6)
                                             {
                                                 System.Threading.Thread.Sleep(20);
-                                                IPS.GetBufferContent(ref sTemp);
+                                                IPS.GetBufferContent(out sTemp);
                                                 SetDebugInfo("2:" + sTemp);
                                             }
                                             break;
@@ -826,7 +826,7 @@ namespace Flash_Download
                 // The device's verdict is read only once, after a fixed 2 s wait. A reply that
                 // arrives in pieces or late will not match any of the exact strings below.
                 System.Threading.Thread.Sleep(2000);
-                IPS.GetBufferContent(ref sTemp);
+                IPS.GetBufferContent(out sTemp);
                 this.SetProgressToMax();
                 this.SetOverallProgress(100);
                 DoEvents();
@@ -901,7 +901,7 @@ namespace Flash_Download
                 {
                     string Temp1 = "";
                     System.Threading.Thread.Sleep(10);
-                    this.IPS.GetBufferContent(ref Temp1);
+                    this.IPS.GetBufferContent(out Temp1);
                     if (Temp1.Length != 0)
                     {
                         if (Temp1[0] == 'd')
@@ -961,7 +961,7 @@ namespace Flash_Download
                                 }
                                 passTimeout--;
 
-                                IPS.GetBufferContent(ref sTemp);
+                                IPS.GetBufferContent(out sTemp);
                                 SetDebugInfo("1:" + sTemp);
                                 if (sTemp.Length != 0)
                                 {
@@ -973,7 +973,7 @@ namespace Flash_Download
                                             if (sTemp.Length < 6)
                                             {
                                                 System.Threading.Thread.Sleep(20);
-                                                IPS.GetBufferContent(ref sTemp);
+                                                IPS.GetBufferContent(out sTemp);
                                                 SetDebugInfo("2:" + sTemp);
                                             }
                                             break;
@@ -1320,7 +1320,7 @@ namespace Flash_Download
                 {
                     Temp = "";
                     System.Threading.Thread.Sleep(10);
-                    IPS.GetBufferContent(ref Temp);
+                    IPS.GetBufferContent(out Temp);
                     if (Temp.Length != 0)
                     {
                         if (Temp[0] == 'd')
@@ -1376,7 +1376,7 @@ namespace Flash_Download
                                 }
                                 passTimeout--;
 
-                                IPS.GetBufferContent(ref Temp);
+                                IPS.GetBufferContent(out Temp);
                                 // The first reply is only parsed once at least 13 characters have
                                 // arrived, because DoMatchTest reads indices 0 through 12.
                                 if (!matchFirst || Temp.Length >= 13)
