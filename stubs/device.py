@@ -7,8 +7,12 @@ ASCII protocol the utilities speak, one "\\r\\n"-terminated command at a time:
   s<id><name>+<value...>  -> g<id><name>?           set: the value is stored
   s<id><name>             -> g<id><name>+<value>    get: the stored value
   s<id>g                  -> g<id>g+<8 digits>      distance read, from --distance (1/10 mm)
-  anything else           -> g<id>@E203
-Usage: device.py [--port N] [--id ID] [--distance D]
+  s<id>o, s<id>s          -> g<id>?, g<id>s?        laser on, save
+  s<id>d                  -> g<id>?                 factory defaults: the stored values start anew
+  s<id>sn, s<id>sv        -> g<id>sn+<serial>, g<id>sv+<interface and module version>
+  s<id>re, s<id>ce        -> g<id>re+<code>+<code>..., g<id>ce?   read, clear the error stack
+  anything else           -> g<id>@E203             (the code goes onto the error stack)
+Usage: device.py [--port N] [--id ID] [--distance D] [--serial N] [--version IIIIMMMM] [--errors C,C]
 Programs that open the port run with LD_PRELOAD=stubs/ptyshim.so (see ptyshim.c).
 """
 import argparse
@@ -20,34 +24,53 @@ import sys
 import tty
 
 SET_OR_GET = re.compile(r"^([A-Za-z]+\d?|\d)([+-].*)?$")
+# Stored values after a factory default: analog 4 mA, error level 3.5 mA, 0.5 to 30 m, auto start 0.1 s.
+DEFAULTS = {"vm": "+1", "ve": "+35", "v": "+5+300", "A": "+10"}
 
 
 class Device:
     def __init__(self, args):
         self.id = str(args.id)
         self.distance = args.distance
-        self.values = {}
+        self.fixed = {"sn": "+%d" % args.serial, "sv": "+" + args.version}
+        self.values = dict(DEFAULTS)
+        self.errors = [int(code) for code in args.errors.split(",") if code]
+
+    def error(self, reply, code):
+        self.errors = ([code] + self.errors)[:15]
+        return reply + "@E%d" % code
 
     def answer(self, line):
         prefix = "s" + self.id
         reply = "g" + self.id
         if not line.startswith(prefix):
-            return reply + "@E203"
+            return self.error(reply, 203)
         cmd = line[len(prefix):]
-        if cmd == "c":
+        if cmd in ("c", "o"):
             return reply + "?"
+        if cmd == "d":
+            self.values = dict(DEFAULTS)
+            return reply + "?"
+        if cmd in ("s", "ce"):
+            if cmd == "ce":
+                self.errors = []
+            return reply + cmd + "?"
         if cmd == "g":
             return reply + "g+%08d" % self.distance
+        if cmd == "re":
+            return reply + "re+" + "+".join(str(code) for code in self.errors or [0])
+        if cmd in self.fixed:
+            return reply + cmd + self.fixed[cmd]
         m = SET_OR_GET.match(cmd)
         if not m:
-            return reply + "@E203"
+            return self.error(reply, 203)
         name, value = m.groups()
         if value is not None:
             self.values[name] = value
             return reply + name + "?"
         if name in self.values:
             return reply + name + self.values[name]
-        return reply + "@E203"
+        return self.error(reply, 203)
 
 
 def serve(device, port):
@@ -76,6 +99,9 @@ def main():
     parser.add_argument("--port", type=int, default=1, help="n of the link COM<n> (default 1)")
     parser.add_argument("--id", type=int, default=0, help="module id (default 0)")
     parser.add_argument("--distance", type=int, default=12345, help="distance in 1/10 mm")
+    parser.add_argument("--serial", type=int, default=1234567, help="serial number")
+    parser.add_argument("--version", default="00120520", help="interface version digits, then 4 module version digits")
+    parser.add_argument("--errors", default="", help="error stack at start, newest first, e.g. 234,255")
     args = parser.parse_args()
     serve(Device(args), args.port)
 

@@ -78,12 +78,12 @@ namespace EDS_Startup
         private void Startup()
         {
             string ExePath = Application.ExecutablePath;
-            int n = ExePath.LastIndexOf(@"\");
+            int n = ExePath.LastIndexOf(Path.DirectorySeparatorChar);
             if( n != -1)
                 ExePath = ExePath.Substring(0, n);
-            // Adds a trailing backslash so that the icon file names can be appended directly.
-            if( ExePath.Substring(ExePath.Length-1,1) != @"\")
-                ExePath += @"\";
+            // Adds a trailing separator so that the icon file names can be appended directly.
+            if( ExePath.Substring(ExePath.Length-1,1) != Path.DirectorySeparatorChar.ToString())
+                ExePath += Path.DirectorySeparatorChar;
 
 
             //Select program and form content depending on icon file resource in exe path
@@ -880,6 +880,13 @@ namespace EDS_Startup
         {
             try
             {
+                // Every entry is converted before the port is opened, so a field that is not a
+                // number stops the download before anything is sent.
+                int iErrorLevel = radioLastValue.Checked ? 999 : Convert.ToInt32(Convert.ToDouble(tbAnalogErrorLevel.Text)*10);
+                int iMin = Convert.ToInt32(Convert.ToDouble(tbMinDist.Text)*10);
+                int iMax = Convert.ToInt32(Convert.ToDouble(tbMaxDist.Text)*10);
+                int i = Convert.ToInt32(Convert.ToDouble(tbAutoSampleTime.Text)*100);
+
                 OpenComm();
 
                 //get semaphore
@@ -900,19 +907,15 @@ namespace EDS_Startup
                 {
                     // The text is parsed with the current culture and sent in tenths. For example,
                     // "3.5" becomes 35 and is sent as "s0ve+35".
-                    int iErrorLevel = Convert.ToInt32(Convert.ToDouble(tbAnalogErrorLevel.Text)*10);
                     SetCmd("s0ve+" +iErrorLevel.ToString(), "g0ve?", 500);
                 }
 
                 //set min.distance, set max.distance
-                int iMin = Convert.ToInt32(Convert.ToDouble(tbMinDist.Text)*10);
-                int iMax = Convert.ToInt32(Convert.ToDouble(tbMaxDist.Text)*10);
                 // Min and max distances are sent together in one command, each in tenths. For
                 // example, 0.5 and 30 become "s0v+5+300".
                 SetCmd("s0v+" +iMin.ToString()+"+" +iMax.ToString(), "g0v?", 500);
 
                 // The sample time is sent in hundredths. For example, "1.5" becomes "s0A+150".
-                int i = Convert.ToInt32(Convert.ToDouble(tbAutoSampleTime.Text)*100);
                 SetCmd("s0A+" +i.ToString(), "g0A?", 500);
 
                 // Closing the port is also needed on the error path, so the catch calls CloseComm
@@ -1146,14 +1149,14 @@ namespace EDS_Startup
         private void mILoadConfigFromFile_Click(object sender, System.EventArgs e)
         {
             string sFN = "";
-            bool bRet = true;
+            bool bRet = false;
             try
             {
                 OpenFileDialog ofd = new OpenFileDialog();
                 ofd.Filter = "config files (*.sus)|*.sus";
                 ofd.FilterIndex = 0;
                 ofd.InitialDirectory = System.Environment.GetFolderPath(System.Environment.SpecialFolder.Personal);
-                ofd.InitialDirectory += @"\DistanceLaser";
+                ofd.InitialDirectory += Path.DirectorySeparatorChar + "DistanceLaser";
                 ofd.RestoreDirectory = true;
                 if(ofd.ShowDialog() == DialogResult.OK)
                 {
@@ -1163,8 +1166,6 @@ namespace EDS_Startup
                 }
                 ofd.Dispose();
 				
-                // bRet also stays true when the dialog is cancelled, so a cancel still shows the
-                // load-success status.
                 if(bRet == true)
                     statusBar.Text = ResMsg.GetString("LOAD_FILE_CONFIG_SUCCESS");
             }
@@ -1185,19 +1186,16 @@ namespace EDS_Startup
                 sfd.Filter = "config files (*.sus)|*.sus";
                 sfd.FilterIndex = 0;
                 sfd.InitialDirectory = System.Environment.GetFolderPath(System.Environment.SpecialFolder.Personal);
-                sfd.InitialDirectory += @"\DistanceLaser";
+                sfd.InitialDirectory += Path.DirectorySeparatorChar + "DistanceLaser";
                 sfd.RestoreDirectory = true;
                 if(sfd.ShowDialog() == DialogResult.OK)
                 {
                     sFN = sfd.FileName;
-                    if(sFN != "")
-                        WriteConfigFile(sFN);
+                    // WriteConfigFile reports its own failures in the status bar without throwing.
+                    if(sFN != "" && WriteConfigFile(sFN))
+                        statusBar.Text = ResMsg.GetString("SAVE_FILE_CONFIG_SUCCESS");
                 }
                 sfd.Dispose();
-				
-                // This runs after a cancelled dialog too, and WriteConfigFile reports its own
-                // failures in the status bar without throwing.
-                statusBar.Text = ResMsg.GetString("SAVE_FILE_CONFIG_SUCCESS");
             }
             catch(Exception exc)
             {
@@ -1319,7 +1317,7 @@ namespace EDS_Startup
 
 
 
-        private void WriteConfigFile(string FileName)
+        private bool WriteConfigFile(string FileName)
         {
             try
             {
@@ -1331,11 +1329,11 @@ namespace EDS_Startup
                 // Documents, and that folder is created if absent. A full path from the dialog is
                 // used as given, and sPath then stays the bare My Documents folder, so the folder
                 // check applies to that folder instead.
-                if(FileName.IndexOf('\\') != -1)
+                if(FileName.IndexOf(Path.DirectorySeparatorChar) != -1)
                     sFullName = FileName;
                 else
                 {
-                    sPath += @"\DistanceLaser\";
+                    sPath = Path.Combine(sPath, "DistanceLaser") + Path.DirectorySeparatorChar;
                     sFullName = sPath +FileName;
                 }
 
@@ -1380,10 +1378,12 @@ namespace EDS_Startup
 
                 fs.Close();
                 sw.Close();
+                return true;
             }
             catch(Exception)
             {
                 statusBar.Text = ResMsg.GetString("ERROR_FILE_WRITE");
+                return false;
             }
         }//WriteConfigFile
 
