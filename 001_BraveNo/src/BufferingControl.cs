@@ -35,6 +35,11 @@ namespace BraveNo
 		private bool bOn;
 		private bool bOnOnce;
 
+		/// <summary>
+		/// The modes of Enable(int).
+		/// </summary>
+		public enum Status { Disabled = 0, Onhold = 1, Enabled = 2 }
+
 		public BufferingControl()
 		{
 			// This call is required by the Windows.Forms Designer.

@@ -3,9 +3,6 @@ using System.Drawing;
 using System.ComponentModel;
 using System.Windows.Forms;
 using System.Text;
-using FlashDownload_Class;
-using Serial_Class;
-using PageEnable;
 
 
 namespace BraveNo

@@ -1,7 +1,6 @@
 using System;
 using System.Windows.Forms;
 using System.Diagnostics;
-using Serial_Class;
 using System.Net.NetworkInformation;
 using System.Drawing;
 

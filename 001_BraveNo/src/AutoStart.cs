@@ -6,9 +6,10 @@ using System.Windows.Forms;
 namespace BraveNo
 {
 	/// <summary>
-	/// Summary description for Automatic.
+	/// Auto start panel of the stand-alone mode tab: the operator instance (auto start "A") and
+	/// the user instance (user auto start "uA").
 	/// </summary>
-	public class Automatic : System.Windows.Forms.UserControl
+	public class AutoStart : System.Windows.Forms.UserControl
 	{
 		private const int AnswerTimeOut = 800;
 
@@ -19,6 +20,7 @@ namespace BraveNo
 		internal System.Windows.Forms.Label lbAutoSampleTime;
 		internal System.Windows.Forms.Label lbAutoSampleTimeUnit;
 		internal System.Windows.Forms.TextBox tbAutoSampleTime;
+		internal System.Windows.Forms.CheckBox cbAutoStartSerialOutput;
 
 		/// <summary>
 		/// private references
@@ -29,9 +31,10 @@ namespace BraveNo
 		/// Required designer variable.
 		/// </summary>
 		private System.ComponentModel.Container components = null;
-		private bool m_bConfig = false;
+		private bool m_bUser = false;
+		private bool ChangeSettings = false;
 
-		public Automatic()
+		public AutoStart()
 		{
 			// This call is required by the Windows.Forms Designer.
 			InitializeComponent();
@@ -48,11 +51,45 @@ namespace BraveNo
 		}
 
 		/// <summary>
-		/// Takes effect on the next Refresh.
+		/// True makes this the user auto start panel. Takes effect on the next Refresh.
 		/// </summary>
-		public void Init(bool bConfig)
+		public void Init(bool bUser)
 		{
-			m_bConfig = bConfig;
+			m_bUser = bUser;
+			// The serial output switch belongs to the D-Series auto start only.
+			cbAutoStartSerialOutput.Visible = !bUser;
+			ChangeSettings = true;
+		}
+
+		/// <summary>
+		/// Marks the download button while the panel holds settings not yet sent (reset=false),
+		/// or clears the mark (reset=true).
+		/// </summary>
+		public void ChangeDownloadColor(bool reset)
+		{
+			if (ChangeSettings)
+			{
+				if (reset)
+				{
+					// default color
+					btDownloadAutomatic.BackColor = System.Drawing.Color.Empty;
+				}
+				else
+				{
+					// change color
+					btDownloadAutomatic.BackColor = System.Drawing.Color.Gold;
+				}
+			}
+		}
+
+		private void Settings_Changed(object sender, System.EventArgs e)
+		{
+			ChangeDownloadColor(false);
+		}
+
+		private BufferingControl MyBufferingControl
+		{
+			get { return m_bUser ? RefMain.UserAutoStartConfigBufferingControl : RefMain.AutoStartConfigBufferingControl; }
 		}
 
 
@@ -78,7 +115,7 @@ namespace BraveNo
 		/// </summary>
 		private void InitializeComponent()
 		{
-			System.Resources.ResourceManager resources = new System.Resources.ResourceManager(typeof(Automatic));
+			System.Resources.ResourceManager resources = new System.Resources.ResourceManager(typeof(AutoStart));
 			this.btDownloadAutomatic = new System.Windows.Forms.Button();
 			this.GroupBox9 = new System.Windows.Forms.GroupBox();
 			this.cbFastTracking = new System.Windows.Forms.CheckBox();
@@ -86,6 +123,7 @@ namespace BraveNo
 			this.lbAutoSampleTimeUnit = new System.Windows.Forms.Label();
 			this.tbAutoSampleTime = new System.Windows.Forms.TextBox();
 			this.cbAutoMode = new System.Windows.Forms.CheckBox();
+			this.cbAutoStartSerialOutput = new System.Windows.Forms.CheckBox();
 			this.GroupBox9.SuspendLayout();
 			this.SuspendLayout();
 			// 
@@ -124,6 +162,7 @@ namespace BraveNo
 			this.GroupBox9.Controls.Add(this.lbAutoSampleTimeUnit);
 			this.GroupBox9.Controls.Add(this.tbAutoSampleTime);
 			this.GroupBox9.Controls.Add(this.cbAutoMode);
+			this.GroupBox9.Controls.Add(this.cbAutoStartSerialOutput);
 			this.GroupBox9.Dock = ((System.Windows.Forms.DockStyle)(resources.GetObject("GroupBox9.Dock")));
 			this.GroupBox9.Enabled = ((bool)(resources.GetObject("GroupBox9.Enabled")));
 			this.GroupBox9.Font = ((System.Drawing.Font)(resources.GetObject("GroupBox9.Font")));
@@ -230,6 +269,16 @@ namespace BraveNo
 			this.tbAutoSampleTime.TextAlign = ((System.Windows.Forms.HorizontalAlignment)(resources.GetObject("tbAutoSampleTime.TextAlign")));
 			this.tbAutoSampleTime.Visible = ((bool)(resources.GetObject("tbAutoSampleTime.Visible")));
 			this.tbAutoSampleTime.WordWrap = ((bool)(resources.GetObject("tbAutoSampleTime.WordWrap")));
+			this.tbAutoSampleTime.TextChanged += new System.EventHandler(this.Settings_Changed);
+			// 
+			// cbAutoStartSerialOutput
+			// 
+			this.cbAutoStartSerialOutput.Location = ((System.Drawing.Point)(resources.GetObject("cbAutoStartSerialOutput.Location")));
+			this.cbAutoStartSerialOutput.Name = "cbAutoStartSerialOutput";
+			this.cbAutoStartSerialOutput.Size = ((System.Drawing.Size)(resources.GetObject("cbAutoStartSerialOutput.Size")));
+			this.cbAutoStartSerialOutput.TabIndex = ((int)(resources.GetObject("cbAutoStartSerialOutput.TabIndex")));
+			this.cbAutoStartSerialOutput.Text = resources.GetString("cbAutoStartSerialOutput.Text");
+			this.cbAutoStartSerialOutput.CheckedChanged += new System.EventHandler(this.Settings_Changed);
 			// 
 			// cbAutoMode
 			// 
@@ -257,7 +306,7 @@ namespace BraveNo
 			this.cbAutoMode.Visible = ((bool)(resources.GetObject("cbAutoMode.Visible")));
 			this.cbAutoMode.CheckedChanged += new System.EventHandler(this.cbAutoMode_CheckedChanged);
 			// 
-			// Automatic
+			// AutoStart
 			// 
 			this.AccessibleDescription = ((string)(resources.GetObject("$this.AccessibleDescription")));
 			this.AccessibleName = ((string)(resources.GetObject("$this.AccessibleName")));
@@ -271,7 +320,7 @@ namespace BraveNo
 			this.Font = ((System.Drawing.Font)(resources.GetObject("$this.Font")));
 			this.ImeMode = ((System.Windows.Forms.ImeMode)(resources.GetObject("$this.ImeMode")));
 			this.Location = ((System.Drawing.Point)(resources.GetObject("$this.Location")));
-			this.Name = "Automatic";
+			this.Name = "AutoStart";
 			this.RightToLeft = ((System.Windows.Forms.RightToLeft)(resources.GetObject("$this.RightToLeft")));
 			this.Size = ((System.Drawing.Size)(resources.GetObject("$this.Size")));
 			this.GroupBox9.ResumeLayout(false);
@@ -306,44 +355,50 @@ namespace BraveNo
 				}
 
 				int iTmp;
-				int i=RefMain.commInterface.ModuleID;
+				int i=RefMain.connection.ModuleID;
 
 				//stop modes
 				RefMain.trackingBuffering.trackingbufferingControl.StopReadOut();
 				// All buffered and tracking readouts are stopped before the stop command so no
 				// readout keeps polling the device while the new settings are sent.
-				RefMain.ConfigTrackingBuffering.trackingbufferingControl.StopReadOut();
-				RefMain.AutomaticBufferingControl.StopReadOut();
+				RefMain.UserTrackingBuffering.trackingbufferingControl.StopReadOut();
+				MyBufferingControl.StopReadOut();
 
                 // The stop command must be answered before any state flag is cleared. A zero
                 // result means no reply arrived within AnswerTimeOut, and the flags then keep
                 // their old values.
-                if (RefMain.commInterface.WaitForAnswer("s" + i.ToString() + "c", "g" + i.ToString(), AnswerTimeOut, false) == 0)
+                if (RefMain.connection.WaitForAnswer("s" + i.ToString() + "c", "g" + i.ToString(), AnswerTimeOut, false) == 0)
                     throw new ApplicationException("no answer");
                 RefMain.bTrackingStarted=false;
                 RefMain.bUserTrackingStarted=false;
                 RefMain.bTrackingBufferingStarted=false;
 				RefMain.bUserTrackingBufferingStarted=false;
-				RefMain.bAutomaticStarted=false;
+				SetStarted(false);
 
 				if(cbAutoMode.Checked==true)
 				{
-					//- sample time
-					iTmp=Convert.ToInt32(Convert.ToSingle(tbAutoSampleTime.Text)*100);
+					//- sample time: D-Series auto start in 1/1000 s, the others and user auto start in 1/100 s
+					bool bDSeries = RefMain.deviceGeneration == PageEnable.DeviceGeneration.D_SERIES;
+					iTmp=Convert.ToInt32(Convert.ToSingle(tbAutoSampleTime.Text)*(bDSeries && !m_bUser ? 1000 : 100));
+					string sCmd = m_bUser ? "uA" : "A";
+					// D-Series: serial output of the measured values in auto start on (um+2) or off (um+0)
+					if (bDSeries && !m_bUser)
+						RefMain.connection.WaitForAnswer("s" + i.ToString() + "um+" + (cbAutoStartSerialOutput.Checked ? "2" : "0"), "g" + i.ToString() + "um?", AnswerTimeOut, false);
                     // The sample time text is scaled by 100 and rounded to an integer before
                     // sending, so "1.5" becomes 150 and "0" (fast tracking) stays 0. The text is
                     // parsed with the current culture, and a non-numeric entry raises
                     // FormatException, which is reported as a format error.
-                    if (RefMain.commInterface.WaitForAnswer("s" + i.ToString() + "A+" + RefMain.ConvertInt(iTmp, 8), "g" + i.ToString() + "A?", AnswerTimeOut, false) == 0)
+                    if (RefMain.connection.WaitForAnswer("s" + i.ToString() + sCmd + "+" + RefMain.ConvertInt(iTmp, 8), "g" + i.ToString() + sCmd + "?", AnswerTimeOut, false) == 0)
                         throw new ApplicationException("no answer");
 
                     // Set only after the device confirmed the automatic command, so Refresh shows
                     // the mode as running only when the device accepted it.
-                    RefMain.bAutomaticStarted = true;
+                    SetStarted(true);
                 }
 
 				//refresh
 				this.Refresh();
+				ChangeDownloadColor(true);
 				RefMain.lbStatusLine.Text = RefMain.ResMsg.GetString("Status_DownloadOk");
 			}
 			catch(InvalidCastException)
@@ -394,7 +449,7 @@ namespace BraveNo
 			bool bStarted;
 			bool bUser;
 			
-			bStarted=RefMain.bAutomaticStarted;
+			bStarted=m_bUser ? RefMain.bUserAutoStartConfigStarted : RefMain.bAutoStartConfigStarted;
 
 			// Automatic area
 			bUser=cbAutoMode.Checked;
@@ -405,17 +460,22 @@ namespace BraveNo
 
 			cbFastTracking.Enabled=bUser;
 
-			// if component is used in config mode do not update radio button
-			if(m_bConfig)return;
-
 			if(bStarted==true)
 			{
-				RefMain.AutomaticBufferingControl.Enable(2);
+				MyBufferingControl.Enable(2);
 			}
 			else
 			{
-				RefMain.AutomaticBufferingControl.Enable(0);
+				MyBufferingControl.Enable(0);
 			}
+		}
+
+		private void SetStarted(bool bStarted)
+		{
+			if (m_bUser)
+				RefMain.bUserAutoStartConfigStarted = bStarted;
+			else
+				RefMain.bAutoStartConfigStarted = bStarted;
 		}
 		
 		/// <summary>
