@@ -502,7 +502,7 @@ namespace BraveNo
             // setting the default installation directory as file choice default 
             openFileDiff.InitialDirectory = System.Environment.GetFolderPath(System.Environment.SpecialFolder.Personal);
             // Files are offered from the DistanceLaser folder below the user's documents folder.
-            openFileDiff.InitialDirectory += @"\DistanceLaser";
+            openFileDiff.InitialDirectory += Path.DirectorySeparatorChar + "DistanceLaser";
             openFileDiff.FilterIndex = 1;
             // RestoreDirectory keeps the process working directory unchanged after the dialog
             // closes.

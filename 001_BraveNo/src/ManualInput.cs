@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Drawing;
 using System.ComponentModel;
 using System.Windows.Forms;
@@ -110,7 +111,7 @@ namespace BraveNo {
 			// documents; a missing file is only reported, and loading is still attempted.
 			if (sDefButtonCfg!="") {
 				sUsrCmd=System.Environment.GetFolderPath(System.Environment.SpecialFolder.Personal);
-				sUsrCmd+="\\DistanceLaser\\";
+				sUsrCmd+=Path.DirectorySeparatorChar + "DistanceLaser" + Path.DirectorySeparatorChar;
 				sUsrCmd+=sDefButtonCfg;
 				if(!System.IO.File.Exists(sUsrCmd))
 					RefMain.SetStatusText("ManualInput::Init(): Given manual input command button configuration file \" "+sUsrCmd+" \" does not exist.","Error",SEVERITY.Error);
@@ -118,7 +119,7 @@ namespace BraveNo {
 			else {
 				// With no file name given, the default UsrCmds.bin in the same folder is used.
 				sUsrCmd=System.Environment.GetFolderPath(System.Environment.SpecialFolder.Personal);
-				sUsrCmd+="\\DistanceLaser\\UsrCmds.bin";
+				sUsrCmd+=Path.DirectorySeparatorChar + Path.Combine("DistanceLaser", "UsrCmds.bin");
 			}
 			usrCmdEditor.LoadData(sUsrCmd);	
 			//fill the 10 user command buttons

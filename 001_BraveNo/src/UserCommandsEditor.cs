@@ -61,11 +61,13 @@ namespace BraveNo
 		}
 
 		/// <summary>
-		/// Loads the ten commands from FileName. A missing or unreadable file leaves the commands
-		/// as they are and is reported in the status line.
+		/// Loads the ten commands from FileName. A missing file leaves the commands as they are;
+		/// an unreadable one is reported in the status line.
 		/// </summary>
 		public void LoadData(string FileName)
 		{
+			if (!File.Exists(FileName))
+				return;
 			try
 			{
 				using (BinaryReader BinReader = new BinaryReader(File.Open(FileName, FileMode.Open, FileAccess.Read)))

@@ -347,7 +347,7 @@ namespace BraveNo
         private void LoadConfigDefault(string sFileName)
         {
             string sApplicationPath = System.Environment.GetFolderPath(System.Environment.SpecialFolder.CommonProgramFiles);
-            sApplicationPath += "\\DistanceLaser\\";
+            sApplicationPath += Path.DirectorySeparatorChar + "DistanceLaser" + Path.DirectorySeparatorChar;
             sApplicationPath += sFileName;
 
             // A missing file is only reported here. The read is still tried, and ReadConfigFile
@@ -731,7 +731,7 @@ namespace BraveNo
                 }
                 else
                 {
-                    User += "\\DistanceLaser\\";
+                    User += Path.DirectorySeparatorChar + "DistanceLaser" + Path.DirectorySeparatorChar;
 
                     sFileName = User + FileName;
                 }
@@ -892,7 +892,7 @@ namespace BraveNo
                 mySaveFileDialog.FilterIndex = 0;
                 mySaveFileDialog.InitialDirectory = User;
 
-                mySaveFileDialog.InitialDirectory += "\\DistanceLaser";
+                mySaveFileDialog.InitialDirectory += Path.DirectorySeparatorChar + "DistanceLaser";
                 mySaveFileDialog.RestoreDirectory = true;
 
                 //load old configuration
@@ -1752,14 +1752,14 @@ static void Main(string[] args)
     {
         // Executing path
         string ExePath = Application.ExecutablePath;
-        int last = ExePath.LastIndexOf("\\");
+        int last = ExePath.LastIndexOf(Path.DirectorySeparatorChar);
         if (last != -1)
         {
             ExePath = ExePath.Substring(0, last);
         }
-        if (ExePath.Substring(ExePath.Length - 1, 1) != "\\")
+        if (ExePath.Substring(ExePath.Length - 1, 1) != Path.DirectorySeparatorChar.ToString())
         {
-            ExePath = ExePath + "\\";
+            ExePath = ExePath + Path.DirectorySeparatorChar;
         }
         // These two branding icons force English, whatever the system culture.
         if (File.Exists(ExePath + "MKIcon.ico") || File.Exists(ExePath + "Acuity.ico"))
@@ -1777,7 +1777,7 @@ static void Main(string[] args)
     }
 
     strPersonalDataPath = System.Environment.GetFolderPath(System.Environment.SpecialFolder.Personal);
-    strPersonalDataPath += "\\DistanceLaser\\";
+    strPersonalDataPath += Path.DirectorySeparatorChar + "DistanceLaser" + Path.DirectorySeparatorChar;
     try
     {
         // Creation errors are ignored here. The existence check below reports the problem instead.
@@ -2148,14 +2148,14 @@ static void Main(string[] args)
             try
             {
                 string ExePath = Application.ExecutablePath;
-                int last = ExePath.LastIndexOf("\\");
+                int last = ExePath.LastIndexOf(Path.DirectorySeparatorChar);
                 if (last != -1)
                 {
                     ExePath = ExePath.Substring(0, last);
                 }
-                if (ExePath.Substring(ExePath.Length - 1, 1) != "\\")
+                if (ExePath.Substring(ExePath.Length - 1, 1) != Path.DirectorySeparatorChar.ToString())
                 {
-                    ExePath = ExePath + "\\";
+                    ExePath = ExePath + Path.DirectorySeparatorChar;
                 }
                 // Check for Dormevo service feature
                 if (File.Exists(ExePath + "DormevoFile.dim"))
@@ -3632,7 +3632,7 @@ static void Main(string[] args)
 				myOpenFileDialog.FilterIndex=0;
 				string User = Environment.GetFolderPath(Environment.SpecialFolder.Personal);
 				myOpenFileDialog.InitialDirectory = User;
-				myOpenFileDialog.InitialDirectory += "\\DistanceLaser";
+				myOpenFileDialog.InitialDirectory += Path.DirectorySeparatorChar + "DistanceLaser";
 				myOpenFileDialog.RestoreDirectory=true ;
 				if(myOpenFileDialog.ShowDialog()!=DialogResult.OK)
 				{
@@ -4509,7 +4509,7 @@ static void Main(string[] args)
 				myOpenFileDialog.FilterIndex=0;
 				string strPersonalPath = Environment.GetFolderPath(Environment.SpecialFolder.Personal);
 				myOpenFileDialog.InitialDirectory = strPersonalPath;
-				myOpenFileDialog.InitialDirectory += "\\DistanceLaser";
+				myOpenFileDialog.InitialDirectory += Path.DirectorySeparatorChar + "DistanceLaser";
 				myOpenFileDialog.RestoreDirectory=true ;
 				if(myOpenFileDialog.ShowDialog()==DialogResult.OK)
 				{

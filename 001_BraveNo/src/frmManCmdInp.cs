@@ -1,6 +1,7 @@
 namespace BraveNo
 {
     using System;
+using System.IO;
     using System.ComponentModel;
     using System.Data;
     using System.Linq;
@@ -139,7 +140,7 @@ namespace BraveNo
                 // Opens in the user's personal documents folder under DistanceLaser, the same
                 // place the save dialog suggests.
                 openFileDialog1.InitialDirectory = Environment.GetFolderPath(System.Environment.SpecialFolder.Personal);
-                openFileDialog1.InitialDirectory += @"\DistanceLaser";
+                openFileDialog1.InitialDirectory += Path.DirectorySeparatorChar + "DistanceLaser";
                 openFileDialog1.FileName = "UsrCmds.bin";
                 // RestoreDirectory resets the process working directory after the dialog closes,
                 // so relative paths used elsewhere are unaffected.
@@ -187,7 +188,7 @@ namespace BraveNo
                 saveFileDialog1.Filter = sFilter + " (*.bin)|*.bin";
                 saveFileDialog1.FilterIndex = 0;
                 saveFileDialog1.InitialDirectory = Environment.GetFolderPath(System.Environment.SpecialFolder.Personal);
-                saveFileDialog1.InitialDirectory += @"\DistanceLaser";
+                saveFileDialog1.InitialDirectory += Path.DirectorySeparatorChar + "DistanceLaser";
                 saveFileDialog1.FileName = "UsrCmds.bin";
                 saveFileDialog1.RestoreDirectory = true;
                 // Unlike the load dialog, this one is shown without an owner window.
@@ -220,7 +221,7 @@ namespace BraveNo
                 string sPath = Environment.GetFolderPath(System.Environment.SpecialFolder.CommonProgramFiles);
                 // Concatenating with a backslash assumes the special folder path has no trailing
                 // separator.
-                sPath += @"\DistanceLaser\UsrCmds.bin";
+                sPath += Path.DirectorySeparatorChar + Path.Combine("DistanceLaser", "UsrCmds.bin");
 
                 // Save configuration
                 manualInput.usrCmdEditor.SaveData(sPath);
@@ -253,7 +254,7 @@ namespace BraveNo
                 saveFileDialog1.Filter = sFilter + " (*.txt)|*.txt";
                 saveFileDialog1.FilterIndex = 0;
                 saveFileDialog1.InitialDirectory = Environment.GetFolderPath(System.Environment.SpecialFolder.CommonDocuments);
-                saveFileDialog1.InitialDirectory += @"\DistanceLaser";
+                saveFileDialog1.InitialDirectory += Path.DirectorySeparatorChar + "DistanceLaser";
                 saveFileDialog1.FileName = "COMTrace.txt";
                 saveFileDialog1.RestoreDirectory = true;
                 if (saveFileDialog1.ShowDialog() == DialogResult.OK)
