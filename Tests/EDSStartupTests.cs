@@ -9,7 +9,7 @@ namespace Tests
 {
 	public class EDSStartupTests : IDisposable
 	{
-		readonly DeviceStandIn device = new DeviceStandIn(12, "--errors 234,255");
+		readonly DeviceStandIn device = new DeviceStandIn(12, "--generation EDS_C --errors 234,255");
 		readonly string brandIcon = Path.Combine(Path.GetDirectoryName(Application.ExecutablePath), "Icn.ico");
 		readonly Form1 form;
 
@@ -86,7 +86,7 @@ namespace Tests
 		public void DeviceInfoShowsSerialNumberAndVersions()
 		{
 			Click(form, "btReadInfo_Click");
-			Assert.Equal("1234567", Text("txtVerSerialNumber"));
+			Assert.Equal("14001234", Text("txtVerSerialNumber"));
 			Assert.Equal("1.2", Text("txtVerSWInterface"));
 			Assert.Equal("52", Text("txtVerSWModule"));
 		}
@@ -136,7 +136,7 @@ namespace Tests
 			Assert.True(trace.Visible);
 			Click(form, "btReadInfo_Click");
 			Assert.Contains(trace.Items.Cast(), item => item == "s0sn");
-			Assert.Contains(trace.Items.Cast(), item => item == "g0sn+1234567");
+			Assert.Contains(trace.Items.Cast(), item => item == "g0sn+14001234");
 			Click(form, "btnClear_Click");
 			Assert.Empty(trace.Items);
 		}
