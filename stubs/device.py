@@ -12,6 +12,12 @@ ASCII protocol the utilities speak, one "\\r\\n"-terminated command at a time:
   s<id>sn, s<id>sv        -> g<id>sn+<serial>, g<id>sv+<interface and module version>
   s<id>re, s<id>ce        -> g<id>re+<code>+<code>..., g<id>ce?   read, clear the error stack
   anything else           -> g<id>@E203             (the code goes onto the error stack)
+Measuring (the distance steps by 1 mm per reading of a tracking stream or buffer read):
+  s<id>[u]h+<n>           -> g<id>[u]h+<8 digits>, repeated every sample time until a stop
+  s<id>[u]f+<n>, [u]A+<n> -> g<id>[u]f?, g<id>[u]A?  buffering or auto start runs; "q"/"uq" read it
+  s<id>[u]q               -> g<id>[u]q+<8 digits>, or g<id>@E212 when no such mode runs
+  s<id>t, s<id>RI         -> g<id>t+<1/10 degree C>, g<id>RI+<input state>
+  a mode command while another mode runs -> g<id>@E212
 Identification, the rule Connection.Identify reads: the first two of the serial number's 8 digits
 name the generation (GENERATIONS below). LSM-3, LSM-C, LSM4 and ELM4 take bare commands: "c" -> "?",
 "N02N" -> "12<serial>", "g"/"sd" -> "gg+<8 digits>"/"gsd+<8 digits>", errors "@E<code>".
@@ -21,6 +27,8 @@ Programs that open the port run with LD_PRELOAD=stubs/ptyshim.so (see ptyshim.c)
 """
 import argparse
 import os
+import select
+import time
 import pty
 import re
 import signal
@@ -44,6 +52,41 @@ class Device:
         self.fixed = {"sn": "+" + self.serial, "sv": "+" + args.version}
         self.values = dict(DEFAULTS)
         self.errors = [int(code) for code in args.errors.split(",") if code]
+        self.temperature = args.temperature
+        self.input = args.input
+        self.time_unit = 1000.0 if args.generation == "D_SERIES" else 100.0
+        self.readings = 0
+        self.mode = None          # "h", "uh", "f", "uf", "A", "uA" while a mode runs
+        self.stream = None        # (line prefix, period in s) of a tracking stream
+        self.next_reading = 0.0
+
+    def reading(self):
+        self.readings += 1
+        return "+%08d" % (self.distance + 10 * self.readings)
+
+    def start(self, reply, name, value):
+        """Starts tracking (h), buffering (f) or auto start (A), user variants with "u"."""
+        if self.mode is not None and self.mode != name:
+            return self.error(reply, 212)
+        self.mode = name
+        if name.endswith("h"):
+            period = max(int(value) / self.time_unit, 0.1)
+            self.stream = (reply + name, period)
+            self.next_reading = time.time() + period
+            return reply + name + self.reading()
+        return reply + name + "?"
+
+    def stop(self):
+        self.mode = None
+        self.stream = None
+
+    def due(self):
+        """Seconds until the next line of a tracking stream, or None."""
+        return None if self.stream is None else max(0.0, self.next_reading - time.time())
+
+    def tick(self):
+        self.next_reading = time.time() + self.stream[1]
+        return self.stream[0] + self.reading()
 
     def error(self, reply, code):
         self.errors = ([code] + self.errors)[:15]
@@ -54,20 +97,38 @@ class Device:
             return self.answer_bare(line)
         prefix = "s" + self.id
         reply = "g" + self.id
+        if line in ("c", "h"):  # CALROREX-A tracks and stops with bare commands
+            return self.answer_bare(line)
         if not line.startswith(prefix):
             return self.error(reply, 203)
         cmd = line[len(prefix):]
         if cmd in ("c", "o"):
+            if cmd == "c":
+                self.stop()
             return reply + "?"
         if cmd == "d":
+            self.stop()
             self.values = dict(DEFAULTS)
             return reply + "?"
+        m = re.match(r"^(u?[hfA])\+(\d+)$", cmd)
+        if m:
+            if not m.group(1).endswith("h"):
+                self.values[m.group(1)] = "+" + m.group(2)
+            return self.start(reply, m.group(1), m.group(2))
+        if cmd in ("q", "uq"):
+            if self.mode in (cmd[:-1] + "f", cmd[:-1] + "A"):
+                return reply + cmd + self.reading()
+            return self.error(reply, 212 if self.mode else 210)
+        if cmd in ("g", "ug"):
+            return reply + cmd + "+%08d" % self.distance
+        if cmd == "t":
+            return reply + "t+%d" % self.temperature
+        if cmd == "RI":
+            return reply + "RI+%d" % self.input
         if cmd in ("s", "ce"):
             if cmd == "ce":
                 self.errors = []
             return reply + cmd + "?"
-        if cmd == "g":
-            return reply + "g+%08d" % self.distance
         if cmd == "re":
             return reply + "re+" + "+".join(str(code) for code in self.errors or [0])
         if cmd in self.fixed:
@@ -86,7 +147,16 @@ class Device:
 
     def answer_bare(self, line):
         if line in ("c", "o"):
+            if line == "c":
+                self.stop()
             return "?"
+        if line in ("h", "td"):
+            self.mode = line
+            self.stream = ("g" + line, 0.1)
+            self.next_reading = time.time() + 0.1
+            return None
+        if line == "t":
+            return "gt+%d" % self.temperature
         if line == "N02N":
             return "12" + self.serial
         if line in ("g", "sd"):
@@ -105,6 +175,10 @@ def serve(device, port):
     received = b""
     try:
         while True:
+            ready, _, _ = select.select([master], [], [], device.due())
+            if not ready:
+                os.write(master, (device.tick() + "\r\n").encode("latin-1"))
+                continue
             received += os.read(master, 4096)
             while b"\r\n" in received:
                 line, received = received.split(b"\r\n", 1)
@@ -123,6 +197,8 @@ def main():
     parser.add_argument("--distance", type=int, default=12345, help="distance in 1/10 mm")
     parser.add_argument("--serial", type=int, default=1234, help="serial number after the generation code (6 digits)")
     parser.add_argument("--version", default="00120520", help="interface version digits, then 4 module version digits")
+    parser.add_argument("--temperature", type=int, default=235, help="temperature in 1/10 degree C")
+    parser.add_argument("--input", type=int, default=0, help="state of digital input DI1 (0 or 1)")
     parser.add_argument("--errors", default="", help="error stack at start, newest first, e.g. 234,255")
     args = parser.parse_args()
     serve(Device(args), args.port)

@@ -389,16 +389,17 @@ namespace BraveNo
 					{
 						if (bTrace)
 							RefMain.WriteMessage("< " + sLine, true);
-						if (sLine.StartsWith(sAnswer))
-						{
-							RefMain.sMoreAnswer = sLine.Substring(sAnswer.Length);
-							return 1;
-						}
+						// An error answer "g<id>@E<code>" also starts with a short prefix such as "g<id>".
 						int iError = sLine.IndexOf("@E");
 						if (iError != -1)
 						{
 							int.TryParse(sLine.Substring(iError + 2), out iPrevErrorCode);
 							return 2;
+						}
+						if (sLine.StartsWith(sAnswer))
+						{
+							RefMain.sMoreAnswer = sLine.Substring(sAnswer.Length);
+							return 1;
 						}
 					}
 					else

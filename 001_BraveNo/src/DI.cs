@@ -616,8 +616,7 @@ namespace BraveNo
         {
             // Only when no mode was ever chosen and no mode button is checked does switching the
             // input on pick a default: trigger distance on D_SERIES, where the read button is
-            // hidden, and read state elsewhere. The mode is always set to 1 here, even on
-            // D_SERIES.
+            // hidden, and read state elsewhere.
             if (((((((this.iDIMode == 0) && !this.DI1ModeRead.Checked) && (!this.DI1ModeTriggerDistance.Checked && !this.DI1ModeSingleSensorTracking.Checked)) && ((!this.DI1ModeTrackingBuf.Checked && !this.DI1ModeSingleSensorTimedTr.Checked) && !this.DI1ModeTriggerUserDistance.Checked)) && (!this.DI1ModeSingleSensorUserTracking.Checked && !this.DI1ModeUserTrackingBuf.Checked)) && !this.DI1ModeSingleSensorUserTimedTr.Checked))
             {
                 if (this.RefMain.deviceGeneration == PageEnable.DeviceGeneration.D_SERIES)
@@ -628,7 +627,7 @@ namespace BraveNo
                 {
                     this.DI1ModeRead.Checked = true;
                 }
-                this.iDIMode = 1;
+                this.iDIMode = (short)(this.DI1ModeTriggerDistance.Checked ? 2 : 1);
             }
             this.UpdateDI1Mode();
         }
@@ -738,7 +737,7 @@ namespace BraveNo
                     this.label1.Visible = true;
                     this.DI1ModeTriggerUserDistance.Enabled = bActivated;
                     this.DI1ModeSingleSensorUserTracking.Enabled = bActivated;
-                    this.DI1ModeUserTrackingBuf.Visible = this.Enabled;
+                    this.DI1ModeUserTrackingBuf.Enabled = bActivated;
                     this.DI1ModeSingleSensorUserTimedTr.Enabled = bActivated;
                     this.label2.Visible = this.Enabled;
                     this.tbDI1UserSampleTime.Enabled = bActivated;

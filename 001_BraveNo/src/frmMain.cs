@@ -3327,7 +3327,7 @@ static void Main(string[] args)
 						}
 						else if (tabCtrlControlledMode.SelectedTab.Name == tpUserMeasurements.Name)
 						{
-							tabCtrlStand_aloneMode.GetControl(tabCtrlStand_aloneMode.SelectedIndex).Enabled =
+							tabCtrlControlledMode.GetControl(tabCtrlControlledMode.SelectedIndex).Enabled =
 								PageEn.GetEnable(deviceGeneration, PageEnable.Pages.pgControlledMode, tabCtrlControlledMode.SelectedIndex);
 
 							if (PageEn.GetEnable(deviceGeneration, PageEnable.Pages.pgControlledMode, 1))

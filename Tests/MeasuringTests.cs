@@ -1,0 +1,180 @@
+using System.Windows.Forms;
+using BraveNo;
+using Xunit;
+using static Tests.FormDriver;
+
+namespace Tests
+{
+	/// <summary>Controlled mode, stand-alone mode and general commands against the stand-in.</summary>
+	public class MeasuringTests
+	{
+		static MainWindow Connected(string generation, string more = "")
+		{
+			MainWindow main = new MainWindow(15, "--generation " + generation + " " + more);
+			Assert.True(main.Connection.CheckConnection());
+			return main;
+		}
+
+		static string Shown(MeasUnitControl display) { return Field<Label>(display, "lbDist").Text; }
+
+		static bool Traced(MainWindow main, string line)
+		{
+			foreach (ListViewItem item in Field<ListView>(main.Form, "lvTrace").Items)
+				if (item.Text == line)
+					return true;
+			return false;
+		}
+
+		[Theory]
+		[InlineData("D_SERIES", "> s0g")]
+		[InlineData("CALROREX_C", "> s0g")]
+		[InlineData("LSM_3", "> g")]
+		public void SingleMeasurementShowsTheDistanceInTheChosenUnit(string generation, string command)
+		{
+			using (MainWindow main = Connected(generation))
+			{
+				MeasUnitControl display = main.Form.singleMeas.measUnitControl_Single;
+				Click(main.Form.singleMeas, "btStartDist_Click");
+				main.Pump(400);
+				Assert.True(Traced(main, command));
+				Assert.Equal("1234.5", Shown(display));
+
+				Field<RadioButton>(display, "rbUnitM").Checked = true;
+				Click(main.Form.singleMeas, "btStartDist_Click");
+				main.Pump(400);
+				Assert.Equal("1.2345", Shown(display));
+			}
+		}
+
+		[Fact]
+		public void UserSingleMeasurementGoesToTheUserPage()
+		{
+			using (MainWindow main = Connected("FLS_C"))
+			{
+				Click(main.Form.UserSingleMeas, "btStartDist_Click");
+				main.Pump(400);
+				Assert.True(Traced(main, "> s0ug"));
+				Assert.Equal("1234.5", Shown(main.Form.UserSingleMeas.measUnitControl_Single));
+				Assert.Equal("-", Shown(main.Form.singleMeas.measUnitControl_Single));
+			}
+		}
+
+		[Theory]
+		[InlineData("D_SERIES")]
+		[InlineData("LSM_3")]
+		public void TrackingDeliversDistancesUntilStopped(string generation)
+		{
+			using (MainWindow main = Connected(generation))
+			{
+				MeasUnitControl display = main.Form.tracking.measUnitControl_Tracking;
+				Field<TextBox>(main.Form.tracking, "tbSampleTimeTr").Text = "0.1";
+				Click(main.Form.tracking, "btStartTracking_Click");
+				main.Pump(500);
+				string first = Shown(display);
+				main.Pump(500);
+				Assert.NotEqual(first, Shown(display));
+
+				Click(main.Form.tracking, "btStopTracking_Click");
+				main.Pump(400);
+				string stopped = Shown(display);
+				main.Pump(500);
+				Assert.Equal(stopped, Shown(display));
+			}
+		}
+
+		[Fact]
+		public void TrackingRefusesASampleTimeThatIsNoNumber()
+		{
+			using (MainWindow main = Connected("D_SERIES"))
+			{
+				Field<TextBox>(main.Form.UserTracking, "tbSampleTimeTr").Text = "fast";
+				Assert.Single(Answering(() => Click(main.Form.UserTracking, "btStartTracking_Click")));
+				Assert.False(main.Form.bUserTrackingStarted);
+				Assert.False(Traced(main, "> s0uh+0"));
+			}
+		}
+
+		[Fact]
+		public void TrackingWithBufferingIsReadOut()
+		{
+			using (MainWindow main = Connected("CALROREX_C"))
+			{
+				TrackingBuffering page = main.Form.trackingBuffering;
+				Field<TextBox>(page, "tbSampleTimeTrBuf").Text = "0.1";
+				Click(page, "btStartTrackingBuffering_Click");
+				Assert.True(main.Form.bTrackingBufferingStarted);
+				Click(page.trackingbufferingControl, "btManualReadOut_Click");
+				main.Pump(400);
+				Assert.Equal("1235.5", Shown(Field<MeasUnitControl>(page.trackingbufferingControl, "measUnitControl")));
+			}
+		}
+
+		[Fact]
+		public void AutoStartDownloadsWithSerialOutputAndIsReadOut()
+		{
+			using (MainWindow main = Connected("D_SERIES"))
+			{
+				Field<CheckBox>(main.Form.autoStart, "cbAutoMode").Checked = true;
+				Field<TextBox>(main.Form.autoStart, "tbAutoSampleTime").Text = "0.5";
+				Field<CheckBox>(main.Form.autoStart, "cbAutoStartSerialOutput").Checked = true;
+				Click(main.Form.autoStart, "btDownloadAutomatic_Click");
+				Assert.True(main.Form.bAutoStartConfigStarted);
+				Assert.Equal(1, main.Connection.WaitForAnswer("s0um", "g0um+", 300, false));
+				Assert.Equal("2", main.Form.sMoreAnswer);
+
+				BufferingControl readOut = main.Form.AutoStartConfigBufferingControl;
+				Click(readOut, "btManualReadOut_Click");
+				main.Pump(400);
+				Assert.Equal("1235.5", Shown(Field<MeasUnitControl>(readOut, "measUnitControl")));
+				Assert.Equal(1, main.Connection.WaitForAnswer("s0A", "g0A+", 300, false));
+				Assert.Equal("00000500", main.Form.sMoreAnswer);
+			}
+		}
+
+		[Fact]
+		public void UserAutoStartSendsUA()
+		{
+			using (MainWindow main = Connected("FLS_C"))
+			{
+				Field<CheckBox>(main.Form.UserAutoStart, "cbAutoMode").Checked = true;
+				Field<TextBox>(main.Form.UserAutoStart, "tbAutoSampleTime").Text = "0.5";
+				Click(main.Form.UserAutoStart, "btDownloadAutomatic_Click");
+				Assert.True(main.Form.bUserAutoStartConfigStarted);
+				Assert.Equal(1, main.Connection.WaitForAnswer("s0uA", "g0uA+", 300, false));
+				Assert.Equal("00000050", main.Form.sMoreAnswer);
+			}
+		}
+
+		[Fact]
+		public void DigitalInputModesDownloadAndTheInputIsRead()
+		{
+			using (MainWindow main = Connected("FLS_C", "--input 1"))
+			{
+				foreach (short mode in new short[] { 1, 2, 3, 4, 5, 6, 7, 8, 9 })
+				{
+					main.Form.di.SetMode(mode);
+					main.Form.di.UpdateDI1Check();
+					Click(main.Form.di, "btDownloadDI1_Click");
+					Assert.Equal(1, main.Connection.WaitForAnswer("s0DI1", "g0DI1+", 300, false));
+					Assert.Equal(mode, int.Parse(main.Form.sMoreAnswer));
+				}
+				Click(main.Form.di, "btGetDI1_Click");
+				Assert.Equal("1", Field<TextBox>(main.Form.di, "tbDI1Value").Text);
+			}
+		}
+
+		[Fact]
+		public void GeneralCommandsSwitchTheLaserAndShowTheTemperature()
+		{
+			using (MainWindow main = Connected("D_SERIES", "--temperature 235"))
+			{
+				Click(main.Form.formGeneralCmds, "BtLaserOnClick");
+				main.Pump(1400);
+				Assert.True(Traced(main, "> s0o"));
+				Click(main.Form.formGeneralCmds, "BtTempClick");
+				main.Pump(1600);
+				Assert.Equal("23.5", Field<TextBox>(main.Form.formGeneralCmds, "tbTemp").Text);
+			}
+		}
+	}
+}
