@@ -18,6 +18,9 @@ Measuring (the distance steps by 1 mm per reading of a tracking stream or buffer
   s<id>[u]q               -> g<id>[u]q+<8 digits>, or g<id>@E212 when no such mode runs
   s<id>t, s<id>RI         -> g<id>t+<1/10 degree C>, g<id>RI+<input state>
   a mode command while another mode runs -> g<id>@E212
+Settings: s<id>uc+a+b echoes g<id>uc+<8 digits>+<8 digits>; s<id>id+n answers g<id>id? and the
+device then answers as module n; s<id>ado+k / afi+k are kept per k; STX "RQ" EOT (Nordenia
+request) answers g<id>g+<8 digits>.
 Identification, the rule Connection.Identify reads: the first two of the serial number's 8 digits
 name the generation (GENERATIONS below). LSM-3, LSM-C, LSM4 and ELM4 take bare commands: "c" -> "?",
 "N02N" -> "12<serial>", "g"/"sd" -> "gg+<8 digits>"/"gsd+<8 digits>", errors "@E<code>".
@@ -39,8 +42,17 @@ SET_OR_GET = re.compile(r"^([A-Za-z]+\d?|\d)([+-].*)?$")
 GENERATIONS = ["CALROREX_A", "CALROREX_B", "CALROREX_C", "FLS_C", "EDS_C", "D_SERIES",
                "LSM_3", "LSM_C", "LSM4", "ELM4"]
 BARE = ("LSM_3", "LSM_C", "LSM4", "ELM4")
-# Stored values after a factory default: analog 4 mA, error level 3.5 mA, 0.5 to 30 m, auto start 0.1 s.
-DEFAULTS = {"vm": "+1", "ve": "+35", "v": "+5+300", "A": "+10"}
+# Stored values after a factory default: analog 4 mA, error level 3.5 mA, 0.5 to 30 m, auto start
+# 0.1 s, and what "File > Load from device" reads: sample times, digital outputs and their
+# settings, characteristic, filter, offset/gain, output protocol, SSI, distance jump.
+DEFAULTS = {"vm": "+1", "ve": "+35", "v": "+5+300", "A": "+10", "uA": "+10", "f": "+100", "uf": "+100",
+            "um": "+0", "ot": "+0", "1": "+10000+9000", "2": "+20000+19000", "ado+1": "+000+000+00001000",
+            "ado+2": "+000+000+00001000", "DI1": "+0", "mc": "+0", "uc": "+0+0", "fi": "+0+0+0",
+            "uof": "+0", "uga": "+1+1", "uo": "+0", "SSI": "+1", "SSIe": "+0", "afi+1": "+0"}
+# Field widths of get answers (zero padded digits), as the utilities parse them.
+WIDTHS = {"fi": 2, "uo": 8, "mc": 8, "uc": 8, "v": 8, "1": 8, "2": 8}
+# Settings kept per number: "s<id>ado+1" reads, "s<id>ado+1+..." sets digital output 1.
+KEYED = ("ado", "afi")
 
 
 class Device:
@@ -137,12 +149,25 @@ class Device:
         if not m:
             return self.error(reply, 203)
         name, value = m.groups()
+        if name in KEYED and value is not None:
+            key = re.match(r"^([+-]\d+)(.*)$", value)
+            name, value = name + key.group(1), key.group(2) or None
+        if name == "id" and value is not None:
+            self.id = str(int(value))
+            return reply + "id?"
         if value is not None:
             self.values[name] = value
+            if name == "uc":
+                return reply + name + self.formatted(name)
             return reply + name + "?"
         if name in self.values:
-            return reply + name + self.values[name]
+            return reply + name + self.formatted(name)
         return self.error(reply, 203)
+
+    def formatted(self, name):
+        if name not in WIDTHS:
+            return self.values[name]
+        return "".join(sign + digits.zfill(WIDTHS[name]) for sign, digits in re.findall(r"([+-])(\d+)", self.values[name]))
 
 
     def answer_bare(self, line):
@@ -180,6 +205,9 @@ def serve(device, port):
                 os.write(master, (device.tick() + "\r\n").encode("latin-1"))
                 continue
             received += os.read(master, 4096)
+            if b"\x02RQ\x04" in received:  # Nordenia request: the distance as a distance answer
+                received = received.replace(b"\x02RQ\x04", b"")
+                os.write(master, ("g%sg+%08d\r\n" % (device.id, device.distance)).encode("latin-1"))
             while b"\r\n" in received:
                 line, received = received.split(b"\r\n", 1)
                 answer = device.answer(line.decode("latin-1"))
