@@ -156,6 +156,8 @@ class Device:
             self.id = str(int(value))
             return reply + "id?"
         if value is not None:
+            if name == "fi" and int(self.fixed["sv"][-4:]) < 500:  # module firmware without filter
+                return self.error(reply, 203)
             self.values[name] = value
             if name == "uc":
                 return reply + name + self.formatted(name)

@@ -430,7 +430,8 @@ namespace BraveNo
 		}
 
 		/// <summary>
-		/// Sends sCmd without waiting; its answers come through the receive timer.
+		/// Sends sCmd without waiting; its answers come through the receive timer, unless the caller
+		/// reads MyRS232 itself before the window handles its messages again.
 		/// WriteStatusSent: Flag for writing command info to the COM trace.
 		/// </summary>
 		public void WriteComm(string sCmd, bool WriteStatusSent)
@@ -448,7 +449,6 @@ namespace BraveNo
 			{
 				RefMain.SetStatusText("WriteComm: " + exc.Message, "Error", SEVERITY.Error);
 			}
-			Application.DoEvents();
 		}
 
 		/// <summary>

@@ -1070,7 +1070,7 @@ namespace BraveNo
 				// is push-pull, matching DoType.
 				if ((RefMain.deviceGeneration == PageEnable.DeviceGeneration.D_SERIES) && 
 					(RefMain.connection.WaitForAnswer("s" + chassisType + "ot+" + RefMain.ConvertInt(_DoType,1),
-					"g" + chassisType + "2?", AnswerTimeOut, false) == 0))
+					"g" + chassisType + "ot?", AnswerTimeOut, false) == 0))
 					throw new System.ApplicationException("no answer");
 			
 				//Save the settings in flash

@@ -72,8 +72,10 @@ namespace BraveNo
             RefMain.AutoStartConfigBufferingControl.StopReadOut();
             RefMain.UserAutoStartConfigBufferingControl.StopReadOut();
 
-            // A result of 0 is treated as no answer and aborts with an exception, so the next
-            // setting is never sent.
+            // A result of 0 is treated as no answer and aborts with the download error message,
+            // so the next setting is never sent.
+            try
+            {
             if (RefMain.connection.WaitForAnswer("s" + iModID.ToString() +
                 "um+1", "g" + iModID.ToString() +
                 "um?", AnswerTimeOut, false) == 0)
@@ -87,6 +89,19 @@ namespace BraveNo
             {
                 throw new ApplicationException("no answer");
             }
+            }
+            catch (ApplicationException)
+            {
+                ShowNoAnswer();
+            }
+        }
+
+        private void ShowNoAnswer()
+        {
+            MessageBox.Show(RefMain.ResMsg.GetString("DownloadError_Line1") + "\r\n" +
+                RefMain.ResMsg.GetString("DownloadError_Line2") + "\r\n" +
+                RefMain.ResMsg.GetString("DownloadError_Line3"),
+                RefMain.ResMsg.GetString("DownloadError_Title"), MessageBoxButtons.OK, MessageBoxIcon.Warning);
         }
 
         private void btStopNordeniaMode_Click(object sender, System.EventArgs e)
@@ -112,6 +127,8 @@ namespace BraveNo
             RefMain.UserAutoStartConfigBufferingControl.StopReadOut();
             // Stop sends "c" and then "s", each confirmed by its own query; a missing answer to
             // "c" skips "s".
+            try
+            {
             if (RefMain.connection.WaitForAnswer("s" + iModID.ToString() +
                                                     "c", "g" + iModID.ToString() +
                                             "?", AnswerTimeOut, false) == 0)
@@ -123,6 +140,11 @@ namespace BraveNo
                 "s?", AnswerTimeOut, false) == 0)
             {
                 throw new ApplicationException("no answer");
+            }
+            }
+            catch (ApplicationException)
+            {
+                ShowNoAnswer();
             }
             
         }

@@ -57,6 +57,7 @@ namespace BraveNo
             // 
             resources.ApplyResources(this.tbSSIErrorDec, "tbSSIErrorDec");
             this.tbSSIErrorDec.Name = "tbSSIErrorDec";
+            this.tbSSIErrorDec.TextChanged += new System.EventHandler(this.tbSSIErrorDec_TextChanged);
             this.tbSSIErrorDec.TextChanged += new System.EventHandler(this.tbSSIErrorDec_TextChanged_1);
             // 
             // rbErrorCode
