@@ -149,7 +149,8 @@ namespace BraveNo
         }
 
         /// <summary>
-        /// Return the distance jump in laserz (* 10), for serializing and for laser
+        /// Return the distance jump in laserz (* 10), for serializing and for laser; 0 while the
+        /// distance jump is off, as SetDistanceJump reads it back.
         /// </summary>
         /// <returns></returns>
         public int GetDistanceJump()
@@ -157,7 +158,7 @@ namespace BraveNo
             // Multiplies by ten to get the device unit. The text handler keeps the box at a whole
             // number of zero or more, but Parse can still throw, and it overflows above about 214
             // million mm.
-            return Int32.Parse(this.tbMaxDistance.Text) * 10;
+            return this.rbOnDistanceJump.Checked ? Int32.Parse(this.tbMaxDistance.Text) * 10 : 0;
         }
 
         private void btDownloadAdditionalFeatures_Click(object sender, EventArgs e)

@@ -444,6 +444,10 @@ namespace BraveNo
                             BinReader.ReadInt32();
                         }
                     }
+                    else
+                    {
+                        connection.SetModuleID(iDeviceId);
+                    }
                 }
 
                 // COM Port
@@ -723,9 +727,9 @@ namespace BraveNo
             {
                 string User = System.Environment.GetFolderPath(System.Environment.SpecialFolder.Personal);
                 string sFileName;
-                // A name without a backslash is saved under Documents\DistanceLaser. A full path
-                // is used as given.
-                if (FileName.IndexOf('\\') != -1)
+                // A name without a directory separator is saved under Documents\DistanceLaser. A
+                // full path is used as given.
+                if (FileName.IndexOf(Path.DirectorySeparatorChar) != -1)
                 {
                     sFileName = FileName;
                 }
@@ -2879,6 +2883,10 @@ static void Main(string[] args)
                             outputProtocol.SetuoValue(Convert.ToInt32(sMoreAnswer.Substring(5, 3)));
                         }
                     }
+                    else if (sMoreAnswer.Length >= 3 && deviceGeneration == PageEnable.DeviceGeneration.D_SERIES)
+                    {
+                        outputProtocolDSeries.SetuoValue(Convert.ToInt32(sMoreAnswer.Substring(0, 3)));
+                    }
                     else if (sMoreAnswer.Length >= 3)
                     {
                         outputProtocol.SetuoValue(Convert.ToInt32(sMoreAnswer.Substring(0, 3)));
@@ -3667,7 +3675,7 @@ static void Main(string[] args)
 				}
 
 				// Set Device ID to upload from
-				if(connection.WaitForAnswer("s" + iID.ToString() + "c", "g" + iID.ToString() + "m?", AnswerTimeOut, false) != 1)
+				if(connection.WaitForAnswer("s" + iID.ToString() + "c", "g" + iID.ToString() + "?", AnswerTimeOut, false) != 1)
 				{
 					throw new System.ApplicationException("wrong command");
 				}
