@@ -296,6 +296,7 @@ namespace BraveNo
 				{
 					case PageEnable.DeviceGeneration.FLS_C:
 					case PageEnable.DeviceGeneration.EDS_C:
+					case PageEnable.DeviceGeneration.D_SERIES:
 						btgetErrorStack.Visible = true;
 						btClearErrorStack.Visible = true;
 						btgetErrorStack.Enabled = true;

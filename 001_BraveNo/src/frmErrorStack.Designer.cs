@@ -31,8 +31,7 @@ namespace BraveNo
         {
             this.RefMain = FrmMain;
             this.errorStack.SetMain(FrmMain);
-            
-            this.InitializeComponent();
+            this.errorStack.Init();
         }
 
         #region Designer Events

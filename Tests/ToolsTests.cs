@@ -1,0 +1,132 @@
+using System.IO;
+using System.Windows.Forms;
+using BraveNo;
+using Xunit;
+using static Tests.FormDriver;
+
+namespace Tests
+{
+	/// <summary>The Tools dialogs against the stand-in.</summary>
+	public class ToolsTests
+	{
+		static MainWindow Connected(string generation, string more = "")
+		{
+			MainWindow main = new MainWindow(18, "--generation " + generation + " " + more);
+			Assert.True(main.Connection.CheckConnection());
+			return main;
+		}
+
+		[Theory]
+		[InlineData("D_SERIES")]
+		[InlineData("EDS_C")]
+		public void ErrorStackShowsTheCodesAndClearEmptiesIt(string generation)
+		{
+			using (MainWindow main = Connected(generation, "--errors 234,255"))
+			{
+				Click(main.Form, "mIErrorStack_Click");
+				Form dialog = Field<Form>(main.Form, "formErrorStack");
+				ErrorStack page = Field<ErrorStack>(dialog, "errorStack");
+				Assert.Contains(page, dialog.Controls.Cast());
+				Assert.True(Field<Button>(page, "btgetErrorStack").Visible);
+
+				Click(page, "btgetErrorStack_Click");
+				ListView rows = Field<ListView>(page, "lvErrors1");
+				Assert.Equal("234", rows.Items[0].SubItems[1].Text);
+				Assert.Equal("Distance out of the measuring range", rows.Items[0].SubItems[2].Text);
+				Assert.Equal("255", rows.Items[1].SubItems[1].Text);
+
+				Click(page, "btClearErrorStack_Click");
+				Click(page, "btgetErrorStack_Click");
+				Assert.Equal("0", rows.Items[0].SubItems[1].Text);
+				dialog.Close();
+			}
+		}
+	}
+
+	public class ManualInputTests
+	{
+		static void Pump(int ms)
+		{
+			System.DateTime end = System.DateTime.Now.AddMilliseconds(ms);
+			while (System.DateTime.Now < end)
+			{
+				Application.DoEvents();
+				System.Threading.Thread.Sleep(10);
+			}
+		}
+
+		[Fact]
+		public void ManualInputSendsTypedLinesAndUserButtonsAndGivesThePortBack()
+		{
+			using (MainWindow main = new MainWindow(19))
+			{
+				Assert.True(main.Connection.CheckConnection());
+				string buttons = Path.GetFullPath("UsrCmds.bin");
+				string trace = Path.GetFullPath("COMTrace.txt");
+				System.Collections.Generic.List<string> history = new System.Collections.Generic.List<string>();
+				string copied = null;
+				Answering(() => Click(main.Form, "miManCmdInp_Click"), dialog =>
+				{
+					ManualInput input = Field<ManualInput>(dialog, "manualInput");
+					Assert.False(main.Connection.IsConnected());
+					TextBox line = Field<TextBox>(input, "tBManCmdInput");
+					line.Text = "s0vm";
+					Call(input, "tBManCmdInput_KeyPress", line, new KeyPressEventArgs('\r'));
+					Pump(400);
+
+					using (BinaryWriter writer = new BinaryWriter(File.Create(buttons)))
+						for (int i = 0; i < 10; i++)
+						{
+							writer.Write("B" + i);
+							writer.Write(i == 0 ? "s0g<exe>" : "s0sn");
+						}
+					input.usrCmdEditor.LoadData(buttons);
+					input.FillUsrCmd();
+					Click(input, "btUsrCmd1_Click");
+					Pump(400);
+					Click(input, "btUsrCmd2_Click");
+					copied = line.Text;
+
+					input.SaveHistory(trace);
+					foreach (ListViewItem item in Field<ListView>(input, "ManualInputHistorylistView").Items)
+						history.Add(item.Text);
+				});
+				Assert.Equal(new[] { "s0vm", "g0vm+1<\\r\\n>", "s0g", "g0g+00012345<\\r\\n>" }, history);
+				Assert.Equal("s0sn", copied);
+				Assert.Equal(history, File.ReadAllLines(trace));
+				Assert.True(main.Connection.IsConnected());
+				File.Delete(buttons);
+				File.Delete(trace);
+			}
+		}
+
+		[Fact]
+		public void UserCommandEditorSavesAndLoadsTheButtonFile()
+		{
+			UserCommandsEditor editor = new UserCommandsEditor();
+			editor.Init();
+			Field<TextBox[]>(editor, "tbNames")[3].Text = "Temp";
+			Field<TextBox[]>(editor, "tbCmds")[3].Text = "s0t<exe>";
+			Click(editor, "btOK_Click");
+			string file = Path.GetFullPath("editor.bin");
+			editor.SaveData(file);
+
+			UserCommandsEditor other = new UserCommandsEditor();
+			other.Init();
+			other.LoadData(file);
+			Assert.Equal("Temp", other.GetCmdName(3));
+			Assert.Equal("s0t<exe>", other.GetCmdString(3));
+			Assert.Equal("Cmd 1", other.GetCmdName(0));
+			File.Delete(file);
+		}
+	}
+
+	static class Controls
+	{
+		public static System.Collections.Generic.IEnumerable<Control> Cast(this Control.ControlCollection controls)
+		{
+			foreach (Control c in controls)
+				yield return c;
+		}
+	}
+}
