@@ -121,6 +121,43 @@ namespace Tests
 		}
 	}
 
+	public class ServiceFlowTests
+	{
+		[Theory]
+		[InlineData("CALROREX_C", "formResetGuide")]
+		[InlineData("D_SERIES", "formResetGuide_DSeries")]
+		public void ServiceProcedureStepsAndTheResetGuideReconnectAtSetting7(string generation, string guide)
+		{
+			using (MainWindow main = new MainWindow(10, "--generation " + generation))
+			{
+				main.Connection.SetActivePortSettings(1, false);
+				Assert.True(main.Connection.CheckConnection());
+				Click(main.Form, "mIServiceFlow_Click");
+				frmServiceFlow flow = main.Form.formServiceFlow;
+				Assert.Equal("The utility uses port COM10", Field<CheckBox>(flow, "cbCOMPort").Text);
+				Field<CheckBox>(flow, "cbCabeling").Checked = true;
+				Field<CheckBox>(flow, "cbCOMPort").Checked = true;
+				Assert.False(Field<GroupBox>(flow, "gbProblemStatus").Enabled);
+
+				string title = null;
+				Answering(() => Click(flow, "btResetWindow_Click"), form =>
+				{
+					title = Field<Label>(form, "lbResetTitle").Text;
+					Click(form, "btOK_Click");
+				});
+				Assert.Equal(main.Form.ResMsg.GetString(guide == "formResetGuide" ? "Reset_Title" : "Reset_Title_DSeries"), title);
+				Assert.Equal(7, main.Connection.GetActivePortSettings());
+				Assert.True(main.Connection.IsConnected());
+
+				Field<CheckBox>(flow, "cbReset").Checked = true;
+				Assert.True(Field<GroupBox>(flow, "gbProblemStatus").Enabled);
+				Field<RadioButton>(flow, "rbStillProblem").Checked = true;
+				Assert.True(Field<Button>(flow, "btDone").Visible);
+				flow.Close();
+			}
+		}
+	}
+
 	static class Controls
 	{
 		public static System.Collections.Generic.IEnumerable<Control> Cast(this Control.ControlCollection controls)

@@ -121,7 +121,7 @@ namespace BraveNo
             lblkRMA.Text = "http://www.partner-one.example/contact/product.php";
             lblkRMA.Show();
         }
-        else if (RefMain.BrandLabel == "Acuity")
+        else if (RefMain.BrandLabel == "Tailspin")
         {
             lbContactDealerNeutral.Text = "Please contact Brightgauge support:";
             lbContactDealerNeutral.Show();
