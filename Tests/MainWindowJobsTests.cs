@@ -74,6 +74,119 @@ namespace Tests
 			}
 		}
 
+		/// <summary>A format-2 file (marker 12345678) in the layout ReadConfigFile reads.</summary>
+		static void WriteFormat2(string file, int moduleId, int ssi, int ssiError)
+		{
+			using (BinaryWriter w = new BinaryWriter(File.Create(file)))
+			{
+				w.Write(12345678); w.Write(moduleId); w.Write(1); w.Write(7);
+				w.Write((byte)2); w.Write((byte)2); w.Write((byte)2); w.Write((byte)2);
+				w.Write(1.5f); w.Write((byte)2); w.Write(false); w.Write(2f);
+				w.Write(1.5f); w.Write((byte)2); w.Write(false); w.Write(2f);
+				w.Write(0.5f); w.Write((byte)2); w.Write(2f);
+				w.Write(0.5f); w.Write((byte)2); w.Write(2f);
+				w.Write(true); w.Write(false); w.Write(3.5f); w.Write(150f); w.Write(2500f);
+				w.Write(1000f); w.Write(900f); w.Write(2000f); w.Write(1900f);
+				w.Write((short)0); w.Write(1f); w.Write(1f);
+				w.Write(0); w.Write(20); w.Write(2); w.Write(3);
+				w.Write(1.5f); w.Write(1); w.Write(1);
+				w.Write(0); w.Write(false); w.Write(1); w.Write(2);
+				w.Write(ssi); w.Write(ssiError);
+			}
+		}
+
+		[Fact]
+		public void Format2FileLoadsItsModuleIdAndSsiAndDownloadsToTheDevice()
+		{
+			using (MainWindow main = Connected("FLS_C"))
+			{
+				string file = Path.GetFullPath("format2.cfg");
+				WriteFormat2(file, 0, 0x13, 4321);
+				Call(main.Form, "ReadConfigFile", file);
+				Assert.Equal(0x13, main.Form.ssi.GetSSIConfig());
+				Assert.Equal(4321, main.Form.ssi.GetSSIErrorValue());
+				Assert.Equal(2500f, main.Form.analog.GetMaxDist());
+
+				Answering(() => Click(main.Form, "dwnlFileToDevice_Click"), dialog => ChooseFile(dialog, file));
+				Assert.Equal("+19", Stored(main, "SSI"));
+				Assert.Equal("+4321", Stored(main, "SSIe"));
+
+				WriteFormat2(file, 5, 1, 0);
+				Call(main.Form, "ReadConfigFile", file);
+				Assert.Equal(5, main.Connection.ModuleID);
+				File.Delete(file);
+			}
+		}
+
+		/// <summary>Runs Main with the arguments; gives the main window's state and the other windows' titles.</summary>
+		static System.Collections.Generic.List<string> RunMain(string[] args, System.Action<frmMain> look)
+		{
+			System.Collections.Generic.List<string> seen = new System.Collections.Generic.List<string>();
+			string icon = Path.Combine(Path.GetDirectoryName(Application.ExecutablePath), "LaserIcon.ico");
+			File.Copy("LaserIcon.ico", icon, true);
+			Timer timer = new Timer { Interval = 300 };
+			bool closing = false;
+			timer.Tick += delegate
+			{
+				foreach (Form f in new System.Collections.Generic.List<Form>(Forms()))
+				{
+					if (!f.Visible) continue;
+					frmMain main = f as frmMain;
+					if (main == null) { seen.Add(f.Text); f.Close(); }
+					else if (!closing) { closing = true; look(main); main.BeginInvoke(new MethodInvoker(main.Close)); }
+				}
+			};
+			timer.Start();
+			try { typeof(frmMain).GetMethod("Main", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).Invoke(null, new object[] { args }); }
+			finally
+			{
+				timer.Stop();
+				File.Delete(icon);
+				typeof(frmMain).GetField("sStartupConfig", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).SetValue(null, "");
+				typeof(frmMain).GetField("sStartupCmdButtonConfig", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).SetValue(null, "");
+				System.Threading.Thread.CurrentThread.CurrentUICulture = System.Globalization.CultureInfo.InvariantCulture;
+			}
+			return seen;
+		}
+
+		static System.Collections.Generic.IEnumerable<Form> Forms()
+		{
+			foreach (Form f in Application.OpenForms)
+				yield return f;
+		}
+
+		[Fact]
+		public void CommandLineLoadsAConfigurationSelectsButtonsAndCulture()
+		{
+			string folder = Path.DirectorySeparatorChar + "DistanceLaser";
+			Directory.CreateDirectory(folder);
+			WriteFormat2(Path.Combine(folder, "cmdline.cfg"), 0, 1, 0);
+			float maxDist = 0;
+			string culture = null;
+			System.Collections.Generic.List<string> seen = RunMain(new[] { "cmdline.cfg", "de" }, main =>
+			{
+				maxDist = main.analog.GetMaxDist();
+				culture = System.Threading.Thread.CurrentThread.CurrentUICulture.Name;
+			});
+			Assert.Equal(2500f, maxDist);
+			Assert.Equal("de", culture);
+			Assert.Equal(new[] { "Save configuration" }, seen);
+			File.Delete(Path.Combine(folder, "cmdline.cfg"));
+
+			string buttons = Path.Combine(System.Environment.GetFolderPath(System.Environment.SpecialFolder.Personal), "DistanceLaser", "buttons.bin");
+			UserCommandsEditor editor = new UserCommandsEditor();
+			editor.Init();
+			Field<TextBox[]>(editor, "tbNames")[0].Text = "Go";
+			Click(editor, "btOK_Click");
+			editor.SaveData(buttons);
+			string button = null;
+			seen = RunMain(new[] { "buttons.bin", "xx" }, main =>
+				button = Field<ManualInput>(main.formManCmdInp, "manualInput").usrCmdEditor.GetCmdName(0));
+			Assert.Equal("Go", button);
+			Assert.Equal(new[] { "" }, seen);
+			File.Delete(buttons);
+		}
+
 		[Fact]
 		public void DownloadFileToDeviceSendsTheStoredFieldsAndSaves()
 		{

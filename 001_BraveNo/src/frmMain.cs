@@ -4087,7 +4087,9 @@ static void Main(string[] args)
                 // Gain
                 int Gainint1 = BinReader.ReadInt32();
                 int Gainint2 = BinReader.ReadInt32();
-                if (iConfigFormat >= 3)
+                // The D-Series entries exist from format 3 on; the other devices' gain, output
+                // protocol and unit entries are in every format.
+                if (iConfigFormat >= 3 || deviceGeneration != PageEnable.DeviceGeneration.D_SERIES)
                 {
                     if (deviceGeneration == PageEnable.DeviceGeneration.D_SERIES)
                     {
@@ -4172,8 +4174,11 @@ static void Main(string[] args)
                     }
                     else
                     {
-                        BinReader.ReadInt32();  
-                        BinReader.ReadInt32();
+                        if (iConfigFormat >= 3)
+                        {
+                            BinReader.ReadInt32();
+                            BinReader.ReadInt32();
+                        }
                         char charGain1 = '+';
                         if (Gainint1 < 0)
                         {
@@ -4194,7 +4199,10 @@ static void Main(string[] args)
                             }
 
                             int iCheckLaserOffset = BinReader.ReadInt32();
-                            BinReader.ReadInt32();
+                            if (iConfigFormat >= 3)
+                            {
+                                BinReader.ReadInt32();
+                            }
                             if (connection.WaitForAnswer("s" + iID.ToString() + "uo+" + iCheckLaserOffset.ToString(), "g" + iID.ToString() + "uo", AnswerTimeOut, false) != 1)
                             {
                                 throw new System.ApplicationException("wrong command");
