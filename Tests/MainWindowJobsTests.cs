@@ -74,24 +74,59 @@ namespace Tests
 			}
 		}
 
-		/// <summary>A format-2 file (marker 12345678) in the layout ReadConfigFile reads.</summary>
-		static void WriteFormat2(string file, int moduleId, int ssi, int ssiError)
+		/// <summary>A file of format 1, 2 or 3 in the layout ReadConfigFile reads (format 1 has no marker).</summary>
+		static void WriteOldFormat(string file, int format, int moduleId, int ssi, int ssiError)
 		{
 			using (BinaryWriter w = new BinaryWriter(File.Create(file)))
 			{
-				w.Write(12345678); w.Write(moduleId); w.Write(1); w.Write(7);
-				w.Write((byte)2); w.Write((byte)2); w.Write((byte)2); w.Write((byte)2);
-				w.Write(1.5f); w.Write((byte)2); w.Write(false); w.Write(2f);
-				w.Write(1.5f); w.Write((byte)2); w.Write(false); w.Write(2f);
-				w.Write(0.5f); w.Write((byte)2); w.Write(2f);
-				w.Write(0.5f); w.Write((byte)2); w.Write(2f);
+				if (format > 1) w.Write(format == 2 ? 12345678 : 3);
+				w.Write(moduleId);
+				if (format == 3) w.Write(0);
+				w.Write(1); w.Write(7);
+				w.Write((byte)2); w.Write((byte)2); w.Write((byte)2);
+				if (format == 3) w.Write(0.5f);
+				w.Write((byte)2);
+				w.Write(1.5f); w.Write((byte)2); w.Write(false);
+				if (format == 1) w.Write(false);
+				w.Write(2f);
+				if (format > 1) { w.Write(1.5f); w.Write((byte)2); w.Write(false); w.Write(2f); }
+				w.Write(0.5f); if (format == 1) w.Write(false); w.Write((byte)2); w.Write(2f);
+				w.Write(0.5f); if (format == 1) w.Write(false); w.Write((byte)2); w.Write(2f);
 				w.Write(true); w.Write(false); w.Write(3.5f); w.Write(150f); w.Write(2500f);
+				if (format == 3) w.Write(0);
 				w.Write(1000f); w.Write(900f); w.Write(2000f); w.Write(1900f);
 				w.Write((short)0); w.Write(1f); w.Write(1f);
-				w.Write(0); w.Write(20); w.Write(2); w.Write(3);
-				w.Write(1.5f); w.Write(1); w.Write(1);
-				w.Write(0); w.Write(false); w.Write(1); w.Write(2);
-				w.Write(ssi); w.Write(ssiError);
+				if (format > 1) { w.Write(0); if (format == 3) w.Write(0); w.Write(20); w.Write(2); w.Write(3); }
+				w.Write(1.5f); if (format == 3) w.Write(0f);
+				w.Write(1); w.Write(1); if (format == 3) { w.Write(1); w.Write(1); }
+				w.Write(0); if (format == 3) w.Write(0);
+				w.Write(false); if (format == 3) w.Write(false);
+				w.Write(1); if (format == 3) w.Write(1);
+				w.Write(2); if (format == 3) w.Write(2);
+				if (format == 1) w.Write(ssi != 0); else w.Write(ssi);
+				w.Write(ssiError);
+			}
+		}
+
+		static void WriteFormat2(string file, int moduleId, int ssi, int ssiError)
+		{
+			WriteOldFormat(file, 2, moduleId, ssi, ssiError);
+		}
+
+		[Theory]
+		[InlineData(1)]
+		[InlineData(3)]
+		public void OlderFormatsLoadAsReadConfigFileReadsThem(int format)
+		{
+			using (MainWindow main = Connected("FLS_C"))
+			{
+				string file = Path.GetFullPath("format" + format + ".cfg");
+				WriteOldFormat(file, format, 0, 1, 4321);
+				Call(main.Form, "ReadConfigFile", file);
+				Assert.Equal(2500f, main.Form.analog.GetMaxDist());
+				Assert.Equal(1000f, main.Form.dOut.GetLevelOn1());
+				Assert.Equal(4321, main.Form.ssi.GetSSIErrorValue());
+				File.Delete(file);
 			}
 		}
 
@@ -213,6 +248,20 @@ namespace Tests
 				main.Connection.Disconnect();
 				Assert.Single(Answering(() => Click(main.Form, "mILoadfromDev_Click")));
 				Assert.Equal(2500f, main.Form.analog.GetMaxDist());
+			}
+		}
+
+		[Fact]
+		public void SetDefaultConfigurationResetsThePages()
+		{
+			using (MainWindow main = Connected("D_SERIES"))
+			{
+				main.Form.analog.SetMinMaxDist(150, 2500);
+				main.Connection.SetModuleID(4);
+				Click(main.Form, "mISetDefaultConfig_Click");
+				Assert.Equal(10000f, main.Form.analog.GetMaxDist());
+				Assert.Equal(0, main.Connection.ModuleID);
+				Assert.Equal(7, main.Connection.GetActivePortSettings());
 			}
 		}
 
