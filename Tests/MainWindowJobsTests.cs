@@ -240,6 +240,24 @@ namespace Tests
 		}
 
 		[Fact]
+		public void DownloadFileToDeviceSendsTheDSeriesGainUnscaledForGainAndOffsetAlone()
+		{
+			const int uo = 200;
+			const string gain = "+3+4";
+			using (MainWindow main = Connected("D_SERIES"))
+			{
+				string file = Path.GetFullPath("gain.cfg");
+				main.Form.outputProtocolDSeries.SetuoValue(uo);
+				main.Form.outputProtocolDSeries.SetUnit(2);
+				main.Form.outputProtocolDSeries.SetGain(3, 4);
+				Call(main.Form, "WriteConfigFile", file);
+				Answering(() => Click(main.Form, "dwnlFileToDevice_Click"), dialog => ChooseFile(dialog, file));
+				Assert.Equal(gain, Stored(main, "uga"));
+				File.Delete(file);
+			}
+		}
+
+		[Fact]
 		public void LoadFromDeviceWithoutAnswerReportsAndKeepsThePages()
 		{
 			using (MainWindow main = Connected("D_SERIES"))

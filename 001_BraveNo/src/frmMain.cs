@@ -4131,10 +4131,11 @@ static void Main(string[] args)
                         {
                             BinReader.ReadInt32();
                         }
-                        // The unit sets the divisor: 0 gives 10000, 1 gives 1000, 2 gives 100, 3
-                        // gives 10 and 4 gives 1. The divisor is then scaled by the gain. Example:
-                        // unit 2 with gain 3/4 sends "+3+400".
-                        if (iCheckLaserOffset != 0)
+                        // For a user output format (uo 1xx) the unit sets the divisor: 0 gives 10000,
+                        // 1 gives 1000, 2 gives 100, 3 gives 10 and 4 gives 1. The divisor is then
+                        // scaled by the gain. Example: unit 2 with gain 3/4 sends "+3+400". Gain and
+                        // offset alone (200), temperature (300) and speed (301) send the gain as is.
+                        if (iCheckLaserOffset >= 100 && iCheckLaserOffset < 200)
                         {
                             switch (iLaserOffsetUnit)
                             {
