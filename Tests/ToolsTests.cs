@@ -158,6 +158,89 @@ namespace Tests
 		}
 	}
 
+	public class FirmwareDownloadTests
+	{
+		static void ChooseFile(Form dialog, string file)
+		{
+			foreach (Control c in All(dialog))
+				if (c is ComboBox && c.Visible && c.Enabled)
+					c.Text = file;
+			foreach (Control c in All(dialog))
+				if (c is Button && c.Text.Replace("&", "") == "Open")
+					((Button)c).PerformClick();
+		}
+
+		static System.Collections.Generic.IEnumerable<Control> All(Control parent)
+		{
+			foreach (Control c in parent.Controls)
+			{
+				yield return c;
+				foreach (Control d in All(c))
+					yield return d;
+			}
+		}
+
+		static string Image(string name, int length)
+		{
+			byte[] data = new byte[length];
+			for (int i = 0; i < length; i++)
+				data[i] = (byte)(i * 7);
+			string file = Path.GetFullPath(name);
+			File.WriteAllBytes(file, data);
+			return file;
+		}
+
+		[Fact]
+		public void ModuleFirmwareOfADSeriesRunsToItsEndAndTheDeviceIsCheckedAgain()
+		{
+			using (MainWindow main = new MainWindow(9))
+			{
+				Assert.True(main.Connection.CheckConnection());
+				string file = Image("module.dlm", 4000);
+				FWDownload page = main.Form.formFwDownload.fwDownload;
+				main.Form.formFwDownload.Actualize();
+				System.Collections.Generic.List<string> seen = Answering(() => Click(page, "buttonModule_Click"), dialog => ChooseFile(dialog, file));
+				Assert.Equal(new[] { "Open", "Start dwnld" }, seen);
+				Assert.Equal(PageEnable.DeviceGeneration.D_SERIES, main.Form.deviceGeneration);
+				Assert.True(main.Connection.IsConnected());
+				File.Delete(file);
+			}
+		}
+
+		[Fact]
+		public void AFileTooShortForFirmwareIsRefused()
+		{
+			using (MainWindow main = new MainWindow(9))
+			{
+				Assert.True(main.Connection.CheckConnection());
+				string file = Image("short.dlm", 100);
+				FWDownload page = main.Form.formFwDownload.fwDownload;
+				main.Form.formFwDownload.Actualize();
+				System.Collections.Generic.List<string> seen = Answering(() => Click(page, "buttonModule_Click"), dialog => ChooseFile(dialog, file));
+				Assert.Contains("Flash file error", seen);
+				Assert.Equal(PageEnable.DeviceGeneration.D_SERIES, main.Form.deviceGeneration);
+				File.Delete(file);
+			}
+		}
+
+		[Fact]
+		public void IndustrialEthernetFirmwareSendsEveryByteAndChecksTheMd5()
+		{
+			using (MainWindow main = new MainWindow(9))
+			{
+				Assert.True(main.Connection.CheckConnection());
+				// 27 blocks of 76 bytes and one byte more: the last block is a single byte.
+				string file = Image("adapter.PN", 76 * 27 + 1);
+				FWDownload page = main.Form.formFwDownload.fwDownload;
+				main.Form.formFwDownload.Actualize();
+				System.Collections.Generic.List<string> seen = Answering(() => Click(page, "btDownloadIndustrialEthernet_Click"), dialog => ChooseFile(dialog, file));
+				Assert.True(main.Form.formFwDownload.IsDisposed);
+				Assert.Equal(new[] { "Open", "Start dwnld", "Instruction", "Instruction" }, seen);
+				File.Delete(file);
+			}
+		}
+	}
+
 	static class Controls
 	{
 		public static System.Collections.Generic.IEnumerable<Control> Cast(this Control.ControlCollection controls)

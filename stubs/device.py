@@ -21,6 +21,10 @@ Measuring (the distance steps by 1 mm per reading of a tracking stream or buffer
 Settings: s<id>uc+a+b echoes g<id>uc+<8 digits>+<8 digits>; s<id>id+n answers g<id>id? and the
 device then answers as module n; s<id>ado+k / afi+k are kept per k; STX "RQ" EOT (Nordenia
 request) answers g<id>g+<8 digits>.
+Firmware download: "dl" -> "dl?" (D-Series, LSM4, ELM4: the module image follows, answered with
+"?\r\n?\r\n" once the data stops), "dlif" -> "dlif?", "dlrte" -> "dlrte?" (D-Series Industrial
+Ethernet adapter: "I" -> part number, block size and version; "D<6-digit size>" -> "STARTDWLD";
+"NEXTDATA" after each 76-byte block; "MD5:<16 digest bytes>" after the last; "A000000" -> "ERROR:1003").
 Identification, the rule Connection.Identify reads: the first two of the serial number's 8 digits
 name the generation (GENERATIONS below). LSM-3, LSM-C, LSM4 and ELM4 take bare commands: "c" -> "?",
 "N02N" -> "12<serial>", "g"/"sd" -> "gg+<8 digits>"/"gsd+<8 digits>", errors "@E<code>".
@@ -29,6 +33,7 @@ Usage: device.py [--port N] [--generation NAME] [--id ID] [--distance D] [--seri
 Programs that open the port run with LD_PRELOAD=stubs/ptyshim.so (see ptyshim.c).
 """
 import argparse
+import hashlib
 import os
 import select
 import time
@@ -71,6 +76,8 @@ class Device:
         self.mode = None          # "h", "uh", "f", "uf", "A", "uA" while a mode runs
         self.stream = None        # (line prefix, period in s) of a tracking stream
         self.next_reading = 0.0
+        self.download = None      # "velaro" or "rte" while firmware bytes are expected
+        self.generation = args.generation
 
     def reading(self):
         self.readings += 1
@@ -93,18 +100,63 @@ class Device:
         self.stream = None
 
     def due(self):
-        """Seconds until the next line of a tracking stream, or None."""
+        """Seconds until the next line of a tracking stream or the end of a module image, or None."""
+        if self.download == "velaro" and self.image:
+            return max(0.0, self.last_byte + 0.3 - time.time())
         return None if self.stream is None else max(0.0, self.next_reading - time.time())
 
     def tick(self):
+        if self.download == "velaro":
+            self.download = None
+            return "?\r\n?"
         self.next_reading = time.time() + self.stream[1]
         return self.stream[0] + self.reading()
+
+    def start_download(self, kind):
+        self.stop()
+        self.download = kind
+        self.image = b""
+        self.size = None
+        self.blocks = 0
+
+    def raw(self, data):
+        """Takes firmware bytes; gives what the boot loader or adapter answers."""
+        self.last_byte = time.time()
+        self.image += data
+        if self.download == "velaro":
+            return b""
+        out = b""
+        if self.size is None:
+            if self.image.startswith(b"I"):
+                self.image = self.image[1:]
+                out += b"500700 B 01020304"
+            if self.image.startswith(b"A000000"):
+                self.download = None
+                return out + b"ERROR:1003"
+            if self.image.startswith(b"D") and len(self.image) >= 7:
+                self.size = int(self.image[1:7])
+                self.image = self.image[7:]
+                out += b"STARTDWLD"
+        if self.size is not None:
+            while len(self.image) >= 76 * (self.blocks + 1) and len(self.image) < self.size:
+                self.blocks += 1
+                out += b"NEXTDATA"
+            if len(self.image) >= self.size:
+                self.download = None
+                out += b"MD5:" + hashlib.md5(self.image[:self.size]).digest()
+        return out
 
     def error(self, reply, code):
         self.errors = ([code] + self.errors)[:15]
         return reply + "@E%d" % code
 
     def answer(self, line):
+        if line in ("dl", "dlif", "dlrte"):
+            if line == "dl" and self.generation in ("D_SERIES", "LSM4", "ELM4"):
+                self.start_download("velaro")
+            if line == "dlrte" and self.generation == "D_SERIES":
+                self.start_download("rte")
+            return line + "?"
         if self.bare:
             return self.answer_bare(line)
         prefix = "s" + self.id
@@ -205,6 +257,9 @@ def serve(device, port):
             ready, _, _ = select.select([master], [], [], device.due())
             if not ready:
                 os.write(master, (device.tick() + "\r\n").encode("latin-1"))
+                continue
+            if device.download:
+                os.write(master, device.raw(os.read(master, 4096)))
                 continue
             received += os.read(master, 4096)
             if b"\x02RQ\x04" in received:  # Nordenia request: the distance as a distance answer

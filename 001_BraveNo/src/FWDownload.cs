@@ -1895,7 +1895,7 @@ namespace BraveNo
 
                             // Once the last byte is sent there is no wait for NEXTDATA. The flow
                             // goes straight on to the MD5 reply.
-                            if (i >= iMaxBytes - 1)
+                            if (i > iMaxBytes - 1)
                             {
                                 SetOverallProgress(60);
                                 RteDownloadState = RteDownloadStateEnum.FW_DL_RTE_ST_DOWNLOAD_ACK;
