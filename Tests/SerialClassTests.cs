@@ -49,6 +49,26 @@ namespace Tests
 		}
 
 		[Fact]
+		public void FlashDownloadOpensARemotePortOverTcp()
+		{
+			TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+			listener.Start();
+			int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+			Serial_Class serial = new Serial_Class(Serial_Class.ConnectionTypes.SerialPortFixed);
+			Flash_Download.Flash_Download_Class flash = new Flash_Download.Flash_Download_Class();
+			flash.SetSerialClassRef(ref serial);
+			Assert.True(flash.OpenPort("127.0.0.1", port, 115200));
+			using (TcpClient peer = listener.AcceptTcpClient())
+			{
+				serial.SendString("d", "");
+				Assert.Equal((int)'d', peer.GetStream().ReadByte());
+			}
+			flash.ClosePort();
+			listener.Stop();
+			Assert.False(flash.OpenPort("127.0.0.1", port, 115200, 8, Serial_Class.Parity.None));
+		}
+
+		[Fact]
 		public void RemotePortOverTcpGivesASplitLineOnlyWhenWhole()
 		{
 			TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
