@@ -208,6 +208,34 @@ namespace Tests
 		}
 
 		[Fact]
+		public void InterfaceFirmwareOfADSeriesRunsToItsEnd()
+		{
+			using (MainWindow main = new MainWindow(9))
+			{
+				Assert.True(main.Connection.CheckConnection());
+				byte[] data = new byte[1030 * 3];
+				for (int i = 1030; i < data.Length; i++)
+					data[i] = (byte)(i * 7 + 1);
+				System.Text.Encoding.ASCII.GetBytes("D-SERIES DG 12 IF FW 01.23 P 45").CopyTo(data, 0);
+				ushort sum = 0;
+				for (int i = 1030; i < data.Length; i++)
+					sum += data[i];
+				data[120] = (byte)sum;
+				data[121] = (byte)(sum >> 8);
+				data[100] = 3;
+				string file = Path.GetFullPath("interface.eds");
+				File.WriteAllBytes(file, data);
+				FWDownload page = main.Form.formFwDownload.fwDownload;
+				main.Form.formFwDownload.Actualize();
+				System.Collections.Generic.List<string> seen = Answering(() => Click(page, "btDownloadIF_Click"), dialog => ChooseFile(dialog, file));
+				Assert.Equal(new[] { "Open", "Start dwnld" }, seen);
+				Assert.Equal(PageEnable.DeviceGeneration.D_SERIES, main.Form.deviceGeneration);
+				Assert.True(main.Connection.IsConnected());
+				File.Delete(file);
+			}
+		}
+
+		[Fact]
 		public void AFileTooShortForFirmwareIsRefused()
 		{
 			using (MainWindow main = new MainWindow(9))

@@ -125,6 +125,8 @@ class Device:
         self.image += data
         if self.download == "velaro":
             return b""
+        if self.download == "dsif":
+            return self.interface_board()
         out = b""
         if self.size is None:
             if self.image.startswith(b"I"):
@@ -156,6 +158,8 @@ class Device:
                 self.start_download("velaro")
             if line == "dlrte" and self.generation == "D_SERIES":
                 self.start_download("rte")
+            if line == "dlif" and self.generation == "D_SERIES":
+                self.start_download("dsif")
             return line + "?"
         if self.bare:
             return self.answer_bare(line)
@@ -241,6 +245,30 @@ class Device:
         if line in ("g", "sd"):
             return "g%s+%08d" % (line, self.distance)
         return self.error("", 203)
+
+
+    def interface_board(self):
+        """D-Series interface boot loader: "d" starts it; each block is 1030 bytes and a 2-byte
+        sum; the first block is answered "t" and the host's "d" that follows with "b"; every
+        further block "b"; the first block of zeros (the padding after the image) "cx"."""
+        out = b""
+        if self.size is None:
+            if self.image[:1] != b"d":
+                return out
+            self.image, self.size, out = b"", 0, b"d"
+        while True:
+            if self.blocks == 1 and self.size == 0 and self.image[:1] == b"d":
+                self.image, self.size = self.image[1:], 1
+                out += b"b"
+            elif len(self.image) >= 1032:
+                block, self.image = self.image[:1030], self.image[1032:]
+                self.blocks += 1
+                if not any(block):
+                    self.download = None
+                    return out + b"cx"
+                out += b"t" if self.blocks == 1 else b"b"
+            else:
+                return out
 
 
 def serve(device, port):
