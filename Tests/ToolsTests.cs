@@ -235,6 +235,34 @@ namespace Tests
 			}
 		}
 
+		[Theory]
+		[InlineData("FLS_C", "buttonModule_Click")]
+		[InlineData("EDS_C", "btDownloadIF_Click")]
+		public void R8CFirmwareRunsToItsEnd(string generation, string button)
+		{
+			using (MainWindow main = new MainWindow(9, "--generation " + generation))
+			{
+				Assert.True(main.Connection.CheckConnection());
+				byte[] data = new byte[2300];
+				for (int i = 0; i < data.Length - 2; i++)
+					data[i] = (byte)(i % 250 + 1);
+				ushort sum = 0;
+				for (int i = 0; i < data.Length - 2; i++)
+					sum += data[i];
+				data[data.Length - 2] = (byte)(sum >> 8);
+				data[data.Length - 1] = (byte)sum;
+				string file = Path.GetFullPath("r8c.lsm");
+				File.WriteAllBytes(file, data);
+				FWDownload page = main.Form.formFwDownload.fwDownload;
+				main.Form.formFwDownload.Actualize();
+				System.Collections.Generic.List<string> seen = Answering(() => Click(page, button), dialog => ChooseFile(dialog, file));
+				Assert.Equal(new[] { "Open", "Start dwnld" }, seen);
+				Assert.Equal(generation, main.Form.deviceGeneration.ToString());
+				Assert.True(main.Connection.IsConnected());
+				File.Delete(file);
+			}
+		}
+
 		[Fact]
 		public void AFileTooShortForFirmwareIsRefused()
 		{

@@ -58,6 +58,8 @@ DEFAULTS = {"vm": "+1", "ve": "+35", "v": "+5+300", "A": "+10", "uA": "+10", "f"
 WIDTHS = {"fi": 2, "uo": 8, "mc": 8, "uc": 8, "v": 8, "1": 8, "2": 8}
 # Settings kept per number: "s<id>ado+1" reads, "s<id>ado+1+..." sets digital output 1.
 KEYED = ("ado", "afi")
+# Generations whose module (and EDS-C's interface board) load firmware through the R8C boot loader.
+R8C = ("EDS_C", "LSM_3", "CALROREX_C", "FLS_C", "LSM_C")
 
 
 class Device:
@@ -127,6 +129,8 @@ class Device:
             return b""
         if self.download == "dsif":
             return self.interface_board()
+        if self.download == "r8c":
+            return self.r8c()
         out = b""
         if self.size is None:
             if self.image.startswith(b"I"):
@@ -160,6 +164,8 @@ class Device:
                 self.start_download("rte")
             if line == "dlif" and self.generation == "D_SERIES":
                 self.start_download("dsif")
+            elif (line == "dlif" and self.generation == "EDS_C") or (line == "dl" and self.generation in R8C):
+                self.start_download("r8c")
             return line + "?"
         if self.bare:
             return self.answer_bare(line)
@@ -269,6 +275,29 @@ class Device:
                 out += b"t" if self.blocks == 1 else b"b"
             else:
                 return out
+
+
+    def r8c(self):
+        """R8C boot loader: "d" starts it; blocks are 22 bytes and a check byte; the first block
+        is answered with 13 characters naming the image's generation, parameter and software
+        version (its first 3 bytes) twice, as requested and as found; every further block "b";
+        the first block of zeros (the padding after the image) "c"."""
+        out = b""
+        if self.size is None:
+            if self.image[:1] != b"d":
+                return out
+            self.image, self.size, out = b"", 0, b"d"
+        while len(self.image) >= 23:
+            block, self.image = self.image[:22], self.image[23:]
+            self.blocks += 1
+            if self.blocks == 1:
+                out += block[:3] + b"-------" + block[:3]
+            elif not any(block):
+                self.download = None
+                return out + b"c"
+            else:
+                out += b"b"
+        return out
 
 
 def serve(device, port):
