@@ -235,6 +235,33 @@ namespace Tests
 			}
 		}
 
+		[Fact]
+		public void CalrorexInterfaceFirmwareRunsToItsEnd()
+		{
+			using (MainWindow main = new MainWindow(9, "--generation CALROREX_C"))
+			{
+				Assert.True(main.Connection.CheckConnection());
+				byte[] data = new byte[2048 * 3];
+				for (int i = 0; i < data.Length; i++)
+					data[i] = (byte)(i * 7 + 1);
+				System.Text.Encoding.ASCII.GetBytes("CALROREX-C IF SW 1.23 P 4.56").CopyTo(data, 0);
+				ushort sum = 0;
+				for (int i = 2048; i < data.Length; i++)
+					sum += data[i];
+				data[100] = (byte)(sum >> 8);
+				data[101] = (byte)sum;
+				data[256] = 3;
+				string file = Path.GetFullPath("interface.calrorex");
+				File.WriteAllBytes(file, data);
+				FWDownload page = main.Form.formFwDownload.fwDownload;
+				main.Form.formFwDownload.Actualize();
+				System.Collections.Generic.List<string> seen = Answering(() => Click(page, "btDownloadIF_Click"), dialog => ChooseFile(dialog, file));
+				Assert.Equal(new[] { "Open", "Start dwnld" }, seen);
+				Assert.Equal(PageEnable.DeviceGeneration.CALROREX_C, main.Form.deviceGeneration);
+				File.Delete(file);
+			}
+		}
+
 		[Theory]
 		[InlineData("FLS_C", "buttonModule_Click")]
 		[InlineData("EDS_C", "btDownloadIF_Click")]

@@ -127,7 +127,7 @@ class Device:
         self.image += data
         if self.download == "velaro":
             return b""
-        if self.download == "dsif":
+        if self.download in ("dsif", "calrorex"):
             return self.interface_board()
         if self.download == "r8c":
             return self.r8c()
@@ -164,6 +164,8 @@ class Device:
                 self.start_download("rte")
             if line == "dlif" and self.generation == "D_SERIES":
                 self.start_download("dsif")
+            elif line == "dlif" and self.generation in ("CALROREX_A", "CALROREX_B", "CALROREX_C", "FLS_C"):
+                self.start_download("calrorex")
             elif (line == "dlif" and self.generation == "EDS_C") or (line == "dl" and self.generation in R8C):
                 self.start_download("r8c")
             return line + "?"
@@ -254,20 +256,22 @@ class Device:
 
 
     def interface_board(self):
-        """D-Series interface boot loader: "d" starts it; each block is 1030 bytes and a 2-byte
-        sum; the first block is answered "t" and the host's "d" that follows with "b"; every
-        further block "b"; the first block of zeros (the padding after the image) "cx"."""
+        """Interface boot loader: "d" starts it; each block is 1030 bytes (D-Series) or 2048 bytes
+        (CALROREX) and a 2-byte sum; the first block is answered "t" (on D-Series the host's "d"
+        that follows with "b"); every further block "b"; the first block of zeros (the padding
+        after the image) "cx"."""
+        length = 1030 if self.download == "dsif" else 2048
         out = b""
         if self.size is None:
             if self.image[:1] != b"d":
                 return out
             self.image, self.size, out = b"", 0, b"d"
         while True:
-            if self.blocks == 1 and self.size == 0 and self.image[:1] == b"d":
+            if self.download == "dsif" and self.blocks == 1 and self.size == 0 and self.image[:1] == b"d":
                 self.image, self.size = self.image[1:], 1
                 out += b"b"
-            elif len(self.image) >= 1032:
-                block, self.image = self.image[:1030], self.image[1032:]
+            elif len(self.image) >= length + 2:
+                block, self.image = self.image[:length], self.image[length + 2:]
                 self.blocks += 1
                 if not any(block):
                     self.download = None

@@ -384,11 +384,12 @@ namespace Flash_Download
                         // The sum is cleared after it is appended, so each block carries only its
                         // own checksum.
                         crc16 = 0;
-                        // Only the first block carries the device header. Its first 23 characters
+                        // Only the first block carries the device header, e.g. "CALROREX-C IF SW
+                        // 1.23 P 4.56". Its first 28 characters
                         // are kept and checked when the first reply arrives.
                         if (index == iSizeOfBuf_CALROREX)
                         {
-                            strDeviceName = strSendBuffer.Substring(0, 23);
+                            strDeviceName = strSendBuffer.Substring(0, 28);
                         }
 
                         if (strSendBuffer.Length != 0)
@@ -439,27 +440,27 @@ namespace Flash_Download
                                 if (firstDownload && sTemp.Length != 0)
                                 {
                                     // Check name of modul
-                                    if (String.Compare(strDeviceName.Substring(0, 4), "CALROREX-") != 0) // Check first 4 letters
+                                    if (String.Compare(strDeviceName.Substring(0, 9), "CALROREX-") != 0) // Check first 9 letters
                                         throw new System.Exception("FD_Err_102: Wrong start sequence");
-                                    if (String.Compare(strDeviceName.Substring(5, 7), " IF SW ") != 0) // Check 7 letters from 5 on
+                                    if (String.Compare(strDeviceName.Substring(10, 7), " IF SW ") != 0) // Check 7 letters from 10 on
                                         throw new System.Exception("FD_Err_102: Wrong start sequence");
-                                    if (strDeviceName[13] != '.')
+                                    if (strDeviceName[18] != '.')
                                         throw new System.Exception("FD_Err_102: Wrong start sequence");
-                                    if (String.Compare(strDeviceName.Substring(16, 3), " P ") != 0)
+                                    if (String.Compare(strDeviceName.Substring(21, 3), " P ") != 0)
                                         throw new System.Exception("FD_Err_102: Wrong start sequence");
-                                    if (strDeviceName[20] != '.')
+                                    if (strDeviceName[25] != '.')
                                         throw new System.Exception("FD_Err_102: Wrong start sequence");
 
                                     // decide the generation
-                                    file_Dev = ((int)((char)strDeviceName[4] - (char)'A')) + 1;
+                                    file_Dev = ((int)((char)strDeviceName[9] - (char)'A')) + 1;
                                     file_Dev = ((int)'P') | file_Dev;
 
                                     // Get Software Version and Param-Version
-                                    file_Sw = ((strDeviceName[12] - '0') * 100) + ((strDeviceName[14] - '0') * 10) + (strDeviceName[15] - '0');
+                                    file_Sw = ((strDeviceName[17] - '0') * 100) + ((strDeviceName[19] - '0') * 10) + (strDeviceName[20] - '0');
                                     // The parameter version uses the same layout around the dot at
-                                    // position 20: "4.56" gives 456. This value is compared as a
+                                    // position 25: "4.56" gives 456. This value is compared as a
                                     // whole number against the digits the device sends after 'p'.
-                                    file_SysPar = ((strDeviceName[19] - '0') * 100) + ((strDeviceName[21] - '0') * 10) + ((strDeviceName[22] - '0'));
+                                    file_SysPar = ((strDeviceName[24] - '0') * 100) + ((strDeviceName[26] - '0') * 10) + ((strDeviceName[27] - '0'));
 
                                     string SubSw = ((float)file_Sw / 100.0).ToString("0.00");
                                     string SubSysPar = file_SysPar.ToString();
