@@ -53,6 +53,27 @@ namespace Tests
 			return seen;
 		}
 
+		/// <summary>Answers a file dialog with the given file and its Open button.</summary>
+		public static void ChooseFile(Form dialog, string file)
+		{
+			foreach (Control c in All(dialog))
+				if (c is ComboBox && c.Visible && c.Enabled)
+					c.Text = file;
+			foreach (Control c in All(dialog))
+				if (c is Button && c.Text.Replace("&", "") == "Open")
+					((Button)c).PerformClick();
+		}
+
+		static IEnumerable<Control> All(Control parent)
+		{
+			foreach (Control c in parent.Controls)
+			{
+				yield return c;
+				foreach (Control d in All(c))
+					yield return d;
+			}
+		}
+
 		static IEnumerable<Form> CollectionOf(FormCollection forms)
 		{
 			foreach (Form f in forms)

@@ -160,26 +160,6 @@ namespace Tests
 
 	public class FirmwareDownloadTests
 	{
-		static void ChooseFile(Form dialog, string file)
-		{
-			foreach (Control c in All(dialog))
-				if (c is ComboBox && c.Visible && c.Enabled)
-					c.Text = file;
-			foreach (Control c in All(dialog))
-				if (c is Button && c.Text.Replace("&", "") == "Open")
-					((Button)c).PerformClick();
-		}
-
-		static System.Collections.Generic.IEnumerable<Control> All(Control parent)
-		{
-			foreach (Control c in parent.Controls)
-			{
-				yield return c;
-				foreach (Control d in All(c))
-					yield return d;
-			}
-		}
-
 		static string Image(string name, int length)
 		{
 			byte[] data = new byte[length];
