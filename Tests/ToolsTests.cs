@@ -271,6 +271,21 @@ namespace Tests
 		}
 
 		[Fact]
+		public void ADeviceThatDoesNotAnswerTheDownloadEndsItWithTheProgramsMessage()
+		{
+			using (MainWindow main = new MainWindow(9, "--mute-download"))
+			{
+				Assert.True(main.Connection.CheckConnection());
+				string file = Image("module.dlm", 4000);
+				FWDownload page = main.Form.formFwDownload.fwDownload;
+				main.Form.formFwDownload.Actualize();
+				System.Collections.Generic.List<string> seen = Answering(() => Click(page, "buttonModule_Click"), dialog => ChooseFile(dialog, file));
+				Assert.Contains("Download error", seen);
+				File.Delete(file);
+			}
+		}
+
+		[Fact]
 		public void AFileTooShortForFirmwareIsRefused()
 		{
 			using (MainWindow main = new MainWindow(9))

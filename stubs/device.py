@@ -80,6 +80,7 @@ class Device:
         self.next_reading = 0.0
         self.download = None      # "velaro" or "rte" while firmware bytes are expected
         self.generation = args.generation
+        self.mute_download = args.mute_download
 
     def reading(self):
         self.readings += 1
@@ -158,6 +159,8 @@ class Device:
 
     def answer(self, line):
         if line in ("dl", "dlif", "dlrte"):
+            if self.mute_download:
+                return None
             if line == "dl" and self.generation in ("D_SERIES", "LSM4", "ELM4"):
                 self.start_download("velaro")
             if line == "dlrte" and self.generation == "D_SERIES":
@@ -345,6 +348,7 @@ def main():
     parser.add_argument("--version", default="00120520", help="interface version digits, then 4 module version digits")
     parser.add_argument("--temperature", type=int, default=235, help="temperature in 1/10 degree C")
     parser.add_argument("--input", type=int, default=0, help="state of digital input DI1 (0 or 1)")
+    parser.add_argument("--mute-download", action="store_true", help="leave dl, dlif and dlrte unanswered")
     parser.add_argument("--errors", default="", help="error stack at start, newest first, e.g. 234,255")
     args = parser.parse_args()
     serve(Device(args), args.port)
