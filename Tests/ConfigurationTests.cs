@@ -112,6 +112,26 @@ namespace Tests
 		}
 
 		[Fact]
+		public void NotYetSentMarkComesWithAChangeAndGoesWithTheDownload()
+		{
+			using (MainWindow main = Connected("D_SERIES"))
+			{
+				Button download = Field<Button>(main.Form.analog, "btDownloadAnalog");
+				Field<RadioButton>(main.Form.analog, "rbMinLevel0").Checked = true;
+				Assert.Equal(System.Drawing.Color.Gold, download.BackColor);
+				Click(main.Form.analog, "btDownloadAnalog_Click");
+				Assert.NotEqual(System.Drawing.Color.Gold, download.BackColor);
+
+				MeasCharacteristics_DSeries characteristic = Field<MeasCharacteristics_DSeries>(main.Form, "characteristicDSeries");
+				characteristic.SetCharacteristic(2);
+				Button button = Field<Button>(characteristic, "btDownloadMeasChar_DSeries");
+				Assert.Equal(System.Drawing.Color.Gold, button.BackColor);
+				Click(characteristic, "btDownloadMeasChar_DSeries_Click");
+				Assert.NotEqual(System.Drawing.Color.Gold, button.BackColor);
+			}
+		}
+
+		[Fact]
 		public void DigitalOutputsDownloadLevelsAdvancedSettingsAndOutputType()
 		{
 			using (MainWindow main = Connected("D_SERIES"))
