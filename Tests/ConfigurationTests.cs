@@ -186,7 +186,24 @@ namespace Tests
 
 				Click(main.Form.outputProtocol, "btGetMeas_Click");
 				main.Pump(400);
-				Assert.Equal(1, main.Connection.WaitForAnswer("s0ug", "g0ug+", 300, false));
+				Assert.Equal("1", Field<TextBox>(main.Form.outputProtocol, "tbDigit4").Text);
+				Assert.Equal("5", Field<TextBox>(main.Form.outputProtocol, "tbDigit8").Text);
+			}
+		}
+
+		[Fact]
+		public void OutputProtocolOfTheDSeriesAndItsTestRead()
+		{
+			using (MainWindow main = Connected("D_SERIES"))
+			{
+				OutputProtocol_DSeries page = main.Form.outputProtocolDSeries;
+				page.SetuoValue(158);
+				DownloadThenLoad(main, page, "btDownloadDisplayProtocol_Click", () => page.SetuoValue(0));
+				Assert.Equal(158, page.GetuoValue());
+				Click(page, "btGetMeas_Click");
+				main.Pump(400);
+				Assert.Equal("1", Field<TextBox>(page, "tbDigit4").Text);
+				Assert.Equal("5", Field<TextBox>(page, "tbDigit8").Text);
 			}
 		}
 
