@@ -110,6 +110,33 @@ namespace Tests
 		}
 
 		[Fact]
+		public void UserTrackingWithBufferingIsReadOutByTheTimer()
+		{
+			using (MainWindow main = Connected("FLS_C"))
+			{
+				TrackingBuffering page = main.Form.UserTrackingBuffering;
+				Field<TextBox>(page, "tbSampleTimeTrBuf").Text = "0.1";
+				Click(page, "btStartTrackingBuffering_Click");
+				Assert.True(main.Form.bUserTrackingBufferingStarted);
+				BufferingControl readOut = page.trackingbufferingControl;
+				Field<TextBox>(readOut, "tbSampleTimeReadOut").Text = "0.2";
+				Click(readOut, "btStartSampledReadOut_Click");
+				main.Pump(500);
+				MeasUnitControl display = Field<MeasUnitControl>(readOut, "measUnitControl");
+				string first = Shown(display);
+				main.Pump(500);
+				Assert.NotEqual(first, Shown(display));
+				Assert.True(Traced(main, "< g0uq+00012355"));
+
+				Click(readOut, "btStopSampledReadOut_Click");
+				main.Pump(300);
+				string stopped = Shown(display);
+				main.Pump(500);
+				Assert.Equal(stopped, Shown(display));
+			}
+		}
+
+		[Fact]
 		public void AutoStartDownloadsWithSerialOutputAndIsReadOut()
 		{
 			using (MainWindow main = Connected("D_SERIES"))
@@ -171,6 +198,9 @@ namespace Tests
 				Click(main.Form.formGeneralCmds, "BtLaserOnClick");
 				main.Pump(1400);
 				Assert.True(Traced(main, "> s0o"));
+				Click(main.Form.formGeneralCmds, "BtLaserOffClick");
+				main.Pump(1400);
+				Assert.True(main.Form.tabMain.Enabled);
 				Click(main.Form.formGeneralCmds, "BtTempClick");
 				main.Pump(1600);
 				Assert.Equal("23.5", Field<TextBox>(main.Form.formGeneralCmds, "tbTemp").Text);
