@@ -45,16 +45,6 @@ namespace Tests
 
 	public class ManualInputTests
 	{
-		static void Pump(int ms)
-		{
-			System.DateTime end = System.DateTime.Now.AddMilliseconds(ms);
-			while (System.DateTime.Now < end)
-			{
-				Application.DoEvents();
-				System.Threading.Thread.Sleep(10);
-			}
-		}
-
 		[Fact]
 		public void ManualInputSendsTypedLinesAndUserButtonsAndGivesThePortBack()
 		{
@@ -72,7 +62,7 @@ namespace Tests
 					TextBox line = Field<TextBox>(input, "tBManCmdInput");
 					line.Text = "s0vm";
 					Call(input, "tBManCmdInput_KeyPress", line, new KeyPressEventArgs('\r'));
-					Pump(400);
+					main.Pump(400);
 
 					using (BinaryWriter writer = new BinaryWriter(File.Create(buttons)))
 						for (int i = 0; i < 10; i++)
@@ -83,7 +73,7 @@ namespace Tests
 					input.usrCmdEditor.LoadData(buttons);
 					input.FillUsrCmd();
 					Click(input, "btUsrCmd1_Click");
-					Pump(400);
+					main.Pump(400);
 					Click(input, "btUsrCmd2_Click");
 					copied = line.Text;
 
