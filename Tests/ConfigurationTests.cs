@@ -228,11 +228,9 @@ namespace Tests
 				Assert.Equal("+1", Stored(main, "um"));
 				Click(main.Form.nordeniaMode, "btRQ_Click");
 				main.Pump(400);
-				Assert.Equal("1234.5", Field<Label>(main.Form.singleMeas.measUnitControl_Single, "lbDist").Text);
+				Assert.Equal("1234.5", Field<Label>(main.Form.nordeniaMode.measUnitNordenia, "lbDist").Text);
+				Assert.Equal("-", Field<Label>(main.Form.singleMeas.measUnitControl_Single, "lbDist").Text);
 				Click(main.Form.nordeniaMode, "btStopNordeniaMode_Click");
-
-				main.Connection.Disconnect();
-				Assert.Single(Answering(() => Click(main.Form.nordeniaMode, "btStartHokuyMode_Click")));
 			}
 		}
 

@@ -75,6 +75,18 @@ namespace Tests
 		}
 
 		[Fact]
+		public void ALostPortEndsTheConnectionWithOneMessageAndConnectWorksAgain()
+		{
+			main.Connection.CheckConnection();
+			main.Device.Dispose();
+			Assert.Single(Answering(() => main.Pump(1000)));
+			Assert.False(main.Connection.IsConnected());
+			Assert.Contains("Not connected", main.Form.Text);
+			using (new DeviceStandIn(13))
+				Assert.True(main.Connection.CheckConnection());
+		}
+
+		[Fact]
 		public void DisconnectFreesThePortAndKeepsTheSerialObject()
 		{
 			main.Connection.CheckConnection();

@@ -23,7 +23,8 @@ namespace Tests
 
 		public void Dispose()
 		{
-			process.Kill();
+			if (!process.HasExited)
+				process.Kill();
 			process.WaitForExit();
 			File.Delete("COM" + Port);
 		}

@@ -71,15 +71,16 @@ namespace Tests
 		}
 
 		[Fact]
-		public void ANonNumericEntryIsRefusedBeforeAnythingIsSent()
+		public void ANonNumericEntryEndsTheDownloadBeforeTheDistancesAreSent()
 		{
-			Field<RadioButton>(form, "rbMinLevel0").Checked = true;
+			Field<CheckBox>(form, "cbCOMTrace").Checked = true;
 			Enter("tbMinDist", "abc");
 			Assert.Single(Answering(() => Click(form, "btDownloadAnalog_Click")));
 			Assert.StartsWith("Error: ", Status);
-
-			Click(form, "btLoadDevice_Click");
-			Assert.True(Field<RadioButton>(form, "rbMinLevel4").Checked);
+			ListView trace = Field<ListView>(form, "lvTrace");
+			Assert.Equal("Close COM port", trace.Items[trace.Items.Count - 1].Text);
+			foreach (ListViewItem line in trace.Items)
+				Assert.DoesNotContain("s0v+", line.Text);
 		}
 
 		[Fact]

@@ -128,6 +128,11 @@ namespace Tests
 				WriteFormat2(file, 5, 1, 0);
 				Call(main.Form, "ReadConfigFile", file);
 				Assert.Equal(5, main.Connection.ModuleID);
+
+				// A file that is no configuration: its first bytes are refused as a module ID.
+				File.WriteAllText(file, "hello, this is no configuration");
+				Call(main.Form, "ReadConfigFile", file);
+				Assert.Equal(5, main.Connection.ModuleID);
 				File.Delete(file);
 			}
 		}
@@ -207,12 +212,12 @@ namespace Tests
 			using (MainWindow main = Connected("D_SERIES"))
 			{
 				string file = Path.GetFullPath("download.cfg");
-				main.Form.analog.SetMinMaxDist(150, 2500);
+				main.Form.analog.SetMinMaxDist(0.7f, 2500);
 				Field<Filter>(main.Form, "filter").SetFilter(20, 2, 3);
 				Call(main.Form, "WriteConfigFile", file);
 
 				Answering(() => Click(main.Form, "dwnlFileToDevice_Click"), dialog => ChooseFile(dialog, file));
-				Assert.Equal("+00001500+00025000", Stored(main, "v"));
+				Assert.Equal("+00000007+00025000", Stored(main, "v"));
 				Assert.Equal("+20+02+03", Stored(main, "fi"));
 				File.Delete(file);
 			}

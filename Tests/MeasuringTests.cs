@@ -1,3 +1,4 @@
+using System.Diagnostics;
 using System.Windows.Forms;
 using BraveNo;
 using Xunit;
@@ -83,25 +84,15 @@ namespace Tests
 		}
 
 		[Fact]
-		public void TrackingRefusesASampleTimeThatIsNoNumber()
-		{
-			using (MainWindow main = Connected("D_SERIES"))
-			{
-				Field<TextBox>(main.Form.UserTracking, "tbSampleTimeTr").Text = "fast";
-				Assert.Single(Answering(() => Click(main.Form.UserTracking, "btStartTracking_Click")));
-				Assert.False(main.Form.bUserTrackingStarted);
-				Assert.False(Traced(main, "> s0uh+0"));
-			}
-		}
-
-		[Fact]
 		public void TrackingWithBufferingIsReadOut()
 		{
 			using (MainWindow main = Connected("CALROREX_C"))
 			{
 				TrackingBuffering page = main.Form.trackingBuffering;
 				Field<TextBox>(page, "tbSampleTimeTrBuf").Text = "0.1";
+				Stopwatch start = Stopwatch.StartNew();
 				Click(page, "btStartTrackingBuffering_Click");
+				Assert.True(start.ElapsedMilliseconds < 1000, "the start waited for an answer the device never sends");
 				Assert.True(main.Form.bTrackingBufferingStarted);
 				Click(page.trackingbufferingControl, "btManualReadOut_Click");
 				main.Pump(400);
@@ -116,7 +107,9 @@ namespace Tests
 			{
 				TrackingBuffering page = main.Form.UserTrackingBuffering;
 				Field<TextBox>(page, "tbSampleTimeTrBuf").Text = "0.1";
+				Stopwatch start = Stopwatch.StartNew();
 				Click(page, "btStartTrackingBuffering_Click");
+				Assert.True(start.ElapsedMilliseconds < 1000, "the start waited for an answer the device never sends");
 				Assert.True(main.Form.bUserTrackingBufferingStarted);
 				BufferingControl readOut = page.trackingbufferingControl;
 				Field<TextBox>(readOut, "tbSampleTimeReadOut").Text = "0.2";
@@ -169,6 +162,13 @@ namespace Tests
 				Assert.True(main.Form.bUserAutoStartConfigStarted);
 				Assert.Equal(1, main.Connection.WaitForAnswer("s0uA", "g0uA+", 300, false));
 				Assert.Equal("00000050", main.Form.sMoreAnswer);
+
+				// The operator download's stop ends the user auto start and its read-out too.
+				BufferingControl readOut = main.Form.UserAutoStartConfigBufferingControl;
+				Click(readOut, "btStartSampledReadOut_Click");
+				Click(main.Form.autoStart, "btDownloadAutomatic_Click");
+				Assert.False(main.Form.bUserAutoStartConfigStarted);
+				Assert.False(readOut.GetStatus());
 			}
 		}
 

@@ -363,6 +363,7 @@ namespace BraveNo
 				// readout keeps polling the device while the new settings are sent.
 				RefMain.UserTrackingBuffering.trackingbufferingControl.StopReadOut();
 				MyBufferingControl.StopReadOut();
+				(m_bUser ? RefMain.AutoStartConfigBufferingControl : RefMain.UserAutoStartConfigBufferingControl).StopReadOut();
 
                 // The stop command must be answered before any state flag is cleared. A zero
                 // result means no reply arrived within AnswerTimeOut, and the flags then keep
@@ -373,7 +374,9 @@ namespace BraveNo
                 RefMain.bUserTrackingStarted=false;
                 RefMain.bTrackingBufferingStarted=false;
 				RefMain.bUserTrackingBufferingStarted=false;
-				SetStarted(false);
+				// The stop ends both auto starts, so both flags are cleared.
+				RefMain.bAutoStartConfigStarted=false;
+				RefMain.bUserAutoStartConfigStarted=false;
 
 				if(cbAutoMode.Checked==true)
 				{

@@ -72,6 +72,8 @@ namespace BraveNo
 		public Serial_Class MyRS232 = new Serial_Class(Serial_Class.ConnectionTypes.SerialPortFixed);
 		/// <summary>the next asynchronous distance goes to the user page</summary>
 		public bool bUserDist;
+		/// <summary>the next asynchronous distance answers the Nordenia mode's RQ</summary>
+		public bool bNordeniaRQ;
 		/// <summary>the asynchronous tracking distances go to the user page</summary>
 		public bool bUserTracking;
 		/// <summary>set by the baud rate detection dialog's stop button</summary>
@@ -132,9 +134,10 @@ namespace BraveNo
 			get { return m_iModuleID; }
 			set
 			{
-				m_iModuleID = value;
+				// The box refuses an ID outside 0..99 before it is stored.
 				if (nudModuleID != null && !nudModuleID.IsDisposed && nudModuleID.Value != value)
 					nudModuleID.Value = value;
+				m_iModuleID = value;
 			}
 		}
 
@@ -471,13 +474,16 @@ namespace BraveNo
 			}
 			catch (Exception exc)
 			{
+				// The port is gone (an unplugged adapter): end the connection once, as Disconnect does.
+				btDisconnect_Click(this, EventArgs.Empty);
 				RefMain.SetStatusText("Connection: " + exc.Message, "Error", SEVERITY.Error);
 			}
 		}
 
 		/// <summary>
-		/// Hands an answer to the page that asked: distances ("g", "sd"), tracking ("h", "td"),
-		/// buffered values ("q", "uq") and the temperature ("t", 1/10 degree C).
+		/// Hands an answer to the page that asked: distances ("g", "sd", also the answer to the
+		/// Nordenia RQ), tracking ("h", "td"), buffered values ("q", "uq") and the temperature
+		/// ("t", 1/10 degree C).
 		/// </summary>
 		private void Receive(string sLine)
 		{
@@ -489,7 +495,12 @@ namespace BraveNo
 			{
 				case "g":
 				case "sd":
-					if (bUserDist)
+					if (bNordeniaRQ)
+					{
+						bNordeniaRQ = false;
+						RefMain.nordeniaMode.measUnitNordenia.SetDist(fValue, true);
+					}
+					else if (bUserDist)
 					{
 						RefMain.UserSingleMeas.measUnitControl_Single.SetDist(fValue, true);
 						RefMain.outputProtocol.SetDist(m.Groups[4].Value.TrimStart('+'));

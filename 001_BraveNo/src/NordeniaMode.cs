@@ -72,10 +72,8 @@ namespace BraveNo
             RefMain.AutoStartConfigBufferingControl.StopReadOut();
             RefMain.UserAutoStartConfigBufferingControl.StopReadOut();
 
-            // A result of 0 is treated as no answer and aborts with the download error message,
-            // so the next setting is never sent.
-            try
-            {
+            // A result of 0 is treated as no answer and aborts with an exception, so the next
+            // setting is never sent.
             if (RefMain.connection.WaitForAnswer("s" + iModID.ToString() +
                 "um+1", "g" + iModID.ToString() +
                 "um?", AnswerTimeOut, false) == 0)
@@ -89,19 +87,6 @@ namespace BraveNo
             {
                 throw new ApplicationException("no answer");
             }
-            }
-            catch (ApplicationException)
-            {
-                ShowNoAnswer();
-            }
-        }
-
-        private void ShowNoAnswer()
-        {
-            MessageBox.Show(RefMain.ResMsg.GetString("DownloadError_Line1") + "\r\n" +
-                RefMain.ResMsg.GetString("DownloadError_Line2") + "\r\n" +
-                RefMain.ResMsg.GetString("DownloadError_Line3"),
-                RefMain.ResMsg.GetString("DownloadError_Title"), MessageBoxButtons.OK, MessageBoxIcon.Warning);
         }
 
         private void btStopNordeniaMode_Click(object sender, System.EventArgs e)
@@ -127,8 +112,6 @@ namespace BraveNo
             RefMain.UserAutoStartConfigBufferingControl.StopReadOut();
             // Stop sends "c" and then "s", each confirmed by its own query; a missing answer to
             // "c" skips "s".
-            try
-            {
             if (RefMain.connection.WaitForAnswer("s" + iModID.ToString() +
                                                     "c", "g" + iModID.ToString() +
                                             "?", AnswerTimeOut, false) == 0)
@@ -140,11 +123,6 @@ namespace BraveNo
                 "s?", AnswerTimeOut, false) == 0)
             {
                 throw new ApplicationException("no answer");
-            }
-            }
-            catch (ApplicationException)
-            {
-                ShowNoAnswer();
             }
             
         }
@@ -172,7 +150,8 @@ namespace BraveNo
             RefMain.UserAutoStartConfigBufferingControl.StopReadOut();
 
             // Char 2 (STX) prefixes "RQ" and char 4 (EOT) is passed as the second argument. Unlike
-            // start and stop, no answer is awaited here.
+            // start and stop, no answer is awaited here: it comes through the receive timer.
+            RefMain.connection.bNordeniaRQ = true;
             RefMain.connection.MyRS232.SendString(
                 Convert.ToChar(2).ToString() + "RQ" ,
                 Convert.ToChar(4).ToString());

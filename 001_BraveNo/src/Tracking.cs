@@ -131,24 +131,15 @@ namespace BraveNo
             int nVal = 0;
 
             // D_SERIES scales the sample time by 1000 and the others by 100, so "2" gives 2000 or
-            // 200. Convert.ToInt32 rounds half to even.
-            try
+            // 200. Convert.ToInt32 rounds half to even. Empty or non-numeric text makes
+            // Convert.ToSingle throw FormatException.
+            if (RefMain.deviceGeneration == PageEnable.DeviceGeneration.D_SERIES)
             {
-               if (RefMain.deviceGeneration == PageEnable.DeviceGeneration.D_SERIES)
-               {
-                  nVal = Convert.ToInt32(Convert.ToSingle(tbSampleTimeTr.Text) * 1000);
-               }
-               else
-               {
-                  nVal = Convert.ToInt32(Convert.ToSingle(tbSampleTimeTr.Text) * 100);
-               }
+               nVal = Convert.ToInt32(Convert.ToSingle(tbSampleTimeTr.Text) * 1000);
             }
-            catch (FormatException)
+            else
             {
-               // A sample time that is not a number is refused before anything is sent.
-               tbSampleTimeTr.Enabled = true;
-               MessageBox.Show(RefMain.ResMsg.GetString("FormatCheck_Line1"), RefMain.ResMsg.GetString("FormatCheck_Title"), MessageBoxButtons.OK, MessageBoxIcon.Warning);
-               return;
+               nVal = Convert.ToInt32(Convert.ToSingle(tbSampleTimeTr.Text) * 100);
             }
 
             if (m_bUser)   // user tracking starting

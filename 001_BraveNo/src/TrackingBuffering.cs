@@ -130,10 +130,10 @@ namespace BraveNo
 
          if (m_bUser)   // user tracking buffering starting
          {
-            // Sends for example "s3uf+200" and queries "s3uf?". Here result 2 alone aborts, while
+            // Sends for example "s3uf+200" and expects "g3uf?". Here result 2 alone aborts, while
             // tracking also requires device error 212.
             if (RefMain.connection.WaitForAnswer("s" + nModuleID.ToString() + "uf+" + nVal.ToString(),
-                "s" + nModuleID.ToString() + "uf?", AnswerTimeOut, true) == 2)
+                "g" + nModuleID.ToString() + "uf?", AnswerTimeOut, true) == 2)
             {
                // On failure the idle state comes back and the readout control is put on hold.
                tbSampleTimeTrBuf.Enabled = true;
@@ -164,7 +164,7 @@ namespace BraveNo
          else     // single sensor tracking buffering starting
          {
             if (RefMain.connection.WaitForAnswer("s" + nModuleID.ToString() + "f+" + nVal.ToString(),
-                "s" + nModuleID.ToString() + "f?", AnswerTimeOut, true) == 2)
+                "g" + nModuleID.ToString() + "f?", AnswerTimeOut, true) == 2)
             {
                tbSampleTimeTrBuf.Enabled = true;
                lbAsFastAsPossible.Enabled = true;

@@ -3861,8 +3861,8 @@ static void Main(string[] args)
                 }
                 // Limits are sent in tenths with their sign taken out into its own character.
                 // Example: -5 gives "-" followed by "00000050".
-                int DMin = (int)(BinReader.ReadSingle() * 10.0);
-                int DMax = (int)(BinReader.ReadSingle() * 10.0);
+                int DMin = Convert.ToInt32(BinReader.ReadSingle() * 10.0);
+                int DMax = Convert.ToInt32(BinReader.ReadSingle() * 10.0);
                 string strDcoff = "+";
                 string strDcGain = "+";
                 if (DMin < 0)

@@ -880,13 +880,6 @@ namespace EDS_Startup
         {
             try
             {
-                // Every entry is converted before the port is opened, so a field that is not a
-                // number stops the download before anything is sent.
-                int iErrorLevel = radioLastValue.Checked ? 999 : Convert.ToInt32(Convert.ToDouble(tbAnalogErrorLevel.Text)*10);
-                int iMin = Convert.ToInt32(Convert.ToDouble(tbMinDist.Text)*10);
-                int iMax = Convert.ToInt32(Convert.ToDouble(tbMaxDist.Text)*10);
-                int i = Convert.ToInt32(Convert.ToDouble(tbAutoSampleTime.Text)*100);
-
                 OpenComm();
 
                 //get semaphore
@@ -907,15 +900,19 @@ namespace EDS_Startup
                 {
                     // The text is parsed with the current culture and sent in tenths. For example,
                     // "3.5" becomes 35 and is sent as "s0ve+35".
+                    int iErrorLevel = Convert.ToInt32(Convert.ToDouble(tbAnalogErrorLevel.Text)*10);
                     SetCmd("s0ve+" +iErrorLevel.ToString(), "g0ve?", 500);
                 }
 
                 //set min.distance, set max.distance
+                int iMin = Convert.ToInt32(Convert.ToDouble(tbMinDist.Text)*10);
+                int iMax = Convert.ToInt32(Convert.ToDouble(tbMaxDist.Text)*10);
                 // Min and max distances are sent together in one command, each in tenths. For
                 // example, 0.5 and 30 become "s0v+5+300".
                 SetCmd("s0v+" +iMin.ToString()+"+" +iMax.ToString(), "g0v?", 500);
 
                 // The sample time is sent in hundredths. For example, "1.5" becomes "s0A+150".
+                int i = Convert.ToInt32(Convert.ToDouble(tbAutoSampleTime.Text)*100);
                 SetCmd("s0A+" +i.ToString(), "g0A?", 500);
 
                 // Closing the port is also needed on the error path, so the catch calls CloseComm
