@@ -170,7 +170,7 @@ namespace Tests
 				FWDownload page = main.Form.formFwDownload.fwDownload;
 				main.Form.formFwDownload.Actualize();
 				System.Collections.Generic.List<string> seen = Answering(() => Click(page, "buttonModule_Click"), dialog => ChooseFile(dialog, file));
-				Assert.Equal(new[] { "Open", "Start dwnld" }, seen);
+				Assert.Equal(new[] { "Open", "Firmware download starts" }, seen);
 				Assert.Equal(PageEnable.DeviceGeneration.D_SERIES, main.Form.deviceGeneration);
 				Assert.True(main.Connection.IsConnected());
 				File.Delete(file);
@@ -198,7 +198,7 @@ namespace Tests
 				FWDownload page = main.Form.formFwDownload.fwDownload;
 				main.Form.formFwDownload.Actualize();
 				System.Collections.Generic.List<string> seen = Answering(() => Click(page, "btDownloadIF_Click"), dialog => ChooseFile(dialog, file));
-				Assert.Equal(new[] { "Open", "Start dwnld" }, seen);
+				Assert.Equal(new[] { "Open", "Firmware download starts" }, seen);
 				Assert.Equal(PageEnable.DeviceGeneration.D_SERIES, main.Form.deviceGeneration);
 				Assert.True(main.Connection.IsConnected());
 				File.Delete(file);
@@ -226,7 +226,7 @@ namespace Tests
 				FWDownload page = main.Form.formFwDownload.fwDownload;
 				main.Form.formFwDownload.Actualize();
 				System.Collections.Generic.List<string> seen = Answering(() => Click(page, "btDownloadIF_Click"), dialog => ChooseFile(dialog, file));
-				Assert.Equal(new[] { "Open", "Start dwnld" }, seen);
+				Assert.Equal(new[] { "Open", "Firmware download starts" }, seen);
 				Assert.Equal(PageEnable.DeviceGeneration.CALROREX_C, main.Form.deviceGeneration);
 				File.Delete(file);
 			}
@@ -253,7 +253,7 @@ namespace Tests
 				FWDownload page = main.Form.formFwDownload.fwDownload;
 				main.Form.formFwDownload.Actualize();
 				System.Collections.Generic.List<string> seen = Answering(() => Click(page, button), dialog => ChooseFile(dialog, file));
-				Assert.Equal(new[] { "Open", "Start dwnld" }, seen);
+				Assert.Equal(new[] { "Open", "Firmware download starts" }, seen);
 				Assert.Equal(generation, main.Form.deviceGeneration.ToString());
 				Assert.True(main.Connection.IsConnected());
 				File.Delete(file);
@@ -303,7 +303,7 @@ namespace Tests
 				main.Form.formFwDownload.Actualize();
 				System.Collections.Generic.List<string> seen = Answering(() => Click(page, "btDownloadIndustrialEthernet_Click"), dialog => ChooseFile(dialog, file));
 				Assert.True(main.Form.formFwDownload.IsDisposed);
-				Assert.Equal(new[] { "Open", "Start dwnld", "Instruction", "Instruction" }, seen);
+				Assert.Equal(new[] { "Open", "Firmware download starts", "Instruction", "Instruction" }, seen);
 				File.Delete(file);
 			}
 		}
