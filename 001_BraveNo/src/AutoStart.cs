@@ -362,8 +362,8 @@ namespace BraveNo
 				// All buffered and tracking readouts are stopped before the stop command so no
 				// readout keeps polling the device while the new settings are sent.
 				RefMain.UserTrackingBuffering.trackingbufferingControl.StopReadOut();
-				MyBufferingControl.StopReadOut();
-				(m_bUser ? RefMain.AutoStartConfigBufferingControl : RefMain.UserAutoStartConfigBufferingControl).StopReadOut();
+				RefMain.AutoStartConfigBufferingControl.StopReadOut();
+				RefMain.UserAutoStartConfigBufferingControl.StopReadOut();
 
                 // The stop command must be answered before any state flag is cleared. A zero
                 // result means no reply arrived within AnswerTimeOut, and the flags then keep
