@@ -160,6 +160,14 @@ namespace Tests
 			return file;
 		}
 
+		/// <summary>Clicks a download button of the Firmware download page and chooses the file; gives the titles of the boxes shown.</summary>
+		static System.Collections.Generic.List<string> Download(MainWindow main, string button, string file)
+		{
+			FWDownload page = main.Form.formFwDownload.fwDownload;
+			main.Form.formFwDownload.Actualize();
+			return Answering(() => Click(page, button), dialog => ChooseFile(dialog, file));
+		}
+
 		[Fact]
 		public void ModuleFirmwareOfADSeriesRunsToItsEndAndTheDeviceIsCheckedAgain()
 		{
@@ -167,9 +175,7 @@ namespace Tests
 			{
 				Assert.True(main.Connection.CheckConnection());
 				string file = Image("module.dlm", 4000);
-				FWDownload page = main.Form.formFwDownload.fwDownload;
-				main.Form.formFwDownload.Actualize();
-				System.Collections.Generic.List<string> seen = Answering(() => Click(page, "buttonModule_Click"), dialog => ChooseFile(dialog, file));
+				System.Collections.Generic.List<string> seen = Download(main, "buttonModule_Click", file);
 				Assert.Equal(new[] { "Open", "Firmware download starts" }, seen);
 				Assert.Equal(PageEnable.DeviceGeneration.D_SERIES, main.Form.deviceGeneration);
 				Assert.True(main.Connection.IsConnected());
@@ -195,9 +201,7 @@ namespace Tests
 				data[100] = 3;
 				string file = Path.GetFullPath("interface.eds");
 				File.WriteAllBytes(file, data);
-				FWDownload page = main.Form.formFwDownload.fwDownload;
-				main.Form.formFwDownload.Actualize();
-				System.Collections.Generic.List<string> seen = Answering(() => Click(page, "btDownloadIF_Click"), dialog => ChooseFile(dialog, file));
+				System.Collections.Generic.List<string> seen = Download(main, "btDownloadIF_Click", file);
 				Assert.Equal(new[] { "Open", "Firmware download starts" }, seen);
 				Assert.Equal(PageEnable.DeviceGeneration.D_SERIES, main.Form.deviceGeneration);
 				Assert.True(main.Connection.IsConnected());
@@ -223,9 +227,7 @@ namespace Tests
 				data[256] = 3;
 				string file = Path.GetFullPath("interface.calrorex");
 				File.WriteAllBytes(file, data);
-				FWDownload page = main.Form.formFwDownload.fwDownload;
-				main.Form.formFwDownload.Actualize();
-				System.Collections.Generic.List<string> seen = Answering(() => Click(page, "btDownloadIF_Click"), dialog => ChooseFile(dialog, file));
+				System.Collections.Generic.List<string> seen = Download(main, "btDownloadIF_Click", file);
 				Assert.Equal(new[] { "Open", "Firmware download starts" }, seen);
 				Assert.Equal(PageEnable.DeviceGeneration.CALROREX_C, main.Form.deviceGeneration);
 				File.Delete(file);
@@ -250,9 +252,7 @@ namespace Tests
 				data[data.Length - 1] = (byte)sum;
 				string file = Path.GetFullPath("r8c.lsm");
 				File.WriteAllBytes(file, data);
-				FWDownload page = main.Form.formFwDownload.fwDownload;
-				main.Form.formFwDownload.Actualize();
-				System.Collections.Generic.List<string> seen = Answering(() => Click(page, button), dialog => ChooseFile(dialog, file));
+				System.Collections.Generic.List<string> seen = Download(main, button, file);
 				Assert.Equal(new[] { "Open", "Firmware download starts" }, seen);
 				Assert.Equal(generation, main.Form.deviceGeneration.ToString());
 				Assert.True(main.Connection.IsConnected());
@@ -267,9 +267,7 @@ namespace Tests
 			{
 				Assert.True(main.Connection.CheckConnection());
 				string file = Image("module.dlm", 4000);
-				FWDownload page = main.Form.formFwDownload.fwDownload;
-				main.Form.formFwDownload.Actualize();
-				System.Collections.Generic.List<string> seen = Answering(() => Click(page, "buttonModule_Click"), dialog => ChooseFile(dialog, file));
+				System.Collections.Generic.List<string> seen = Download(main, "buttonModule_Click", file);
 				Assert.Contains("Download error", seen);
 				File.Delete(file);
 			}
@@ -282,9 +280,7 @@ namespace Tests
 			{
 				Assert.True(main.Connection.CheckConnection());
 				string file = Image("short.dlm", 100);
-				FWDownload page = main.Form.formFwDownload.fwDownload;
-				main.Form.formFwDownload.Actualize();
-				System.Collections.Generic.List<string> seen = Answering(() => Click(page, "buttonModule_Click"), dialog => ChooseFile(dialog, file));
+				System.Collections.Generic.List<string> seen = Download(main, "buttonModule_Click", file);
 				Assert.Contains("Flash file error", seen);
 				Assert.Equal(PageEnable.DeviceGeneration.D_SERIES, main.Form.deviceGeneration);
 				File.Delete(file);
@@ -299,9 +295,7 @@ namespace Tests
 				Assert.True(main.Connection.CheckConnection());
 				// 27 blocks of 76 bytes and one byte more: the last block is a single byte.
 				string file = Image("adapter.PN", 76 * 27 + 1);
-				FWDownload page = main.Form.formFwDownload.fwDownload;
-				main.Form.formFwDownload.Actualize();
-				System.Collections.Generic.List<string> seen = Answering(() => Click(page, "btDownloadIndustrialEthernet_Click"), dialog => ChooseFile(dialog, file));
+				System.Collections.Generic.List<string> seen = Download(main, "btDownloadIndustrialEthernet_Click", file);
 				Assert.True(main.Form.formFwDownload.IsDisposed);
 				Assert.Equal(new[] { "Open", "Firmware download starts", "Instruction", "Instruction" }, seen);
 				File.Delete(file);
