@@ -64,7 +64,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void FilterDownloadsAndRefusesSuppressionWithoutLength()
+		public void FilterDownloadsAndRefusesSettingsThatBreakItsRule()
 		{
 			using (MainWindow main = Connected("D_SERIES"))
 			{
@@ -74,7 +74,7 @@ namespace Tests
 				Assert.Equal(2, Field<Filter>(main.Form, "filter").GetFilterSpikeSuppr());
 				Assert.Equal(3, Field<Filter>(main.Form, "filter").GetFilterErrorSuppr());
 
-				Field<Filter>(main.Form, "filter").SetFilter(0, 4, 4);
+				Field<Filter>(main.Form, "filter").SetFilter(10, 2, 1);
 				Assert.Single(Answering(() => Click(Field<Filter>(main.Form, "filter"), "btDownloadFilter_Click")));
 				Assert.Equal("+20+02+03", Stored(main, "fi"));
 			}
@@ -88,6 +88,22 @@ namespace Tests
 				Field<Filter>(main.Form, "filter").SetFilter(20, 2, 3);
 				Answering(() => Click(Field<Filter>(main.Form, "filter"), "btDownloadFilter_Click"));
 				Assert.False(main.Form.bFilterActive);
+			}
+			// No version answer after the refused filter: a download error, the tabs usable again.
+			using (MainWindow main = Connected("D_SERIES", "--version 00120450 --refuse sv"))
+			{
+				Field<Filter>(main.Form, "filter").SetFilter(20, 2, 3);
+				Assert.Equal(new[] { "Download error" }, Answering(() => Click(Field<Filter>(main.Form, "filter"), "btDownloadFilter_Click")));
+				Assert.True(main.Form.bFilterActive);
+				Assert.True(main.Form.tabMain.Enabled);
+			}
+			// A refused save is no success.
+			using (MainWindow main = Connected("D_SERIES", "--refuse s"))
+			{
+				Field<Control>(main.Form, "lbStatusLine").Text = "";
+				Field<Filter>(main.Form, "filter").SetFilter(20, 2, 3);
+				Click(Field<Filter>(main.Form, "filter"), "btDownloadFilter_Click");
+				Assert.Equal("", Field<Control>(main.Form, "lbStatusLine").Text);
 			}
 		}
 
@@ -108,6 +124,9 @@ namespace Tests
 				Field<TextBox>(main.Form.analog, "tbMaxDist").Text = "far";
 				Assert.Single(Answering(() => Click(main.Form.analog, "btDownloadAnalog_Click")));
 				Assert.Equal("+00001500+00025000", Stored(main, "v"));
+				Field<TextBox>(main.Form.analog, "tbMaxDist").Text = "1e12";
+				Assert.Single(Answering(() => Click(main.Form.analog, "btDownloadAnalog_Click")));
+				Assert.True(main.Form.tabMain.Enabled);
 			}
 		}
 
@@ -163,6 +182,13 @@ namespace Tests
 				Assert.Single(Answering(() => Field<TextBox>(main.Form.ssi, "tbSSIErrorDec").Text = "99999999"));
 				Assert.Equal("8388607", Field<TextBox>(main.Form.ssi, "tbSSIErrorDec").Text);
 			}
+			// Refused error value and no version answer: a download error, the tabs usable again.
+			using (MainWindow main = Connected("FLS_C", "--refuse SSIe,sv"))
+			{
+				main.Form.ssi.SetSSIConfig(1);
+				Assert.Equal(new[] { "Download error" }, Answering(() => Click(main.Form.ssi, "btDownloadSSI_Click")));
+				Assert.True(main.Form.tabMain.Enabled);
+			}
 		}
 
 		[Fact]
@@ -183,11 +209,25 @@ namespace Tests
 				Assert.Equal(-12.5f, main.Form.offsetGain.GetOffset());
 				Assert.Equal(3, main.Form.offsetGain.GetGainNum());
 				Assert.Equal(-4, main.Form.offsetGain.GetGainDen());
+				// A typed minus moves into the sign box; the other sign stays.
+				Field<TextBox>(main.Form.offsetGain, "tbGainNum").Text = "-5";
+				Assert.Equal(-5, main.Form.offsetGain.GetGainNum());
+				Assert.Equal(-4, main.Form.offsetGain.GetGainDen());
+				Field<TextBox>(main.Form.offsetGain, "tbGainDen").Text = "-6";
+				Assert.Equal(-5, main.Form.offsetGain.GetGainNum());
+				Assert.Equal(-6, main.Form.offsetGain.GetGainDen());
 
 				Click(main.Form.outputProtocol, "btGetMeas_Click");
 				main.Pump(400);
 				Assert.Equal("1", Field<TextBox>(main.Form.outputProtocol, "tbDigit4").Text);
 				Assert.Equal("5", Field<TextBox>(main.Form.outputProtocol, "tbDigit8").Text);
+				// More decimals than the present total, and a precision while no unit is chosen.
+				main.Form.outputProtocol.SetuoValue(123);
+				main.Form.outputProtocol.SetuoValue(149);
+				Assert.Equal(149, main.Form.outputProtocol.GetuoValue());
+				Field<ComboBox>(main.Form.outputProtocol, "cbUnit").SelectedIndex = -1;
+				main.Form.outputProtocol.SetMode(true);
+				main.Form.outputProtocol.SetPrec(0);
 			}
 		}
 
@@ -204,6 +244,14 @@ namespace Tests
 				main.Pump(400);
 				Assert.Equal("1", Field<TextBox>(page, "tbDigit4").Text);
 				Assert.Equal("5", Field<TextBox>(page, "tbDigit8").Text);
+				page.SetuoValue(123);
+				page.SetuoValue(149);
+				Assert.Equal(149, page.GetuoValue());
+				page.SetGain(3, -4);
+				Field<TextBox>(page, "tbGainNum").Text = "-5";
+				Field<TextBox>(page, "tbGainDen").Text = "-6";
+				Assert.Equal(-5, page.GetGainNum());
+				Assert.Equal(-6, page.GetGainDen());
 			}
 		}
 

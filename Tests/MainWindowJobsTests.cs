@@ -135,6 +135,16 @@ namespace Tests
 				Assert.Equal(5, main.Connection.ModuleID);
 				File.Delete(file);
 			}
+			// A D-Series takes the SSI of a format 2 file too, past its output protocol fields.
+			using (MainWindow main = Connected("D_SERIES"))
+			{
+				string file = Path.GetFullPath("format2.cfg");
+				WriteFormat2(file, 0, 0x13, 4321);
+				Answering(() => Click(main.Form, "dwnlFileToDevice_Click"), dialog => ChooseFile(dialog, file));
+				Assert.Equal("+19", Stored(main, "SSI"));
+				Assert.Equal("+4321", Stored(main, "SSIe"));
+				File.Delete(file);
+			}
 		}
 
 		/// <summary>Runs Main with the arguments; gives the main window's state and the other windows' titles.</summary>
@@ -219,6 +229,16 @@ namespace Tests
 				Answering(() => Click(main.Form, "dwnlFileToDevice_Click"), dialog => ChooseFile(dialog, file));
 				Assert.Equal("+00000007+00025000", Stored(main, "v"));
 				Assert.Equal("+20+02+03", Stored(main, "fi"));
+				File.Delete(file);
+			}
+			// A refused command ends the download and gives the file back.
+			using (MainWindow main = new MainWindow(17, "--generation D_SERIES --refuse uof"))
+			{
+				Assert.True(main.Connection.CheckConnection());
+				string file = Path.GetFullPath("download.cfg");
+				Call(main.Form, "WriteConfigFile", file);
+				Answering(() => Click(main.Form, "dwnlFileToDevice_Click"), dialog => ChooseFile(dialog, file));
+				File.WriteAllText(file, "written again");
 				File.Delete(file);
 			}
 		}

@@ -80,6 +80,15 @@ namespace Tests
 				string stopped = Shown(display);
 				main.Pump(500);
 				Assert.Equal(stopped, Shown(display));
+
+				// A sample time that is no number is refused where one is sent; the box stays usable.
+				TextBox sampleTime = Field<TextBox>(main.Form.tracking, "tbSampleTimeTr");
+				sampleTime.Text = "";
+				if (generation == "D_SERIES")
+				{
+					Assert.Single(Answering(() => Click(main.Form.tracking, "btStartTracking_Click")));
+					Assert.True(sampleTime.Enabled);
+				}
 			}
 		}
 
@@ -89,11 +98,28 @@ namespace Tests
 			using (MainWindow main = Connected("CALROREX_C"))
 			{
 				TrackingBuffering page = main.Form.trackingBuffering;
-				Field<TextBox>(page, "tbSampleTimeTrBuf").Text = "0.1";
-				Stopwatch start = Stopwatch.StartNew();
-				Click(page, "btStartTrackingBuffering_Click");
-				Assert.True(start.ElapsedMilliseconds < 1000, "the start waited for an answer the device never sends");
-				Assert.True(main.Form.bTrackingBufferingStarted);
+				Field<TextBox>(page, "tbSampleTimeTrBuf").Text = "1e12";
+				Assert.Single(Answering(() => Click(page, "btStartTrackingBuffering_Click")));
+				Assert.False(main.Form.bTrackingBufferingStarted);
+
+				// Under a culture with a decimal comma, 0,1 s is sent and read out as 0.1 s.
+				System.Globalization.CultureInfo culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+				System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+				try
+				{
+					Field<TextBox>(page, "tbSampleTimeTrBuf").Text = "0,1";
+					Stopwatch start = Stopwatch.StartNew();
+					Click(page, "btStartTrackingBuffering_Click");
+					Assert.True(start.ElapsedMilliseconds < 1000, "the start waited for an answer the device never sends");
+					Assert.True(main.Form.bTrackingBufferingStarted);
+					Assert.Equal(1, main.Connection.WaitForAnswer("s0f", "g0f+", 300, false));
+					Assert.Equal("10", main.Form.sMoreAnswer);
+					Field<TextBox>(page.trackingbufferingControl, "tbSampleTimeReadOut").Text = "0,2";
+					Click(page.trackingbufferingControl, "btStartSampledReadOut_Click");
+					Assert.Equal(200, Field<Timer>(page.trackingbufferingControl, "tmrSampledReadOut").Interval);
+					Click(page.trackingbufferingControl, "btStopSampledReadOut_Click");
+				}
+				finally { System.Threading.Thread.CurrentThread.CurrentCulture = culture; }
 				Click(page.trackingbufferingControl, "btManualReadOut_Click");
 				main.Pump(400);
 				Assert.Equal("1235.5", Shown(Field<MeasUnitControl>(page.trackingbufferingControl, "measUnitControl")));
@@ -187,6 +213,12 @@ namespace Tests
 				}
 				Click(main.Form.di, "btGetDI1_Click");
 				Assert.Equal("1", Field<TextBox>(main.Form.di, "tbDI1Value").Text);
+
+				Field<TextBox>(main.Form.di, "tbDI1SampleTime").Text = "";
+				main.Form.di.SetMode(4);
+				main.Form.di.UpdateDI1Check();
+				Assert.Single(Answering(() => Click(main.Form.di, "btDownloadDI1_Click")));
+				Assert.True(main.Form.tabMain.Enabled);
 			}
 		}
 

@@ -29,7 +29,7 @@ Identification, the rule Connection.Identify reads: the first two of the serial 
 name the generation (GENERATIONS below). LSM-3, LSM-C, LSM4 and ELM4 take bare commands: "c" -> "?",
 "N02N" -> "12<serial>", "g"/"sd" -> "gg+<8 digits>"/"gsd+<8 digits>", errors "@E<code>".
 Usage: device.py [--port N] [--generation NAME] [--id ID] [--distance D] [--serial N]
-                 [--version IIIIMMMM] [--errors C,C]
+                 [--version IIIIMMMM] [--errors C,C] [--refuse NAME,NAME]
 Programs that open the port run with LD_PRELOAD=stubs/ptyshim.so (see ptyshim.c).
 """
 import argparse
@@ -81,6 +81,7 @@ class Device:
         self.download = None      # "velaro" or "rte" while firmware bytes are expected
         self.generation = args.generation
         self.mute_download = args.mute_download
+        self.refuse = args.refuse.split(",")
 
     def reading(self):
         self.readings += 1
@@ -181,6 +182,8 @@ class Device:
         if not line.startswith(prefix):
             return self.error(reply, 203)
         cmd = line[len(prefix):]
+        if cmd.split("+")[0] in self.refuse:
+            return self.error(reply, 203)
         if cmd in ("c", "o"):
             if cmd == "c":
                 self.stop()
@@ -349,6 +352,7 @@ def main():
     parser.add_argument("--temperature", type=int, default=235, help="temperature in 1/10 degree C")
     parser.add_argument("--input", type=int, default=0, help="state of digital input DI1 (0 or 1)")
     parser.add_argument("--mute-download", action="store_true", help="leave dl, dlif and dlrte unanswered")
+    parser.add_argument("--refuse", default="", help="commands answered with @E203, e.g. s,sv")
     parser.add_argument("--errors", default="", help="error stack at start, newest first, e.g. 234,255")
     args = parser.parse_args()
     serve(Device(args), args.port)

@@ -178,6 +178,7 @@ namespace BraveNo
                         if (RefMain.connection.WaitForAnswer("s" + ModuleID.ToString() + "afi+1+" + RefMain.ConvertInt(this.GetDistanceJump(), 8), "g" + ModuleID.ToString() + "afi+1?", AnswerTimeOut, false) == 2)
                         {
                             MessageBox.Show(RefMain.ResMsg.GetString("DownloadError_Line1") + "\r\n" + RefMain.ResMsg.GetString("DownloadError_Line2") + "\r\n" + RefMain.ResMsg.GetString("DownloadError_Line3"), RefMain.ResMsg.GetString("DownloadError_Title"), MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                            return;
                         }
                     }
                     else
@@ -187,6 +188,7 @@ namespace BraveNo
                         if (RefMain.connection.WaitForAnswer("s" + ModuleID.ToString() + "afi+1+" + RefMain.ConvertInt(0, 8), "g" + ModuleID.ToString() + "afi+1?", AnswerTimeOut, false) == 2)
                         {
                             MessageBox.Show(RefMain.ResMsg.GetString("DownloadError_Line1") + "\r\n" + RefMain.ResMsg.GetString("DownloadError_Line2") + "\r\n" + RefMain.ResMsg.GetString("DownloadError_Line3"), RefMain.ResMsg.GetString("DownloadError_Title"), MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                            return;
                         }   
                     }
                     // Saves the settings on the device. A missing answer here throws, so the
@@ -198,8 +200,8 @@ namespace BraveNo
 
                     RefMain.lbStatusLine.Text = RefMain.ResMsg.GetString("Status_DownloadOk");
 
-                    // The button colour is reset even if the filter command above showed a
-                    // download error, because only the save step can stop the sequence.
+                    // Reached only when the filter command was not refused, so the button
+                    // stays gold after a download error.
                     this.ChangeDownloadColor(true);
                 }
                 catch (Exception)

@@ -426,6 +426,10 @@ namespace BraveNo
             {
                 MessageBox.Show(RefMain.ResMsg.GetString("FormatCheck_Line1"), RefMain.ResMsg.GetString("FormatCheck_Title"), MessageBoxButtons.OK, MessageBoxIcon.Warning);
             }
+            catch (OverflowException)
+            {
+                MessageBox.Show(RefMain.ResMsg.GetString("FormatCheck_Line1"), RefMain.ResMsg.GetString("FormatCheck_Title"), MessageBoxButtons.OK, MessageBoxIcon.Warning);
+            }
             catch (ApplicationException)
             {
                 MessageBox.Show(RefMain.ResMsg.GetString("DownloadError_Line1") + "\r\n" + RefMain.ResMsg.GetString("DownloadError_Line2") + "\r\n" + RefMain.ResMsg.GetString("DownloadError_Line3"), RefMain.ResMsg.GetString("DownloadError_Title"), MessageBoxButtons.OK, MessageBoxIcon.Warning);
@@ -435,7 +439,7 @@ namespace BraveNo
             this.ChangeDownloadColor(true);
 
             // Re-enables the tabs that were locked at the start of the download; this is only
-            // reached when the exception was one of the three types handled above.
+            // reached when the exception was one of the four types handled above.
             RefMain.tabMain.Enabled = true;
         }
 

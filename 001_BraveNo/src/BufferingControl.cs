@@ -117,8 +117,9 @@ namespace BraveNo
 		/// <returns>SampleTime</returns>
 		public float GetSampleTime()
 		{
-			// Throws FormatException on text that is not a number; callers catch it.
-			return System.Convert.ToSingle(tbSampleTimeReadOut.Text);
+			// Throws FormatException on text that is not a number; callers catch it. A comma or a
+			// dot is the decimal point, whatever the culture.
+			return System.Convert.ToSingle(tbSampleTimeReadOut.Text.Replace(",","."), System.Globalization.CultureInfo.InvariantCulture);
 		}
 
 		/// <summary>
@@ -335,6 +336,13 @@ namespace BraveNo
 													 MessageBoxButtons.OK,
 													 MessageBoxIcon.Warning);
 			}
+			catch (System.OverflowException)
+			{
+				System.Windows.Forms.MessageBox.Show(RefMain.ResMsg.GetString("SampleTimeCheck_Line1"),
+													 RefMain.ResMsg.GetString("SampleTimeCheck_Title"),
+													 MessageBoxButtons.OK,
+													 MessageBoxIcon.Warning);
+			}
 			catch (ArgumentOutOfRangeException)
 			{
 				System.Windows.Forms.MessageBox.Show(RefMain.ResMsg.GetString("SampleTimeCheck_Line1"),
@@ -387,7 +395,7 @@ namespace BraveNo
 					RefMain.connection.WriteComm("s" + iTemp.ToString() + "q", false);
 			}
 			else
-				tmrSampledReadOut.Enabled = false;
+				btStopSampledReadOut_Click(this, EventArgs.Empty);
 		}
 
 		private void btManualReadOut_Click(object sender, System.EventArgs e)

@@ -415,8 +415,8 @@ namespace BraveNo
                     {
                         // A sample time of 0.5 is sent as 500 here, so D_SERIES devices get the
                         // value scaled by 1000 and the others, below, by 100. Text that is empty
-                        // or does not parse makes Convert throw FormatException, which the
-                        // ApplicationException handler does not catch.
+                        // or does not parse makes Convert throw FormatException, which is shown
+                        // as an input error.
                         tSample = Convert.ToInt32((float)(Convert.ToSingle(this.tbDI1SampleTime.Text) * 1000f));
                     }
                     else
@@ -551,8 +551,20 @@ namespace BraveNo
                                 this.RefMain.ResMsg.GetString("DownloadError_Title"),
                                 MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
             }
+            catch (FormatException)
+            {
+                MessageBox.Show(this.RefMain.ResMsg.GetString("FormatCheck_Line1"),
+                                this.RefMain.ResMsg.GetString("FormatCheck_Title"),
+                                MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+            }
+            catch (OverflowException)
+            {
+                MessageBox.Show(this.RefMain.ResMsg.GetString("SampleTimeCheck_Line1"),
+                                this.RefMain.ResMsg.GetString("SampleTimeCheck_Title"),
+                                MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+            }
             // Reached after both success and a shown error, so the tab control is re-enabled on
-            // every handled path. An exception other than ApplicationException leaves it disabled.
+            // every handled path. An exception of another type leaves it disabled.
             this.RefMain.tabMain.Enabled = true;
         }
 

@@ -1085,6 +1085,10 @@ namespace BraveNo
 			{
 				MessageBox.Show(RefMain.ResMsg.GetString("FormatCheck_Line1"), RefMain.ResMsg.GetString("FormatCheck_Title"), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
 			}
+			catch(System.FormatException)
+			{
+				MessageBox.Show(RefMain.ResMsg.GetString("FormatCheck_Line1"), RefMain.ResMsg.GetString("FormatCheck_Title"), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+			}
 			catch(System.ApplicationException)
 			{
 				MessageBox.Show(RefMain.ResMsg.GetString("DownloadError_Line1") + "\r\n" + RefMain.ResMsg.GetString("DownloadError_Line2") + "\r\n" + RefMain.ResMsg.GetString("DownloadError_Line3"), RefMain.ResMsg.GetString("DownloadError_Title"), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);

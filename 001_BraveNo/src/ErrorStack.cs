@@ -99,6 +99,7 @@ namespace BraveNo
 				RefMain.trackingBuffering.trackingbufferingControl.StopReadOut();
 				RefMain.UserTrackingBuffering.trackingbufferingControl.StopReadOut();
 				RefMain.AutoStartConfigBufferingControl.StopReadOut();
+				RefMain.UserAutoStartConfigBufferingControl.StopReadOut();
 				
 				//reset Listview values to "---"
 				FillErrors("---");

@@ -510,6 +510,7 @@ namespace BraveNo
             // just testing, the user can abort and get back to the safe download mode
             if (openFileDiff.ShowDialog() != DialogResult.OK)
             {
+                openFileDiff.Dispose();
                 SetStatusText("File_Choice_Cancelled");
                 switch (RefMain.connection.FWDLMode)
                 {
@@ -545,6 +546,8 @@ namespace BraveNo
                 // check for a complete arry of data
                 if (iBytesRead < 2048)
                 {
+                    myStream.Close();
+                    openFileDiff.Dispose();
                     SetStatusText("Invalid_Flash_File");
                     SetStatusText("Invalid_Flash_File", "Flash_file_error", SEVERITY.Error);
                     throw new Exception("OfflineFWDL.");
@@ -554,6 +557,7 @@ namespace BraveNo
             }
             else
             {
+                openFileDiff.Dispose();
                 SetStatusText("File_Open_Error");
                 SetStatusText("File_Open_Error", "Flash_file_error", SEVERITY.Error);
                 throw new Exception("OfflineFWDL.");
@@ -612,10 +616,9 @@ namespace BraveNo
                     // gives 455 steps.
                     iProgressSteps = ((int)myFile.Length / iLSMBlockLen) + 1;
                 }
-                // The dialog is disposed only in this branch. The LSMD / LSM4 / ELM4 path returns
-                // without disposing of it.
-                openFileDiff.Dispose();
             }
+            // Disposed here for every file type, the LSMD / LSM4 / ELM4 path included.
+            openFileDiff.Dispose();
         }
         #endregion
         #region file checksum testing
@@ -1067,6 +1070,8 @@ namespace BraveNo
             }
             catch (System.Exception e)
             {
+                // The port is closed first, as in Download_R8C_File, so a retry can open it again.
+                FDL.ClosePort();
                 // ToString() carries the "System.Exception: " prefix and the stack trace. Only the
                 // text before the first ':' is kept as the key, so "FD_Err_104: ..." becomes
                 // "FD_Err_104". Every case below ends by throwing one of the dot-terminated keys
@@ -1256,6 +1261,8 @@ namespace BraveNo
             }
             catch (System.Exception e)
             {
+                // The port is closed first, as in Download_R8C_File, so a retry can open it again.
+                FDL.ClosePort();
                 // The CALROREX / D-Series mapping differs from the R8C mapping. Most device errors map
                 // to "Online" or "OnlineWait", which keep the tool in download mode so the user
                 // can retry. Only a timeout and a success (FD_Err_124) map to "Offline", and a
@@ -2026,13 +2033,14 @@ namespace BraveNo
                 // Device error texts ("ERROR:1001 ...", "@E400...") are kept whole here, because
                 // their own ':' is part of the key. Internally thrown texts such as "Timeout:",
                 // "Checksumme:" and "Cancelled:" are cut at their ':' to give "Timeout",
-                // "Checksumme" and "Cancelled". A message with neither ':' nor a device tag would
-                // give IndexOf -1, and Substring would throw.
+                // "Checksumme" and "Cancelled". A message with neither ':' nor a device tag is kept
+                // whole.
                 string sTimout = sTmp;
                 if ((sTmp.Contains("ERROR:") == false) && (sTmp.Contains("@E") == false))
                 {
                     int sTmpI = sTmp.IndexOf(':');
-                    sTimout = sTmp.Substring(0, sTmpI);
+                    if (sTmpI > 0)
+                        sTimout = sTmp.Substring(0, sTmpI);
                 }
                 // A device reply can span several lines. Only the first line is kept, and if it
                 // holds an '@' tag, exactly 5 characters from the '@' are taken. For example,

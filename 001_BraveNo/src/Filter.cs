@@ -146,9 +146,9 @@ namespace BraveNo
                     GlitchError = 0;
                 }
 
-                // The check reads the fields again and is not given the zeroed values. With a
-                // length of 0, nonzero suppression values fail here.
-                if (!CheckFilterParams())
+                // The check reads the fields again and is not given the zeroed values, so it is
+                // only made while the filter is on.
+                if (FilterLen != 0 && !CheckFilterParams())
                 {
                     if ((RefMain.BrandLabel == "Nordenia") || (RefMain.BrandLabel == "Jalrotra"))
                     {
@@ -217,6 +217,11 @@ namespace BraveNo
                     Answer = RefMain.connection.WaitForAnswer("s" + ModID.ToString() + "sv",
                         "g" + ModID.ToString() + "sv+",
                         AnswerTimeOut, false);
+                    // Without a version answer sMoreAnswer still holds an earlier reply.
+                    if (Answer != 1)
+                    {
+                        throw new ApplicationException("no answer");
+                    }
                     // The firmware version is read from sMoreAnswer after its first four
                     // characters. Below 500 the firmware has no filter, so the filter UI is
                     // disabled.
@@ -233,14 +238,14 @@ namespace BraveNo
                 }
 
                 // Den Filter auch in die Eeprom schreiben
-                if (RefMain.connection.WaitForAnswer("s" + ModID.ToString() + "s",
-                    "g" + ModID.ToString() + "s", AnswerTimeOut, false) == 0)
+                if ((Answer = RefMain.connection.WaitForAnswer("s" + ModID.ToString() + "s",
+                    "g" + ModID.ToString() + "s", AnswerTimeOut, false)) == 0)
                 {
                     // s-Meldung wurde nicht beantwortet!
                     throw new ApplicationException("no answer");
                 }
-                // Answer still holds the reply to the filter command at this point; the EEPROM
-                // reply was checked just above.
+                // Answer now holds the reply to the EEPROM save; a refusal (2) ends the download
+                // without the success status.
                 if (Answer == 0)
                 {
                     // s-Meldung wurde nicht beantwortet!

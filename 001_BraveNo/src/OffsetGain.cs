@@ -400,8 +400,8 @@ namespace BraveNo
 					iGainNum = -iGainNum;
 					cbGainNumPlusMinus.SelectedIndex = 1;
 					
-					// sets the corrected values
-					SetGain(iGainNum, iGainDen);
+					// sets the corrected values, the minus and the denominator's sign kept
+					SetGain(-iGainNum, GetGainDen());
 				}
 				// change the colors of the download button
 				ChangeDownloadColorGain(false);
@@ -428,8 +428,8 @@ namespace BraveNo
 				{
 					iGainDen = -iGainDen;
 					cbGainDenPlusMinus.SelectedIndex = 1;
-					// sets the corrected values
-					SetGain(iGainNum, iGainDen);
+					// sets the corrected values, the minus and the numerator's sign kept
+					SetGain(GetGainNum(), -iGainDen);
 				}
 				// A zero denominator is replaced by 1 so that UpdateGain and the module never
 				// receive a zero divisor; the assignment re-enters this handler with the corrected
@@ -545,6 +545,7 @@ namespace BraveNo
 				if(RefMain.connection.WaitForAnswer("s"+ModuleID.ToString()+"s", "g"+ModuleID.ToString()+"s", AnswerTimeOut, false)==0)
 					throw new System.ApplicationException("no answer");
 				RefMain.lbStatusLine.Text=RefMain.ResMsg.GetString("Status_DownloadOk");
+				ChangeDownloadColorGain(true);
 			}
 			catch(System.InvalidCastException)
 			{
@@ -561,7 +562,6 @@ namespace BraveNo
 		{
 			RefMain.tabMain.Enabled = false;		// No action while waiting for answer
 			DownloadGain();
-			ChangeDownloadColorGain(true);
 			RefMain.tabMain.Enabled = true;
 		}
 

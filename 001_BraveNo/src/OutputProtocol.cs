@@ -443,9 +443,10 @@ namespace BraveNo
 									
 			// In unit and precision mode the digits after the point come from the unit's decimals
 			// minus the precision step. For metres at the coarsest precision that is 4 - 4 = 0,
-			// and for mm at the finest it is 1. A value above the spinner's current maximum is
-			// left alone rather than raising an error.
-			if((bMode == true) && (DigitsAfterPoint <= (int)numUpDownDigitsAfterDecPt.Maximum))
+			// and for mm at the finest it is 1. A value outside the spinner's current range, such
+			// as a negative one while no unit is chosen, is left alone rather than raising an
+			// error.
+			if((bMode == true) && (DigitsAfterPoint <= (int)numUpDownDigitsAfterDecPt.Maximum) && (DigitsAfterPoint >= 0))
 			{
 				numUpDownDigitsAfterDecPt.Value = DigitsAfterPoint;
 			}
@@ -556,7 +557,7 @@ namespace BraveNo
 				
 		/// <summary>
 		/// Decodes the format from the device: 100 plus ten times the digits after the point plus
-		/// the total digits, so 194 means four after the point in nine in all. A hundreds digit of
+		/// the total digits, so 149 means four after the point in nine in all. A hundreds digit of
 		/// zero means the format is off, and so does exactly 200.
 		/// </summary>
 		public void SetuoValue(int iuoValue)
@@ -575,10 +576,10 @@ namespace BraveNo
 			{
 				cbOutputProtocol.Checked = true;
 				iuoValue = iuoValue % 100;
-				// Set the digits after the point before the total, since the total's handler
-				// lowers the maximum for the digits after the point to the current total.
-				numUpDownDigitsAfterDecPt.Value = (iuoValue / 10);
+				// Set the total before the digits after the point, since the total's handler
+				// sets the maximum for the digits after the point to the new total.
 				numUpDownTotalDigits.Value = (iuoValue % 10);
+				numUpDownDigitsAfterDecPt.Value = (iuoValue / 10);
 			}			
 		}
 		

@@ -247,7 +247,7 @@ namespace BraveNo
 				{
 					GainNum = - GainNum;
 					cbGainNumPlusMinus.SelectedIndex = 1;
-					SetGain(GainNum, GainDen);
+					SetGain(- GainNum, GetGainDen());
 				}
 			}
 			catch
@@ -274,7 +274,7 @@ namespace BraveNo
 				{
 					GainDen = - GainDen;
 					cbGainDenPlusMinus.SelectedIndex = 1;
-					SetGain(GainNum, GainDen);
+					SetGain(GetGainNum(), - GainDen);
 				}
 				if (GainDen == 0)
 				{
@@ -400,8 +400,9 @@ namespace BraveNo
 			}
 
 			// The computed count is only applied when it fits the current maximum, which
-			// UpdateTotalDigits keeps equal to the total digits.
-			if (rbUnitPrec.Checked && (iBase <= numUpDownDigitsAfterDecPt.Maximum))
+			// UpdateTotalDigits keeps equal to the total digits, and is not negative, as it is
+			// while no unit is chosen.
+			if (rbUnitPrec.Checked && (iBase <= numUpDownDigitsAfterDecPt.Maximum) && (iBase >= 0))
 			{
 				numUpDownDigitsAfterDecPt.Value = iBase;
 			}
@@ -532,11 +533,15 @@ namespace BraveNo
 		
 		/// <summary>
 		/// Inverse of GetuoValue. Any value below 100 turns off display and gain/offset. Values
-		/// 200, 300 and 301 only set their own checkbox and return. Every other value is read as
-		/// 1xy, so 149 sets 4 digits after the point and 9 total.
+		/// 200, 300 and 301 set their own checkbox, with the display and the other extended
+		/// output off, and return. Every other value is read as 1xy, so 149 sets 4 digits after
+		/// the point and 9 total.
 		/// </summary>
 		public void SetuoValue(int iuoValue)
 		{
+			// The extended outputs of an earlier value do not stay checked.
+			cbExtendedTemperature.Checked = false;
+			cbExtendedSpeed.Checked = false;
 			if (iuoValue/100 == 0)
 			{
 				cbDisplay.Checked = false;
@@ -545,6 +550,7 @@ namespace BraveNo
 			}
 			if (iuoValue == 200)
 			{
+				cbDisplay.Checked = false;
 				cbGainOffset.Checked = true;
 				return;
 			}
@@ -563,10 +569,11 @@ namespace BraveNo
 
 			cbDisplay.Checked = true;
 			// Drops the hundreds so the tens digit is the decimal places and the ones digit is the
-			// total. A ones digit of 0 is below the total-digits minimum of 1.
+			// total. A ones digit of 0 is below the total-digits minimum of 1. The total is set
+			// first, since its handler sets the maximum for the decimal places.
 			iuoValue = iuoValue % 100;
-			numUpDownDigitsAfterDecPt.Value = iuoValue/10;
 			numUpDownTotalDigits.Value = iuoValue % 10;
+			numUpDownDigitsAfterDecPt.Value = iuoValue/10;
 		}
 
 		/// <summary>

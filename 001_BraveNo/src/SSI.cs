@@ -94,11 +94,15 @@ namespace BraveNo
                     {
                         //AppFirmware Version old
                         lRetVal = RefMain.connection.WaitForAnswer("s" + id + "sv", "g" + id + "sv+", AnswerTimeOut, false);
+                        // Without a version answer sMoreAnswer still holds an earlier reply.
+                        if (lRetVal != 1)
+                        {
+                            throw new ApplicationException("no answer");
+                        }
 
                         // The answer after the first four characters is parsed as the firmware
                         // version. Below 500 the extended SSI options are not supported, so they
-                        // are reset and locked. A short or non-numeric answer throws an exception
-                        // that the ApplicationException handler does not catch.
+                        // are reset and locked.
                         if (Convert.ToInt32(RefMain.sMoreAnswer.Substring(4)) < 500)
                         {
                             NewSSIButtons(false);
@@ -123,6 +127,10 @@ namespace BraveNo
                     {
                         //AppFirmware Version old
                         lRetVal = RefMain.connection.WaitForAnswer("s" + id + "sv", "g" + id + "sv+", AnswerTimeOut, false);
+                        if (lRetVal != 1)
+                        {
+                            throw new ApplicationException("no answer");
+                        }
 
                         if (Convert.ToInt32(RefMain.sMoreAnswer.Substring(4)) < 500)
                         {

@@ -1,5 +1,6 @@
 using System;
 using System.ComponentModel;
+using System.Globalization;
 using System.Windows.Forms;
 
 
@@ -95,7 +96,7 @@ namespace BraveNo
             return;
          }
 
-         // Re-enabled only by btStopTracking_Click.
+         // Re-enabled by btStopTracking_Click, or when the start is refused.
          tbSampleTimeTr.Enabled = false;
          
          // CALROREX-A or LM3
@@ -131,15 +132,31 @@ namespace BraveNo
             int nVal = 0;
 
             // D_SERIES scales the sample time by 1000 and the others by 100, so "2" gives 2000 or
-            // 200. Convert.ToInt32 rounds half to even. Empty or non-numeric text makes
-            // Convert.ToSingle throw FormatException.
-            if (RefMain.deviceGeneration == PageEnable.DeviceGeneration.D_SERIES)
+            // 200. Convert.ToInt32 rounds half to even. The text holds a dot as its decimal point
+            // now, whatever the culture. Empty or non-numeric text, or a value too large, is
+            // refused with a message and the box is usable again.
+            try
             {
-               nVal = Convert.ToInt32(Convert.ToSingle(tbSampleTimeTr.Text) * 1000);
+               if (RefMain.deviceGeneration == PageEnable.DeviceGeneration.D_SERIES)
+               {
+                  nVal = Convert.ToInt32(Convert.ToSingle(tbSampleTimeTr.Text, CultureInfo.InvariantCulture) * 1000);
+               }
+               else
+               {
+                  nVal = Convert.ToInt32(Convert.ToSingle(tbSampleTimeTr.Text, CultureInfo.InvariantCulture) * 100);
+               }
             }
-            else
+            catch (FormatException)
             {
-               nVal = Convert.ToInt32(Convert.ToSingle(tbSampleTimeTr.Text) * 100);
+               tbSampleTimeTr.Enabled = true;
+               MessageBox.Show(RefMain.ResMsg.GetString("FormatCheck_Line1"), RefMain.ResMsg.GetString("FormatCheck_Title"), MessageBoxButtons.OK, MessageBoxIcon.Warning);
+               return;
+            }
+            catch (OverflowException)
+            {
+               tbSampleTimeTr.Enabled = true;
+               MessageBox.Show(RefMain.ResMsg.GetString("SampleTimeCheck_Line1"), RefMain.ResMsg.GetString("SampleTimeCheck_Title"), MessageBoxButtons.OK, MessageBoxIcon.Warning);
+               return;
             }
 
             if (m_bUser)   // user tracking starting
@@ -151,6 +168,7 @@ namespace BraveNo
                     RefMain.connection.GetPrevErrorCode() == 212)
                {
                   Enable(true);
+                  tbSampleTimeTr.Enabled = true;
                   return;
                }
 
@@ -170,6 +188,7 @@ namespace BraveNo
                    RefMain.connection.GetPrevErrorCode() == 212)
                {
                   Enable(true);
+                  tbSampleTimeTr.Enabled = true;
                   return;
                }
 

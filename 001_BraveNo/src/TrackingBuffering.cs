@@ -1,5 +1,6 @@
 using System;
 using System.ComponentModel;
+using System.Globalization;
 using System.Windows.Forms;
 
 namespace BraveNo
@@ -118,14 +119,28 @@ namespace BraveNo
 
          tbSampleTimeTrBuf.Text = tbSampleTimeTrBuf.Text.Replace(",", ".");
          // Same scaling as the tracking panel: D_SERIES times 1000, others times 100, so "2" gives
-         // 2000 or 200. Empty or non-numeric text throws FormatException.
-         if (RefMain.deviceGeneration == PageEnable.DeviceGeneration.D_SERIES)
+         // 2000 or 200. The dot is the decimal point whatever the culture. Empty or non-numeric
+         // text, or a value too large, is refused with a message.
+         try
          {
-            nVal = Convert.ToInt32(Convert.ToSingle(tbSampleTimeTrBuf.Text) * 1000);
+            if (RefMain.deviceGeneration == PageEnable.DeviceGeneration.D_SERIES)
+            {
+               nVal = Convert.ToInt32(Convert.ToSingle(tbSampleTimeTrBuf.Text, CultureInfo.InvariantCulture) * 1000);
+            }
+            else
+            {
+               nVal = Convert.ToInt32(Convert.ToSingle(tbSampleTimeTrBuf.Text, CultureInfo.InvariantCulture) * 100);
+            }
          }
-         else
+         catch (FormatException)
          {
-            nVal = Convert.ToInt32(Convert.ToSingle(tbSampleTimeTrBuf.Text) * 100);
+            MessageBox.Show(RefMain.ResMsg.GetString("FormatCheck_Line1"), RefMain.ResMsg.GetString("FormatCheck_Title"), MessageBoxButtons.OK, MessageBoxIcon.Warning);
+            return;
+         }
+         catch (OverflowException)
+         {
+            MessageBox.Show(RefMain.ResMsg.GetString("SampleTimeCheck_Line1"), RefMain.ResMsg.GetString("SampleTimeCheck_Title"), MessageBoxButtons.OK, MessageBoxIcon.Warning);
+            return;
          }
 
          if (m_bUser)   // user tracking buffering starting

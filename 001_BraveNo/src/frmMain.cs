@@ -387,7 +387,7 @@ namespace BraveNo
                 // 12345678) are older layouts. Any other first value means format 1, which has no
                 // marker.
                 int iFileFormat = 0;
-                FileToRead = new FileStream(FileName, FileMode.Open);
+                FileToRead = new FileStream(FileName, FileMode.Open, FileAccess.Read);
                 BinReader = new BinaryReader(FileToRead);
                 lbStatusLine.Text = ResMsg.GetString("Status_OK");
 
@@ -778,7 +778,7 @@ namespace BraveNo
                 BinWriter.Write((byte)iUDummy);
                 // A sample time box that does not hold a number makes Convert.ToSingle throw here.
                 // The file is then left cut short after the fields already written.
-                BinWriter.Write(Convert.ToSingle(tracking.tbSampleTimeTr.Text));
+                BinWriter.Write(Convert.ToSingle(tracking.tbSampleTimeTr.Text.Replace(",", "."), CultureInfo.InvariantCulture));
                 iUDummy = UserTracking.measUnitControl_Tracking.GetCheckUnit();
                 BinWriter.Write((byte)iUDummy);
 
@@ -794,11 +794,11 @@ namespace BraveNo
                 BinWriter.Write(UserAutoStart.cbAutoMode.Checked);
                 BinWriter.Write(UserAutoStartConfigBufferingControl.GetSampleTime());
 
-                BinWriter.Write(Convert.ToSingle(trackingBuffering.tbSampleTimeTrBuf.Text));
+                BinWriter.Write(Convert.ToSingle(trackingBuffering.tbSampleTimeTrBuf.Text.Replace(",", "."), CultureInfo.InvariantCulture));
                 BinWriter.Write(trackingBuffering.trackingbufferingControl.GetMeasUnitControl().GetCheckUnit());
                 BinWriter.Write(trackingBuffering.trackingbufferingControl.GetSampleTime());
 
-                BinWriter.Write(Convert.ToSingle(UserTrackingBuffering.tbSampleTimeTrBuf.Text));
+                BinWriter.Write(Convert.ToSingle(UserTrackingBuffering.tbSampleTimeTrBuf.Text.Replace(",", "."), CultureInfo.InvariantCulture));
                 BinWriter.Write(UserTrackingBuffering.trackingbufferingControl.GetMeasUnitControl().GetCheckUnit());
                 BinWriter.Write(UserTrackingBuffering.trackingbufferingControl.GetSampleTime());
 
@@ -861,6 +861,12 @@ namespace BraveNo
             }
 
             catch (System.InvalidCastException)
+            {
+                MessageBox.Show(ResMsg.GetString("FormatCheck_Line1"), ResMsg.GetString("FormatCheck_Title"), MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                if (FileToWrite != null) { FileToWrite.Close(); }
+                if (BinWriter != null) { BinWriter.Close(); }
+            }
+            catch (System.FormatException)
             {
                 MessageBox.Show(ResMsg.GetString("FormatCheck_Line1"), ResMsg.GetString("FormatCheck_Title"), MessageBoxButtons.OK, MessageBoxIcon.Warning);
                 if (FileToWrite != null) { FileToWrite.Close(); }
@@ -2395,9 +2401,11 @@ static void Main(string[] args)
                         ValueString = "0" + ValueString;
                     }
                 }
+                // The sign takes the place of a leading zero; a value with no zero to spare keeps
+                // all its digits.
                 if (ValueInt < 0)
                 {
-                    ValueString = "-" + ValueString.Remove(0, 1);
+                    ValueString = "-" + (ValueString[0] == '0' ? ValueString.Remove(0, 1) : ValueString);
                 }
             }
             catch (Exception ex)
@@ -3649,7 +3657,7 @@ static void Main(string[] args)
 				FileName = myOpenFileDialog.FileName;
 				myOpenFileDialog.Dispose();
 				if(FileName == "") { return; }
-				FileToRead = new FileStream(FileName, FileMode.Open);
+				FileToRead = new FileStream(FileName, FileMode.Open, FileAccess.Read);
 				BinReader = new BinaryReader(FileToRead);
 				
 				lbStatusLine.Text = ResMsg.GetString("Status_OK");
@@ -4226,6 +4234,16 @@ static void Main(string[] args)
                         }
                     }
                 }
+                else
+                {
+                    // A format 1 or 2 file holds no D-Series entries: its output protocol, mode,
+                    // precision and unit are passed over, as ReadConfigFile leaves the D-Series
+                    // page alone.
+                    BinReader.ReadInt32();
+                    BinReader.ReadBoolean();
+                    BinReader.ReadInt32();
+                    BinReader.ReadInt32();
+                }
 
                 // SSI and 422/485
                 int iSSI = 0;
@@ -4372,9 +4390,9 @@ static void Main(string[] args)
                 else
                 {
                     SetStatusText("dwnlFileToDevice_Click" + ex.Message, "Error", SEVERITY.Error);
-                    if (FileToRead != null) { FileToRead.Close(); }
-                    if (BinReader != null) { BinReader.Close(); }
                 }
+                if (FileToRead != null) { FileToRead.Close(); }
+                if (BinReader != null) { BinReader.Close(); }
             }
         }
 		#endregion
@@ -4590,8 +4608,9 @@ static void Main(string[] args)
 				formErrorStack.Show(this);
 				formErrorStack.BringToFront();
 			}
-			catch (Exception)
+			catch (Exception ex)
 			{
+				SetStatusText("mIErrorStack_Click: " + ex.Message, "Error", SEVERITY.Error);
 			}
 		}
 
@@ -4607,8 +4626,9 @@ static void Main(string[] args)
 				formFwDownload.Actualize();
 				formFwDownload.ShowDialog(this);
 			}
-			catch (Exception)
+			catch (Exception ex)
 			{
+				SetStatusText("mIFirmwareDownload_Click: " + ex.Message, "Error", SEVERITY.Error);
 			}
 		}
 
@@ -4624,8 +4644,9 @@ static void Main(string[] args)
 				formGeneralCmds.ShowDialog(this);
 				formGeneralCmds.BringToFront();
 			}
-			catch (Exception)
+			catch (Exception ex)
 			{
+				SetStatusText("mIGeneralCmds_Click: " + ex.Message, "Error", SEVERITY.Error);
 			}
 		}
 
@@ -4683,8 +4704,9 @@ static void Main(string[] args)
 				// The location is set again after Show.
 				formServiceFlow.Location = new System.Drawing.Point(iX, iY);
 			}
-			catch (Exception)
+			catch (Exception ex)
 			{
+				SetStatusText("mIServiceFlow_Click: " + ex.Message, "Error", SEVERITY.Error);
 			}
 		}
 
@@ -4711,8 +4733,9 @@ static void Main(string[] args)
 				formManCmdInp.ShowDialog(this);
 				formManCmdInp.BringToFront();
 			}
-			catch (Exception)
+			catch (Exception ex)
 			{
+				SetStatusText("miManCmdInp_Click: " + ex.Message, "Error", SEVERITY.Error);
 			}
 		}
 
