@@ -60,6 +60,7 @@ namespace Tests
 			Click(form, "btLoadDevice_Click");
 			Assert.True(Field<RadioButton>(form, "rbMinLevel0").Checked);
 			Assert.True(Field<RadioButton>(form, "radioLastValue").Checked);
+			Assert.False(Field<TextBox>(form, "tbAnalogErrorLevel").Enabled);
 			Assert.Equal("1.5", Text("tbMinDist"));
 			Assert.Equal("12", Text("tbMaxDist"));
 			Assert.Equal("2.5", Text("tbAutoSampleTime"));

@@ -307,7 +307,7 @@ namespace EDS_Startup
             MyRS232.GetString(out sRet, "\r\n");
 
             //Test validity of response
-            if(iCnt <= iTimeout_ms)
+            if(iCnt < iTimeout_ms)
             {
                 //Firstly, check aswer
                 InsertStringToTrace(sRet);
@@ -349,7 +349,7 @@ namespace EDS_Startup
             MyRS232.GetString(out sRet, "\r\n");
 
             //Test validity of response
-            if(iCnt <= iTimeout_ms)
+            if(iCnt < iTimeout_ms)
             {
                 InsertStringToTrace(sRet);
                 //First change answer-ID because of EDS special meaning
@@ -941,7 +941,8 @@ namespace EDS_Startup
             rbMinLevel4.Enabled = bEnable;
             radioLastValue.Enabled = bEnable;
             radioReplaceValue.Enabled = bEnable;
-            tbAnalogErrorLevel.Enabled = bEnable;
+            // The level stays locked while the last value is kept.
+            tbAnalogErrorLevel.Enabled = bEnable && !radioLastValue.Checked;
             tbMinDist.Enabled = bEnable;
             tbMaxDist.Enabled = bEnable;
             tbAutoSampleTime.Enabled = bEnable;
@@ -1244,9 +1245,10 @@ namespace EDS_Startup
 
         private bool ReadConfigFile(string FileName)
         {
+            System.IO.FileStream fs = null;
             try
             {
-                System.IO.FileStream fs = new System.IO.FileStream(FileName, FileMode.Open);
+                fs = new System.IO.FileStream(FileName, FileMode.Open, FileAccess.Read);
                 System.IO.BinaryReader sr = new System.IO.BinaryReader(fs);
 
                 statusBar.Text = ResMsg.GetString("READING_FILE");
@@ -1306,6 +1308,8 @@ namespace EDS_Startup
             } 
             catch(Exception)
             {
+                if(fs != null)
+                    fs.Close();
                 statusBar.Text = ResMsg.GetString("ERROR_FILE_READ");
                 return false;
             }
@@ -1316,6 +1320,7 @@ namespace EDS_Startup
 
         private bool WriteConfigFile(string FileName)
         {
+            System.IO.FileStream fs = null;
             try
             {
                 string sPath = System.Environment.GetFolderPath(System.Environment.SpecialFolder.Personal);
@@ -1339,7 +1344,7 @@ namespace EDS_Startup
                     Directory.CreateDirectory(sPath);
 
                 //Open file
-                System.IO.FileStream fs = new System.IO.FileStream(sFullName, FileMode.Create);
+                fs = new System.IO.FileStream(sFullName, FileMode.Create);
                 System.IO.BinaryWriter sw = new System.IO.BinaryWriter(fs);
 
                 //Write Header
@@ -1379,6 +1384,8 @@ namespace EDS_Startup
             }
             catch(Exception)
             {
+                if(fs != null)
+                    fs.Close();
                 statusBar.Text = ResMsg.GetString("ERROR_FILE_WRITE");
                 return false;
             }

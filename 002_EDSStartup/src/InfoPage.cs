@@ -37,9 +37,13 @@ namespace EDS_Startup
         }
         protected override void Dispose(bool disposing)
         {
-            // Both link labels are disposed on every call, including when disposing is false.
-            linkDormevo.Dispose();
-            lbLinkStartup.Dispose();			
+            // The link labels are window controls, so they are disposed only from Dispose(),
+            // never from the finalizer.
+            if (disposing)
+            {
+                linkDormevo.Dispose();
+                lbLinkStartup.Dispose();
+            }
 
             if (disposing && (components != null))
             {
