@@ -128,13 +128,12 @@ using System.IO;
             // resource string is not reported through the status text.
             string sFilter = RefMain.ResMsg.GetString("User_commands_files");   // "Files with user command defintions";
 
+            // Made before the try, so the catch can dispose of it too.
+            OpenFileDialog openFileDialog1 = new OpenFileDialog();
             // Any failure from the dialog or from loading the file is shown in the main status bar
             // instead of being thrown to the menu handler.
             try
             {
-                // Dispose is called only on the normal path; if LoadData throws, the dialog is
-                // left for the garbage collector.
-                OpenFileDialog openFileDialog1 = new OpenFileDialog();
                 openFileDialog1.Filter = sFilter + " (*.bin)|*.bin";
                 openFileDialog1.FilterIndex = 0;
                 // Opens in the user's personal documents folder under DistanceLaser, the same
@@ -162,6 +161,7 @@ using System.IO;
             }
             catch (Exception exc)
             {
+                openFileDialog1.Dispose();
                 // Report errors to user
                 RefMain.SetStatusText(@"menItLdUsrCmd_Click: " + exc.Message, "Error", SEVERITY.Error);
             }
@@ -178,13 +178,14 @@ using System.IO;
             // the load dialog.
             string sFilter = RefMain.ResMsg.GetString("User_commands_files");   // "Files with user command defintions";
 
+            // Made before the try, so the catch can dispose of it too.
+            SaveFileDialog saveFileDialog1 = new SaveFileDialog();
             // Write errors such as a missing folder or denied access end up in the status bar, not
             // as an unhandled exception.
             try
             {
                 // Suggests the same default file name and folder as the load dialog, so save and
                 // load round-trip without navigation.
-                SaveFileDialog saveFileDialog1 = new SaveFileDialog();
                 saveFileDialog1.Filter = sFilter + " (*.bin)|*.bin";
                 saveFileDialog1.FilterIndex = 0;
                 saveFileDialog1.InitialDirectory = Environment.GetFolderPath(System.Environment.SpecialFolder.Personal);
@@ -203,6 +204,7 @@ using System.IO;
             }
             catch (Exception exc)
             {
+                saveFileDialog1.Dispose();
                 // Report errors to user
                 RefMain.SetStatusText(@"menItSvUsrCmd_Click: " + exc.Message, "Error", SEVERITY.Error);
             }
