@@ -238,12 +238,8 @@ namespace BraveNo
                 }
 
                 // Den Filter auch in die Eeprom schreiben
-                if ((Answer = RefMain.connection.WaitForAnswer("s" + ModID.ToString() + "s",
-                    "g" + ModID.ToString() + "s", AnswerTimeOut, false)) == 0)
-                {
-                    // s-Meldung wurde nicht beantwortet!
-                    throw new ApplicationException("no answer");
-                }
+                Answer = RefMain.connection.WaitForAnswer("s" + ModID.ToString() + "s",
+                    "g" + ModID.ToString() + "s", AnswerTimeOut, false);
                 // Answer now holds the reply to the EEPROM save; a refusal (2) ends the download
                 // without the success status.
                 if (Answer == 0)
