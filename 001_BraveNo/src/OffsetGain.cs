@@ -397,11 +397,9 @@ namespace BraveNo
 				
 				if(iGainNum<0)
 				{
-					iGainNum = -iGainNum;
-					cbGainNumPlusMinus.SelectedIndex = 1;
-					
-					// sets the corrected values, the minus and the denominator's sign kept
-					SetGain(-iGainNum, GetGainDen());
+					// sets the corrected values: SetGain moves the minus into the sign box and
+					// keeps the denominator's sign
+					SetGain(iGainNum, GetGainDen());
 				}
 				// change the colors of the download button
 				ChangeDownloadColorGain(false);
@@ -426,10 +424,9 @@ namespace BraveNo
 				
 				if(iGainDen<0)
 				{
-					iGainDen = -iGainDen;
-					cbGainDenPlusMinus.SelectedIndex = 1;
-					// sets the corrected values, the minus and the numerator's sign kept
-					SetGain(GetGainNum(), -iGainDen);
+					// sets the corrected values: SetGain moves the minus into the sign box and
+					// keeps the numerator's sign
+					SetGain(GetGainNum(), iGainDen);
 				}
 				// A zero denominator is replaced by 1 so that UpdateGain and the module never
 				// receive a zero divisor; the assignment re-enters this handler with the corrected

@@ -245,9 +245,7 @@ namespace BraveNo
 				int GainDen = Convert.ToInt32(tbGainDen.Text);
 				if (GainNum < 0)
 				{
-					GainNum = - GainNum;
-					cbGainNumPlusMinus.SelectedIndex = 1;
-					SetGain(- GainNum, GetGainDen());
+					SetGain(GainNum, GetGainDen());
 				}
 			}
 			catch
@@ -272,9 +270,7 @@ namespace BraveNo
 				int GainDen = Convert.ToInt32(tbGainDen.Text);
 				if (GainDen < 0)
 				{
-					GainDen = - GainDen;
-					cbGainDenPlusMinus.SelectedIndex = 1;
-					SetGain(GetGainNum(), - GainDen);
+					SetGain(GetGainNum(), GainDen);
 				}
 				if (GainDen == 0)
 				{
