@@ -7,7 +7,7 @@ namespace Flash_Download
 	public class Flash_Download_Class
     {
 		#region private attributes
-		private Serial_IF.Serial_Class IPS = null;
+		private Serial_IF.Serial_Class RS232 = null;
 		private string ModulFwName;
 
 		private const Int32 iSizeOfBuf_CALROREX = 2048;
@@ -74,9 +74,9 @@ namespace Flash_Download
 		// ------------------------------------------------------------
 		public void SetSerialClassRef(ref Serial_IF.Serial_Class serial)
 		{
-            // Every download and port method dereferences IPS, so this must be called first or
+            // Every download and port method dereferences RS232, so this must be called first or
             // those calls throw.
-            this.IPS = serial;
+            this.RS232 = serial;
 		}
 
 		// ------------------------------------------------------------
@@ -89,7 +89,7 @@ namespace Flash_Download
 			// method returns false.
 			try
 			{
-				this.IPS.Open(iPort, iSpeed, bits, parity, Serial_IF.Serial_Class.Stop.One);
+				this.RS232.Open(iPort, iSpeed, bits, parity, Serial_IF.Serial_Class.Stop.One);
 				return true;
 			}
 			catch
@@ -106,7 +106,7 @@ namespace Flash_Download
 		{
 			try
 			{
-				this.IPS.Open(iPort, iSpeed, 8, Serial_IF.Serial_Class.Parity.None, Serial_IF.Serial_Class.Stop.One);
+				this.RS232.Open(iPort, iSpeed, 8, Serial_IF.Serial_Class.Parity.None, Serial_IF.Serial_Class.Stop.One);
 				return true;
 			}
 			catch
@@ -123,7 +123,7 @@ namespace Flash_Download
 		{
 			try
 			{
-				this.IPS.Open(IPAdr, iPort, iSpeed, bits, parity, Serial_IF.Serial_Class.Stop.One);
+				this.RS232.Open(IPAdr, iPort, iSpeed, bits, parity, Serial_IF.Serial_Class.Stop.One);
 				return true;
 			}
 			catch
@@ -141,7 +141,7 @@ namespace Flash_Download
 		{
 			try
 			{
-				this.IPS.Open(IPAdr, iPort, iSpeed, 8, Serial_IF.Serial_Class.Parity.None, Serial_IF.Serial_Class.Stop.One);
+				this.RS232.Open(IPAdr, iPort, iSpeed, 8, Serial_IF.Serial_Class.Parity.None, Serial_IF.Serial_Class.Stop.One);
 				return true;
 			}
 			catch
@@ -159,7 +159,7 @@ namespace Flash_Download
 		{
 			try
 			{
-				this.IPS.Close();
+				this.RS232.Close();
 			}
 			catch
 			{
@@ -296,7 +296,7 @@ namespace Flash_Download
                 Int32 index = 0;
                 Boolean eraseFlashingDone = false;
                 Boolean downloadDoneOk = false;
-                Boolean downloadDoneNotOk = false;
+                Boolean checkSumOk = false;
                 Boolean flashErased = false;
                 Boolean firstDownload = true;
                 Boolean deviceType = false;
@@ -313,7 +313,7 @@ namespace Flash_Download
                 Int32 file_SysPar = 0;
 
                 char c_low = (char)0;
-                uint crc16 = 0;
+                uint checkSum = 0;
 
                 string strSendBuffer = "";
                 string strDeviceName = "";
@@ -323,10 +323,10 @@ namespace Flash_Download
                 // The pauses around the flush let stale input arrive and be discarded before the
                 // 'd' handshake is sent.
                 System.Threading.Thread.Sleep(100); // wait 100 ms
-                IPS.ClearBuffer();
+                RS232.ClearBuffer();
                 System.Threading.Thread.Sleep(100); // wait 100 ms
 
-                this.IPS.SendString("d", "");
+                this.RS232.SendString("d", "");
                 // This allows 100 polls of 10 ms, about 1 s, for the echoed 'd'. Any other first
                 // character aborts the download at once.
                 passTimeout = 100;
@@ -334,7 +334,7 @@ namespace Flash_Download
                 {
                     string Temp1 = "";
                     System.Threading.Thread.Sleep(10);
-                    this.IPS.GetBufferContent(out Temp1);
+                    this.RS232.GetBufferContent(out Temp1);
                     if (Temp1.Length != 0)
                     {
                         if (Temp1[0] == 'd')
@@ -352,7 +352,7 @@ namespace Flash_Download
                     }
                     passTimeout--;
                 }
-                IPS.ClearBuffer();
+                RS232.ClearBuffer();
                 this.SetOverallProgress(20);
                 foreach (byte dataByte in buffer)
                 {
@@ -364,7 +364,7 @@ namespace Flash_Download
                     // the start handshake.
                     if ((index % iSizeOfBuf_CALROREX) == 0 && index != 0)
                     {
-                        downloadDoneNotOk = false;
+                        checkSumOk = false;
                         eraseFlashingDone = false;
                         downloadDoneOk = false;
                         // Once the flash has been erased, each block gets 400 polls of 10 ms,
@@ -379,11 +379,11 @@ namespace Flash_Download
                             passTimeout = 3000;
                         }
 
-                        strSendBuffer += ((char)(crc16 & 0xff)).ToString();
-                        strSendBuffer += ((char)((crc16 & 0xff00) >> 8)).ToString();
+                        strSendBuffer += ((char)(checkSum & 0xff)).ToString();
+                        strSendBuffer += ((char)((checkSum & 0xff00) >> 8)).ToString();
                         // The sum is cleared after it is appended, so each block carries only its
                         // own checksum.
-                        crc16 = 0;
+                        checkSum = 0;
                         // Only the first block carries the device header, e.g. "CALROREX-C IF SW
                         // 1.23 P 4.56". Its first 28 characters
                         // are kept and checked when the first reply arrives.
@@ -394,7 +394,7 @@ namespace Flash_Download
 
                         if (strSendBuffer.Length != 0)
                         {
-                            IPS.SendString((string)strSendBuffer, "");
+                            RS232.SendString(strSendBuffer, "");
 
                             Int32 state = 0;
                             Int32 exp_value = 0;
@@ -408,7 +408,7 @@ namespace Flash_Download
                                 }
                                 passTimeout--;
 
-                                IPS.GetBufferContent(out sTemp);
+                                RS232.GetBufferContent(out sTemp);
                                 // The raw reply is passed to the hook before it is parsed, so an
                                 // overriding class can log the protocol exchange.
                                 SetDebugInfo("1:" + sTemp);
@@ -426,7 +426,7 @@ namespace Flash_Download
                                             if (sTemp.Length < 6)
                                             {
                                                 System.Threading.Thread.Sleep(20);
-                                                IPS.GetBufferContent(out sTemp);
+                                                RS232.GetBufferContent(out sTemp);
                                                 SetDebugInfo("2:" + sTemp);
                                             }
                                             break;
@@ -452,8 +452,8 @@ namespace Flash_Download
                                         throw new System.Exception("FD_Err_102: Wrong start sequence");
 
                                     // decide the generation
-                                    file_Dev = ((int)((char)strDeviceName[9] - (char)'A')) + 1;
-                                    file_Dev = ((int)'P') | file_Dev;
+                                    file_Dev = (strDeviceName[9] - 'A') + 1;
+                                    file_Dev = 'P' | file_Dev;
 
                                     // Get Software Version and Param-Version
                                     file_Sw = ((strDeviceName[17] - '0') * 100) + ((strDeviceName[19] - '0') * 10) + (strDeviceName[20] - '0');
@@ -462,18 +462,18 @@ namespace Flash_Download
                                     // whole number against the digits the device sends after 'p'.
                                     file_SysPar = ((strDeviceName[24] - '0') * 100) + ((strDeviceName[26] - '0') * 10) + ((strDeviceName[27] - '0'));
 
-                                    string SubSw = ((float)file_Sw / 100.0).ToString("0.00");
+                                    string SubSw = (file_Sw / 100.0).ToString("0.00");
                                     string SubSysPar = file_SysPar.ToString();
                                     char SubDG = 'A';
                                     // send DG, FW, SysParam
-                                    SubDG = (char)((int)'A' + (file_Dev & 0x0f) - 1);
+                                    SubDG = (char)('A' + (file_Dev & 0x0f) - 1);
                                     this.SetVersionText("CALROREX/FLS-" + SubDG.ToString() + " IF SW " + SubSw + " P " + SubSysPar);
                                     DoEvents();
 
                                     // This reads one byte at offset 256 of the first block and
                                     // uses it as the progress maximum for the RAM copy phase. With
                                     // a single byte, the value is limited to 0 to 255.
-                                    int iLength = (int)strSendBuffer[256];
+                                    int iLength = strSendBuffer[256];
                                     this.SetOverallProgress(30);
                                     this.SetProgressMax(iLength);
                                     this.SetStatusText("Copy_RAM");
@@ -481,7 +481,7 @@ namespace Flash_Download
                                     this.SetProgressBar(0);
                                     firstDownload = false;
                                     downloadDoneOk = true;
-                                    IPS.ClearBuffer();
+                                    RS232.ClearBuffer();
                                     sTemp = "";
                                     flag = false;
                                 }
@@ -495,7 +495,7 @@ namespace Flash_Download
                                         {
                                             case 'e':
                                                 eraseFlashingDone = true;
-                                                IPS.ClearBuffer();
+                                                RS232.ClearBuffer();
                                                 break;
                                             case 't':
                                                 if (!flag)
@@ -505,14 +505,14 @@ namespace Flash_Download
                                                         this.ProgressBarStep();
                                                         DoEvents();
                                                     }
-                                                    IPS.ClearBuffer();
+                                                    RS232.ClearBuffer();
                                                 }
                                                 break;
                                             case 'd':
                                                 if (!eraseFlashingDone)
                                                 {
                                                     flag = true;
-                                                    IPS.ClearBuffer();
+                                                    RS232.ClearBuffer();
                                                     this.SetProgressBar(0);
                                                     this.SetProgressMax(-1);
                                                     this.SetOverallProgress(60);
@@ -525,7 +525,7 @@ namespace Flash_Download
                                             case 'f':
                                                 if (!eraseFlashingDone)
                                                 {
-                                                    IPS.ClearBuffer();
+                                                    RS232.ClearBuffer();
                                                     this.SetProgressBar(0);
                                                     this.SetProgressMax(20);
                                                     this.SetOverallProgress(40);
@@ -541,7 +541,7 @@ namespace Flash_Download
                                                     DoEvents();
                                                     downloadDoneOk = true;
                                                 }
-                                                IPS.ClearBuffer();
+                                                RS232.ClearBuffer();
                                                 break;
                                             case 'a':
                                                 if (!eraseFlashingDone)
@@ -551,13 +551,13 @@ namespace Flash_Download
                                                     // The current block still holds its appended
                                                     // checksum at this point, so the retransmission
                                                     // repeats it byte for byte.
-                                                    IPS.SendString((string)strSendBuffer, "");
+                                                    RS232.SendString(strSendBuffer, "");
                                                 }
-                                                IPS.ClearBuffer();
+                                                RS232.ClearBuffer();
                                                 break;
                                             case 'c':
                                                 this.SetOverallProgress(100);
-                                                downloadDoneNotOk = true;
+                                                checkSumOk = true;
                                                 break;
                                             case 'x':
                                                 this.SetOverallProgress(100);
@@ -567,7 +567,7 @@ namespace Flash_Download
                                                 // and 'x' without it means the checksum failed.
                                                 // Callers have to inspect the message to tell the
                                                 // two apart.
-                                                if (downloadDoneNotOk)
+                                                if (checkSumOk)
                                                 {
                                                     throw new System.Exception("FD_Err_124: Download successful, check sum ok.");
                                                 }
@@ -576,32 +576,32 @@ namespace Flash_Download
                                                     throw new System.Exception("FD_Err_125: Download done, check sum failed.");
                                                 }
                                             case 'v':
-                                                IPS.ClearBuffer();
+                                                RS232.ClearBuffer();
                                                 sTemp = "";
                                                 swVersion = true;
                                                 break;
                                             case 'g':
-                                                IPS.ClearBuffer();
+                                                RS232.ClearBuffer();
                                                 sTemp = "";
                                                 deviceType = true;
                                                 break;
                                             case 'p':
-                                                IPS.ClearBuffer();
+                                                RS232.ClearBuffer();
                                                 sTemp = "";
                                                 sysParamVersion = true;
                                                 break;
                                             case 'q':
-                                                IPS.ClearBuffer();
+                                                RS232.ClearBuffer();
                                                 sTemp = "";
                                                 // check generation
                                                 if (matched_Dev != file_Dev && matched_Dev != 255)
                                                 {
-                                                    IPS.SendString("c", "");
+                                                    RS232.SendString("c", "");
                                                     throw new System.Exception("FD_Err_103: Device generation does not match.");
                                                 }
                                                 if (matched_SysPar != file_SysPar && matched_SysPar != 255)
                                                 {
-                                                    IPS.SendString("c", "");
+                                                    RS232.SendString("c", "");
                                                     throw new System.Exception("FD_Err_104: System paramter version does not match.");
                                                 }
                                                 // An older file than the one on the device needs the
@@ -610,12 +610,12 @@ namespace Flash_Download
                                                 // is overridden.
                                                 if (matched_Sw != 65535 && file_Sw < matched_Sw && !AskUserForceDownload(matched_Sw, file_Sw))
                                                 {
-                                                    IPS.SendString("c", "");
+                                                    RS232.SendString("c", "");
                                                     throw new System.Exception("FD_Err_105: Invalid software version.");
                                                 }
                                                 else
                                                 {
-                                                    IPS.SendString("d", "");
+                                                    RS232.SendString("d", "");
                                                     this.SetStatusText("Erasing_Flash");
                                                 }
                                                 break;
@@ -682,7 +682,7 @@ namespace Flash_Download
                                                             default: throw new System.Exception("FD_Err_199: Error " + exp_value.ToString() + " occured."); //Flash-API (18) or Flash-API(28): Unknown Error
                                                         }
                                                     }
-                                                    IPS.ClearBuffer();
+                                                    RS232.ClearBuffer();
                                                 }
                                                 // After 'g', 'p' or 'v', the next five characters
                                                 // are counted and their decimal digits are folded
@@ -705,7 +705,7 @@ namespace Flash_Download
                                                     if (count_Dev == 5)
                                                     {
                                                         deviceType = false;
-                                                        IPS.SendString("d", "");
+                                                        RS232.SendString("d", "");
                                                         continue;
                                                     }
                                                 }
@@ -723,7 +723,7 @@ namespace Flash_Download
                                                     if (count_SysPar == 5)
                                                     {
                                                         sysParamVersion = false;
-                                                        IPS.SendString("d", "");
+                                                        RS232.SendString("d", "");
                                                         continue;
                                                     }
                                                 }
@@ -741,7 +741,7 @@ namespace Flash_Download
                                                     if (count_Sw == 5)
                                                     {
                                                         swVersion = false;
-                                                        IPS.SendString("d", "");
+                                                        RS232.SendString("d", "");
                                                     }
                                                 }
                                                 break;
@@ -750,7 +750,7 @@ namespace Flash_Download
                                 }
                             }
                             while (!downloadDoneOk);
-                            IPS.ClearBuffer();
+                            RS232.ClearBuffer();
                             strSendBuffer = "";
                         }
                     }
@@ -767,7 +767,7 @@ namespace Flash_Download
                         // carries across block boundaries, a block must have an even size for its
                         // words to stay aligned. Overflow above 16 bits is discarded when the low
                         // two bytes are sent.
-                        crc16 += (ushort)((dataByte << 8) | (ushort)c_low);
+                        checkSum += (ushort)((dataByte << 8) | c_low);
                     }
                     index++;
                 }
@@ -777,8 +777,8 @@ namespace Flash_Download
                 // Every exit, including the success messages, comes through here. The port is
                 // closed before rethrowing, so the caller has to reopen it before another
                 // download. Because of "throw (ex)", the stack trace starts at this point.
-                IPS.ClearBuffer();
-                IPS.Close();
+                RS232.ClearBuffer();
+                RS232.Close();
                 DoEvents();
                 throw (ex);
             }
@@ -799,7 +799,7 @@ namespace Flash_Download
             int j = lengthBuffer - 1;
             try
             {
-                IPS.ClearBuffer();
+                RS232.ClearBuffer();
                 this.SetProgressMax(lengthBuffer);
                 this.SetVersionText(ModulFwName);
                 this.SetStatusText("Download_Program_Data");   //"Downloading Program Data"
@@ -816,7 +816,7 @@ namespace Flash_Download
                     // Sending pauses 5 ms between packets. There is no per-packet acknowledgement,
                     // so the whole image is sent blind.
                     System.Threading.Thread.Sleep(5);
-                    IPS.SendString((string)strSend, "");
+                    RS232.SendString(strSend, "");
                     this.ProgressBarStep();
                     strSend = "";
                 } while (i <= j);
@@ -827,7 +827,7 @@ namespace Flash_Download
                 // The device's verdict is read only once, after a fixed 2 s wait. A reply that
                 // arrives in pieces or late will not match any of the exact strings below.
                 System.Threading.Thread.Sleep(2000);
-                IPS.GetBufferContent(out sTemp);
+                RS232.GetBufferContent(out sTemp);
                 this.SetProgressToMax();
                 this.SetOverallProgress(100);
                 DoEvents();
@@ -850,8 +850,8 @@ namespace Flash_Download
             }
             catch (System.Exception ex)
             {
-                IPS.ClearBuffer();
-                IPS.Close();
+                RS232.ClearBuffer();
+                RS232.Close();
                 DoEvents();
                 throw (ex);
             }
@@ -871,7 +871,7 @@ namespace Flash_Download
                 Int32 index = 0;
                 Boolean eraseFlashingDone = false;
                 Boolean downloadDoneOk = false;
-                Boolean downloadDoneNotOk = false;
+                Boolean checkSumOk = false;
                 Boolean firstDownload = true;
                 Boolean deviceType = false;
                 Boolean sysParamVersion = false;
@@ -886,7 +886,7 @@ namespace Flash_Download
                 Int32 file_Sw = 0;
                 Int32 file_SysPar = 0;
 
-                uint crc16 = 0;
+                uint checkSum = 0;
 
                 string strSendBuffer = "";
                 string strDeviceName = "";
@@ -894,15 +894,15 @@ namespace Flash_Download
 
                 this.SetOverallProgress(15);
                 System.Threading.Thread.Sleep(100); // wait 100 ms
-                IPS.ClearBuffer();
+                RS232.ClearBuffer();
 
-                this.IPS.SendString("d", "");
+                this.RS232.SendString("d", "");
                 passTimeout = 100;
                 while (true)
                 {
                     string Temp1 = "";
                     System.Threading.Thread.Sleep(10);
-                    this.IPS.GetBufferContent(out Temp1);
+                    this.RS232.GetBufferContent(out Temp1);
                     if (Temp1.Length != 0)
                     {
                         if (Temp1[0] == 'd')
@@ -920,7 +920,7 @@ namespace Flash_Download
                     }
                     passTimeout--;
                 }
-                IPS.ClearBuffer();
+                RS232.ClearBuffer();
                 this.SetOverallProgress(20);
                 foreach (byte dataByte in buffer)
                 {
@@ -929,17 +929,17 @@ namespace Flash_Download
                     // trailing block is never sent.
                     if ((index % iSizeOfBuf_DSeries_IfBoard) == 0 && index != 0)
                     {
-                        downloadDoneNotOk = false;
+                        checkSumOk = false;
                         eraseFlashingDone = false;
                         downloadDoneOk = false;
                         // Every block gets a flat 1000 polls of 10 ms, about 10 s, whether or not
                         // the flash has been erased.
                         passTimeout = 1000;
 
-                        strSendBuffer += ((char)(crc16 & 0xff)).ToString();
-                        strSendBuffer += ((char)((crc16 & 0xff00) >> 8)).ToString();
+                        strSendBuffer += ((char)(checkSum & 0xff)).ToString();
+                        strSendBuffer += ((char)((checkSum & 0xff00) >> 8)).ToString();
                         
-                        crc16 = 0;
+                        checkSum = 0;
                         if (index == iSizeOfBuf_DSeries_IfBoard)
                         {
                             // The first 31 characters of the first block are kept as the header.
@@ -948,7 +948,7 @@ namespace Flash_Download
                         
                         if (strSendBuffer.Length != 0)
                         {
-                            IPS.SendString((string)strSendBuffer, "");
+                            RS232.SendString(strSendBuffer, "");
 
                             Int32 state = 0;
                             Int32 exp_value = 0;
@@ -962,7 +962,7 @@ namespace Flash_Download
                                 }
                                 passTimeout--;
 
-                                IPS.GetBufferContent(out sTemp);
+                                RS232.GetBufferContent(out sTemp);
                                 SetDebugInfo("1:" + sTemp);
                                 if (sTemp.Length != 0)
                                 {
@@ -974,7 +974,7 @@ namespace Flash_Download
                                             if (sTemp.Length < 6)
                                             {
                                                 System.Threading.Thread.Sleep(20);
-                                                IPS.GetBufferContent(out sTemp);
+                                                RS232.GetBufferContent(out sTemp);
                                                 SetDebugInfo("2:" + sTemp);
                                             }
                                             break;
@@ -1001,7 +1001,7 @@ namespace Flash_Download
                                     file_Sw = ((strDeviceName[21] - '0') * 1000) + ((strDeviceName[22] - '0') * 100) + ((strDeviceName[24] - '0') * 10) + (strDeviceName[25] - '0');
                                     file_SysPar = ((strDeviceName[29] - '0') * 10) + ((strDeviceName[30] - '0'));
 
-                                    string SubSw = ((float)file_Sw / 100.0).ToString("00.00");
+                                    string SubSw = (file_Sw / 100.0).ToString("00.00");
                                     string SubSysPar = file_SysPar.ToString();
                                     string SubDG = file_Dev.ToString();
                                     // send DG, FW, SysParam
@@ -1019,11 +1019,11 @@ namespace Flash_Download
                                     this.SetProgressBar(0);
                                     firstDownload = false;
                                     flag = false;
-                                    IPS.ClearBuffer();
+                                    RS232.ClearBuffer();
                                     // Unlike the CALROREX path, the first reply does not end the block
                                     // wait. 'd' is sent so the device continues, and the loop
                                     // waits for a later 'd' or 'b'.
-                                    IPS.SendString("d", "");
+                                    RS232.SendString("d", "");
                                 }
                                 else // first check succeeded
                                 {
@@ -1033,7 +1033,7 @@ namespace Flash_Download
                                         {
                                             case 'e':
                                                 eraseFlashingDone = true;
-                                                IPS.ClearBuffer();
+                                                RS232.ClearBuffer();
                                                 break;
                                             case 't':
                                                 if (!flag)
@@ -1043,14 +1043,14 @@ namespace Flash_Download
                                                         this.ProgressBarStep();
                                                         DoEvents();
                                                     }
-                                                    IPS.ClearBuffer();
+                                                    RS232.ClearBuffer();
                                                 }
                                                 break;
                                             case 'd':
                                                 if (!eraseFlashingDone)
                                                 {
                                                     flag = true;
-                                                    IPS.ClearBuffer();
+                                                    RS232.ClearBuffer();
                                                     this.SetProgressBar(0);
                                                     this.SetProgressMax(-1);
                                                     this.SetOverallProgress(60);
@@ -1062,7 +1062,7 @@ namespace Flash_Download
                                             case 'f':
                                                 if (!eraseFlashingDone)
                                                 {
-                                                    IPS.ClearBuffer();
+                                                    RS232.ClearBuffer();
                                                     this.SetProgressBar(0);
                                                     this.SetProgressMax(20);
                                                     this.SetOverallProgress(40);
@@ -1078,20 +1078,20 @@ namespace Flash_Download
                                                     DoEvents();
                                                     downloadDoneOk = true;
                                                 }
-                                                IPS.ClearBuffer();
+                                                RS232.ClearBuffer();
                                                 break;
                                             case 'a':
                                                 if (!eraseFlashingDone)
                                                 {
                                                     this.SetStatusText("Cable_Break");
                                                     DoEvents();
-                                                    IPS.SendString((string)strSendBuffer, "");
+                                                    RS232.SendString(strSendBuffer, "");
                                                 }
-                                                IPS.ClearBuffer();
+                                                RS232.ClearBuffer();
                                                 break;
                                             case 'c':
                                                 this.SetOverallProgress(80);
-                                                downloadDoneNotOk = true;
+                                                checkSumOk = true;
                                                 break;
                                             case 'x':
                                                 // The port is closed and then held for 2 s before
@@ -1101,7 +1101,7 @@ namespace Flash_Download
                                                 System.Threading.Thread.Sleep(2000);
                                                 this.SetOverallProgress(100);
                                                 this.SetProgressToMax();
-                                                if (downloadDoneNotOk)
+                                                if (checkSumOk)
                                                 {
                                                     throw new System.Exception("FD_Err_124: Download successful, check sum ok.");
                                                 }
@@ -1113,39 +1113,39 @@ namespace Flash_Download
                                             // the digits that follow in the same read are parsed
                                             // as the version value.
                                             case 'v':
-                                                IPS.ClearBuffer();
+                                                RS232.ClearBuffer();
                                                 swVersion = true;
                                                 break;
                                             case 'g':
-                                                IPS.ClearBuffer();
+                                                RS232.ClearBuffer();
                                                 deviceType = true;
                                                 break;
                                             case 'p':
-                                                IPS.ClearBuffer();
+                                                RS232.ClearBuffer();
                                                 sysParamVersion = true;
                                                 break;
                                             case 'q':
-                                                IPS.ClearBuffer();
+                                                RS232.ClearBuffer();
                                                 sTemp = "";
                                                 // check generation
                                                 if (matched_Dev != file_Dev && matched_Dev != 255)
                                                 {
-                                                    IPS.SendString("c", "");
+                                                    RS232.SendString("c", "");
                                                     throw new System.Exception("FD_Err_103: Device generation does not match.");
                                                 }
                                                 if (matched_SysPar != file_SysPar && matched_SysPar != 255)
                                                 {
-                                                    IPS.SendString("c", "");
+                                                    RS232.SendString("c", "");
                                                     throw new System.Exception("FD_Err_104: System paramter version does not match.");
                                                 }
                                                 if (matched_Sw != 65535 && file_Sw < matched_Sw && !AskUserForceDownload(matched_Sw, file_Sw))
                                                 {
-                                                    IPS.SendString("c", "");
+                                                    RS232.SendString("c", "");
                                                     throw new System.Exception("FD_Err_105: Invalid software version.");
                                                 }
                                                 else
                                                 {
-                                                    IPS.SendString("d", "");
+                                                    RS232.SendString("d", "");
                                                     this.SetStatusText("Erasing_Flash");
                                                 }
                                                 break;
@@ -1207,7 +1207,7 @@ namespace Flash_Download
                                                             default: throw new System.Exception("FD_Err_199: Error " + exp_value.ToString() + " occured."); //Flash-API (18) or Flash-API(28): Unknown Error
                                                         }
                                                     }
-                                                    IPS.ClearBuffer();
+                                                    RS232.ClearBuffer();
                                                 }
                                                 if (deviceType)
                                                 {
@@ -1222,7 +1222,7 @@ namespace Flash_Download
                                                     if (count_Dev == 5)
                                                     {
                                                         deviceType = false;
-                                                        IPS.SendString("d", "");
+                                                        RS232.SendString("d", "");
                                                         continue;
                                                     }
                                                 }
@@ -1240,7 +1240,7 @@ namespace Flash_Download
                                                     if (count_SysPar == 5)
                                                     {
                                                         sysParamVersion = false;
-                                                        IPS.SendString("d", "");
+                                                        RS232.SendString("d", "");
                                                         continue;
                                                     }
                                                 }
@@ -1258,7 +1258,7 @@ namespace Flash_Download
                                                     if (count_Sw == 5)
                                                     {
                                                         swVersion = false;
-                                                        IPS.SendString("d", "");
+                                                        RS232.SendString("d", "");
                                                     }
                                                 }
                                                 break;
@@ -1267,7 +1267,7 @@ namespace Flash_Download
                                 }
                             }
                             while (!downloadDoneOk);
-                            IPS.ClearBuffer();
+                            RS232.ClearBuffer();
                             strSendBuffer = "";
                         }
                     }
@@ -1276,15 +1276,15 @@ namespace Flash_Download
                     
                     // This checksum is a plain byte sum, where the CALROREX path sums 16-bit words.
                     // Only the low 16 bits are sent.
-                    crc16 += (uint)dataByte;
+                    checkSum += dataByte;
 
                     index++;
                 }
             }
             catch (System.Exception ex)
             {
-                IPS.ClearBuffer();
-                IPS.Close();
+                RS232.ClearBuffer();
+                RS232.Close();
                 DoEvents();
                 throw (ex);
             }
@@ -1302,7 +1302,7 @@ namespace Flash_Download
             Boolean matchFirst = true;
             Boolean firstProgramming = true;
             Int32 totalCounter = 0;
-            ushort crc16 = 0;
+            ushort checkSum = 0;
             string str = "";
             SetProgressMax(42);
             SetOverallProgress(15);
@@ -1312,16 +1312,16 @@ namespace Flash_Download
             try
             {
                 System.Threading.Thread.Sleep(100);
-                IPS.ClearBuffer();
+                RS232.ClearBuffer();
                 System.Threading.Thread.Sleep(100);
 
-                IPS.SendString("d", "");
+                RS232.SendString("d", "");
                 passTimeout = 100;
                 while (true)
                 {
                     Temp = "";
                     System.Threading.Thread.Sleep(10);
-                    IPS.GetBufferContent(out Temp);
+                    RS232.GetBufferContent(out Temp);
                     if (Temp.Length != 0)
                     {
                         if (Temp[0] == 'd')
@@ -1339,9 +1339,9 @@ namespace Flash_Download
                     }
                     passTimeout--;
                 }
-                IPS.ClearBuffer();
+                RS232.ClearBuffer();
 
-                crc16 = 0;
+                checkSum = 0;
                 foreach (byte dataByte in buffer)
                 {
                     // Blocks are 22 bytes plus a one-byte checksum. As in the other paths, each
@@ -1355,13 +1355,13 @@ namespace Flash_Download
                         // The checksum byte is the two's complement of the byte sum, so all 23
                         // bytes add to zero modulo 256. For example, a sum of 0x30 sends 0xD0. A
                         // sum of exactly 0 gives 256, which the cast to byte turns into 0.
-                        crc16 = (byte)(256 - crc16);
-                        str += ((char)crc16).ToString();
-                        crc16 = 0;
+                        checkSum = (byte)(256 - checkSum);
+                        str += ((char)checkSum).ToString();
+                        checkSum = 0;
 
                         if (str.Length != 0)
                         {
-                            IPS.SendString(str, "");
+                            RS232.SendString(str, "");
                             if (firstProgramming)
                             {
                                 DoUpdate();
@@ -1377,7 +1377,7 @@ namespace Flash_Download
                                 }
                                 passTimeout--;
 
-                                IPS.GetBufferContent(out Temp);
+                                RS232.GetBufferContent(out Temp);
                                 // The first reply is only parsed once at least 13 characters have
                                 // arrived, because DoMatchTest reads indices 0 through 12.
                                 if (!matchFirst || Temp.Length >= 13)
@@ -1388,7 +1388,7 @@ namespace Flash_Download
                                         matchFirst = false;
                                         flag = true;
                                         SetOverallProgress(20);
-                                        IPS.ClearBuffer();
+                                        RS232.ClearBuffer();
                                         Temp = "";
                                     }
                                     else
@@ -1399,12 +1399,12 @@ namespace Flash_Download
                                             {
                                                 case 'e':
                                                     eraseFlashingDone = true;
-                                                    IPS.ClearBuffer();
+                                                    RS232.ClearBuffer();
                                                     break;
                                                 case 'd':
                                                     if (!eraseFlashingDone)
                                                     {
-                                                        IPS.ClearBuffer();
+                                                        RS232.ClearBuffer();
                                                         SetProgressBar(0);
                                                         SetProgressMax(-1);
                                                         SetOverallProgress(40);
@@ -1427,7 +1427,7 @@ namespace Flash_Download
                                                         flag = true;
                                                         firstProgramming = false;
                                                     }
-                                                    IPS.ClearBuffer();
+                                                    RS232.ClearBuffer();
                                                     break;
                                                 case 'b':
                                                     if (!eraseFlashingDone)
@@ -1444,15 +1444,15 @@ namespace Flash_Download
                                                         firstProgramming = false;
                                                         totalCounter++;
                                                     }
-                                                    IPS.ClearBuffer();
+                                                    RS232.ClearBuffer();
                                                     break;
                                                 case 'a':
-                                                    IPS.ClearBuffer();
+                                                    RS232.ClearBuffer();
                                                     if (!eraseFlashingDone)
                                                     {
                                                         SetStatusText("Cable_Break");
                                                         DoEvents();
-                                                        IPS.SendString(str, "");
+                                                        RS232.SendString(str, "");
                                                     }
                                                     break;
                                                 // In this protocol, 'c' alone means success and 'x'
@@ -1473,7 +1473,7 @@ namespace Flash_Download
                                                         // Each single digit reported after erase is an error
                                                         // code. Only 1, 6 and 7 are named, and any other
                                                         // digit is thrown as FD_Err_199.
-                                                        switch ((int)(item - '0'))
+                                                        switch (item - '0')
                                                         {
                                                             case 1:
                                                                 throw new System.Exception("FD_Err_111: Wrong Flash API Version.");
@@ -1482,7 +1482,7 @@ namespace Flash_Download
                                                             case 7:
                                                                 throw new System.Exception("FD_Err_140: API Fail program.");
                                                             default:
-                                                                throw new System.Exception("FD_Err_199: Error " + ((item - '0')).ToString() + " occured.");//Unknown error has occured
+                                                                throw new System.Exception("FD_Err_199: Error " + (item - '0').ToString() + " occured.");//Unknown error has occured
                                                         }
                                                     }
                                                     break;
@@ -1492,19 +1492,19 @@ namespace Flash_Download
                                 }
                             }
                             while (!flag);
-                            IPS.ClearBuffer();
+                            RS232.ClearBuffer();
                             str = "";
                         }
                     }
                     str += ((char)dataByte).ToString();
-                    crc16 += dataByte;
+                    checkSum += dataByte;
                     index++;
                 }
             }
             catch (System.Exception ex)
             {
-                IPS.ClearBuffer();
-                IPS.Close();
+                RS232.ClearBuffer();
+                RS232.Close();
                 DoEvents();
                 throw (ex);
             }
@@ -1522,10 +1522,10 @@ namespace Flash_Download
                 // characters 0 to 2, and the device's values in characters 10 to 12. 255 from the
                 // device accepts any value. A reply that is non-empty but shorter than 13
                 // characters raises an index exception.
-                ReqDeviceGeneration = (DeviceGenerationType)(short)ca[0];
+                ReqDeviceGeneration = (DeviceGenerationType)ca[0];
                 ReqSysParVersion = (byte)ca[1];
                 ReqSWVersion = (byte)ca[2];
-                ActualDeviceGeneration = (DeviceGenerationType)(short)ca[10];
+                ActualDeviceGeneration = (DeviceGenerationType)ca[10];
                 ActualSysParVersion = (byte)ca[11];
                 ActualSWVersion = (byte)ca[12];
 
