@@ -370,9 +370,9 @@ namespace EDS_Startup
                     // every field, or an IndexOutOfRangeException is thrown.
                     string[] theNumbers = sRet.Split(new Char [] {'+'}, 16);
                     int iCnt2 = 0;
-                    foreach(string iCnt3 in theNumbers)
+                    foreach(string sNumber in theNumbers)
                     {
-                        iNumber[iCnt2++] = Convert.ToInt32(iCnt3);
+                        iNumber[iCnt2++] = Convert.ToInt32(sNumber);
                     }
                     statusBar.Text = ResMsg.GetString("CMD_SENT") +": " +sCmd;
                     return;
@@ -1164,7 +1164,7 @@ namespace EDS_Startup
                 }
                 ofd.Dispose();
 				
-                if(bRet == true)
+                if(bRet)
                     statusBar.Text = ResMsg.GetString("LOAD_FILE_CONFIG_SUCCESS");
             }
             catch(Exception exc)
@@ -1257,8 +1257,7 @@ namespace EDS_Startup
                 sr.ReadChar(); //bytes
 
                 //Read header
-                char[] ch = new char[21];
-                ch = sr.ReadChars(21);
+                char[] ch = sr.ReadChars(21);
                 string s="";
                 foreach(char c in ch)
                     s+=c;
@@ -1294,13 +1293,13 @@ namespace EDS_Startup
                     radioReplaceValue.Checked = true;
                     // The file holds tenths. For example, 125 becomes "12.5", formatted with the
                     // current culture.
-                    tbAnalogErrorLevel.Text = (Convert.ToDouble(iErrorLevel) /10.0).ToString();
+                    tbAnalogErrorLevel.Text = (iErrorLevel /10.0).ToString();
                 }
 
-                tbMinDist.Text = (Convert.ToDouble(sr.ReadInt32())/10.0).ToString();
-                tbMaxDist.Text = (Convert.ToDouble(sr.ReadInt32())/10.0).ToString();
+                tbMinDist.Text = (sr.ReadInt32()/10.0).ToString();
+                tbMaxDist.Text = (sr.ReadInt32()/10.0).ToString();
                 // The sample time is stored in hundredths. For example, 150 becomes "1.5".
-                tbAutoSampleTime.Text = (Convert.ToDouble(sr.ReadInt32())/100.0).ToString();
+                tbAutoSampleTime.Text = (sr.ReadInt32()/100.0).ToString();
 				
                 fs.Close();
                 sr.Close();
@@ -1456,22 +1455,7 @@ namespace EDS_Startup
             {
                 infopage = new InfoPage(); 
 
-                string s1 = "Info";
-                string s2 = "Program for";
-                string s3 = "(C) by no one";
-                string s4 = "Configuration sofware for:";
-                string s5 = @"www.dummy.com";
-                string s6 = @"";
-
-                s1 = _sWindowName;
-                s2 = _sProgramDescription;
-                s3 = _sCopyright;
-                s4 = _SupportedProducts;
-                s5 = _sManufacturerLink;
-                s6 = _ManualsLink;
- 
-                
-                infopage.SetProgramInfo(s1, s2, s3, s4, s5, s6);
+                infopage.SetProgramInfo(_sWindowName, _sProgramDescription, _sCopyright, _SupportedProducts, _sManufacturerLink, _ManualsLink);
                 infopage.ShowDialog(this);
                 infopage.Dispose();
             }
