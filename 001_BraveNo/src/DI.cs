@@ -357,7 +357,7 @@ namespace BraveNo
             try
             {
                 this.RefMain.tabMain.Enabled = false;
-                int nAnswerCom = this.RefMain.connection.ModuleID;
+                int nModuleID = this.RefMain.connection.ModuleID;
                 // Both user flags are cleared first, and only the user modes set one again below.
                 // A failed download therefore leaves them false.
                 this.RefMain.connection.bUserDist = false;
@@ -366,8 +366,8 @@ namespace BraveNo
                 // within AnswerTimeOut, and the throw skips all later commands, so the device can
                 // be left half configured.
                 if (this.RefMain.connection.WaitForAnswer(
-                        "s" + nAnswerCom + "c",
-                        "g" + nAnswerCom, AnswerTimeOut, false) == 0)
+                        "s" + nModuleID + "c",
+                        "g" + nModuleID, AnswerTimeOut, false) == 0)
                 {
                     throw new ApplicationException("no answer");
                 }
@@ -417,23 +417,23 @@ namespace BraveNo
                         // value scaled by 1000 and the others, below, by 100. Text that is empty
                         // or does not parse makes Convert throw FormatException, which is shown
                         // as an input error.
-                        tSample = Convert.ToInt32((float)(Convert.ToSingle(this.tbDI1SampleTime.Text) * 1000f));
+                        tSample = Convert.ToInt32(Convert.ToSingle(this.tbDI1SampleTime.Text) * 1000f);
                     }
                     else
                     {
                         // On other generations 0.5 becomes 50, and a value such as 0.123 becomes
                         // 12 after rounding.
-                        tSample = Convert.ToInt32((float)(Convert.ToSingle(this.tbDI1SampleTime.Text) * 100f));
+                        tSample = Convert.ToInt32(Convert.ToSingle(this.tbDI1SampleTime.Text) * 100f);
                     }
                     if (this.RefMain.connection.WaitForAnswer(
-                            "s" + nAnswerCom + "f+" + tSample.ToString(),
-                            "g" + nAnswerCom, AnswerTimeOut, false) == 0)
+                            "s" + nModuleID + "f+" + tSample.ToString(),
+                            "g" + nModuleID, AnswerTimeOut, false) == 0)
                     {
                         throw new ApplicationException("no answer");
                     }
                     if (this.RefMain.connection.WaitForAnswer(
-                            "s" + nAnswerCom + "c",
-                            "g" + nAnswerCom, AnswerTimeOut, false) == 0)
+                            "s" + nModuleID + "c",
+                            "g" + nModuleID, AnswerTimeOut, false) == 0)
                     {
                         throw new ApplicationException("no answer");
                     }
@@ -444,21 +444,21 @@ namespace BraveNo
                     int tSample = 0;
                     if (this.RefMain.deviceGeneration == PageEnable.DeviceGeneration.D_SERIES)
                     {
-                        tSample = Convert.ToInt32((float)(Convert.ToSingle(this.tbDI1SampleTime.Text) * 1000f));
+                        tSample = Convert.ToInt32(Convert.ToSingle(this.tbDI1SampleTime.Text) * 1000f);
                     }
                     else
                     {
-                        tSample = Convert.ToInt32((float)(Convert.ToSingle(this.tbDI1SampleTime.Text) * 100f));
+                        tSample = Convert.ToInt32(Convert.ToSingle(this.tbDI1SampleTime.Text) * 100f);
                     }
                     if (this.RefMain.connection.WaitForAnswer(
-                            "s" + nAnswerCom + "f+" + tSample.ToString(),
-                            "g" + nAnswerCom, AnswerTimeOut, false) == 0)
+                            "s" + nModuleID + "f+" + tSample.ToString(),
+                            "g" + nModuleID, AnswerTimeOut, false) == 0)
                     {
                         throw new ApplicationException("no answer");
                     }
                     if (this.RefMain.connection.WaitForAnswer(
-                            "s" + nAnswerCom + "c",
-                            "g" + nAnswerCom, AnswerTimeOut, false) == 0)
+                            "s" + nModuleID + "c",
+                            "g" + nModuleID, AnswerTimeOut, false) == 0)
                     {
                         throw new ApplicationException("no answer");
                     }
@@ -479,15 +479,15 @@ namespace BraveNo
                     this.RefMain.connection.bUserTracking = true;
                     // User sample times are always scaled by 100 whatever the generation, so 0.25
                     // is sent as 25 after "uf+".
-                    int tSample = Convert.ToInt32((float)(Convert.ToSingle(this.tbDI1UserSampleTime.Text) * 100f));
+                    int tSample = Convert.ToInt32(Convert.ToSingle(this.tbDI1UserSampleTime.Text) * 100f);
                     if (this.RefMain.connection.WaitForAnswer(
-                            "s" + nAnswerCom + "uf+" + tSample.ToString(), "g" + nAnswerCom, AnswerTimeOut, false) == 0)
+                            "s" + nModuleID + "uf+" + tSample.ToString(), "g" + nModuleID, AnswerTimeOut, false) == 0)
                     {
                         throw new ApplicationException("no answer");
                     }
                     if (this.RefMain.connection.WaitForAnswer(
-                            "s" + nAnswerCom + "c",
-                            "g" + nAnswerCom, AnswerTimeOut, false) == 0)
+                            "s" + nModuleID + "c",
+                            "g" + nModuleID, AnswerTimeOut, false) == 0)
                     {
                         throw new ApplicationException("no answer");
                     }
@@ -496,15 +496,15 @@ namespace BraveNo
                 {
                     digIOMode = 9;
                     this.RefMain.connection.bUserTracking = true;
-                    int tSample = Convert.ToInt32((float)(Convert.ToSingle(this.tbDI1UserSampleTime.Text) * 100f));
+                    int tSample = Convert.ToInt32(Convert.ToSingle(this.tbDI1UserSampleTime.Text) * 100f);
                     if (this.RefMain.connection.WaitForAnswer(
-                            "s" + nAnswerCom + "uf+" + tSample.ToString(), "g" + nAnswerCom, AnswerTimeOut, false) == 0)
+                            "s" + nModuleID + "uf+" + tSample.ToString(), "g" + nModuleID, AnswerTimeOut, false) == 0)
                     {
                         throw new ApplicationException("no answer");
                     }
                     if (this.RefMain.connection.WaitForAnswer(
-                            "s" + nAnswerCom + "c",
-                            "g" + nAnswerCom, AnswerTimeOut, false) == 0)
+                            "s" + nModuleID + "c",
+                            "g" + nModuleID, AnswerTimeOut, false) == 0)
                     {
                         throw new ApplicationException("no answer");
                     }
@@ -513,16 +513,16 @@ namespace BraveNo
                 // time when the mode switches over. ConvertInt is given the mode and 8; mode 4,
                 // for example, is what ends up after "DI1+".
                 if (this.RefMain.connection.WaitForAnswer(
-                        "s" + nAnswerCom + "DI1+" + this.RefMain.ConvertInt(digIOMode, 8),
-                        "g" + nAnswerCom + "DI1", AnswerTimeOut, false) == 0)
+                        "s" + nModuleID + "DI1+" + this.RefMain.ConvertInt(digIOMode, 8),
+                        "g" + nModuleID + "DI1", AnswerTimeOut, false) == 0)
                 {
                     throw new ApplicationException("no answer");
                 }
                 // This runs only after the DI1 command was answered; if it is skipped, the
                 // settings sent above may not be kept by the device.
                 if (this.RefMain.connection.WaitForAnswer(
-                        "s" + nAnswerCom + "s",
-                        "g" + nAnswerCom + "s", AnswerTimeOut, false) == 0)
+                        "s" + nModuleID + "s",
+                        "g" + nModuleID + "s", AnswerTimeOut, false) == 0)
                 {
                     throw new ApplicationException("no answer");
                 }
@@ -576,16 +576,16 @@ namespace BraveNo
             try
             {
                 this.RefMain.tabMain.Enabled = false;
-                int nAnswerCom = this.RefMain.connection.ModuleID;
-                int trg =
+                int nModuleID = this.RefMain.connection.ModuleID;
+                int iAnswer =
                     this.RefMain.connection.WaitForAnswer(
-                        "s" + nAnswerCom + "RI",
-                        "g" + nAnswerCom + "RI+", AnswerTimeOut, false);
-                if(trg == 0)
+                        "s" + nModuleID + "RI",
+                        "g" + nModuleID + "RI+", AnswerTimeOut, false);
+                if(iAnswer == 0)
                 {
                     throw new ApplicationException("no answer");
                 }
-                else if( trg == 2 )
+                else if( iAnswer == 2 )
                 {
                     this.RefMain.tabMain.Enabled = true;
                     return;

@@ -390,8 +390,8 @@ namespace BraveNo
                 case Connection.FWDL_STATE.FWDL_READY_DSERIES_IF:
                     // Interface versions are shown with two decimals (an int in hundredths), so
                     // 123 is shown as "1.23".
-                    sOld = ((float)iVersOld / 100d).ToString("0.00");
-                    sNew = ((float)iVersNew / 100d).ToString("0.00");
+                    sOld = (iVersOld / 100d).ToString("0.00");
+                    sNew = (iVersNew / 100d).ToString("0.00");
                     break;
                 case Connection.FWDL_STATE.FWDL_READY_R8C_EDS_IF:
                 case Connection.FWDL_STATE.FWDL_READY_R8C_LSM3:
@@ -399,8 +399,8 @@ namespace BraveNo
                 case Connection.FWDL_STATE.FWDL_READY_R8C_UNKNOWN:
                     // R8C versions are shown in tenths, so 123 is shown as "12.3". For the other
                     // states both strings stay empty.
-                    sOld = ((float)iVersOld / 10d).ToString("0.0");
-                    sNew = ((float)iVersNew / 10d).ToString("0.0");
+                    sOld = (iVersOld / 10d).ToString("0.0");
+                    sNew = (iVersNew / 10d).ToString("0.0");
                     break;
                 case Connection.FWDL_STATE.FWDL_OFF:
                     break;
@@ -449,50 +449,50 @@ namespace BraveNo
         public void SelectFWFile(ref Byte[] buffer, bool bModule)
         {
             // preparing the standard open file dialog for the download process 
-            OpenFileDialog openFileDiff = new OpenFileDialog();
+            OpenFileDialog openFileDialog = new OpenFileDialog();
 
             switch (RefMain.connection.FWDLMode)
             {
                 case Connection.FWDL_STATE.FWDL_READY_R8C_LSM3:
                     SetStatusText("Select_MOD");
-                    openFileDiff.Filter = RefMain.ResMsg.GetString("Module_FW_Files") + " (*.lsm)|*.lsm";
+                    openFileDialog.Filter = RefMain.ResMsg.GetString("Module_FW_Files") + " (*.lsm)|*.lsm";
                     break;
                 case Connection.FWDL_STATE.FWDL_READY_R8C_LSMC:
                     SetStatusText("Select_MOD");
-                    openFileDiff.Filter = RefMain.ResMsg.GetString("Module_FW_Files") + " (*.dlm)|*.dlm";
+                    openFileDialog.Filter = RefMain.ResMsg.GetString("Module_FW_Files") + " (*.dlm)|*.dlm";
                     break;
                 case Connection.FWDL_STATE.FWDL_READY_R8C_UNKNOWN:
                     SetStatusText("Select_MOD");
-                    openFileDiff.Filter = RefMain.ResMsg.GetString("Module_FW_Files") + " (*.lsm)|*.lsm;*.dlm;*.eds";
+                    openFileDialog.Filter = RefMain.ResMsg.GetString("Module_FW_Files") + " (*.lsm)|*.lsm;*.dlm;*.eds";
                     break;
                 case Connection.FWDL_STATE.FWDL_READY_LSMD_LSM4_ELM4:
                     SetStatusText("Select_MOD");
-                    openFileDiff.Filter = RefMain.ResMsg.GetString("Module_FW_Files") + " (*.dlm)|*.dlm";
+                    openFileDialog.Filter = RefMain.ResMsg.GetString("Module_FW_Files") + " (*.dlm)|*.dlm";
                     break;
                 case Connection.FWDL_STATE.FWDL_READY_R8C_EDS_IF:
                     SetStatusText("Select_IF");
-                    openFileDiff.Filter = RefMain.ResMsg.GetString("IF_Files") + " (*.eds)|*.eds";
+                    openFileDialog.Filter = RefMain.ResMsg.GetString("IF_Files") + " (*.eds)|*.eds";
                     break;
                 case Connection.FWDL_STATE.FWDL_READY_CALROREX_IF:
                 case Connection.FWDL_STATE.FWDL_READY_DSERIES_IF:
                     SetStatusText("Select_IF");
-                    openFileDiff.Filter = RefMain.ResMsg.GetString("IF_Files") + " (*.calrorex)|*.calrorex";
+                    openFileDialog.Filter = RefMain.ResMsg.GetString("IF_Files") + " (*.calrorex)|*.calrorex";
                     break;
                 case Connection.FWDL_STATE.FWDL_READY_IndustrialEthernet:
                     SetStatusText("Select_IE");
                     switch (RtePartNumber)
                     {
                         case RtePartNoEnum.RTE_PARTNO_PROFINET:
-                            openFileDiff.Filter = RefMain.ResMsg.GetString("PN_Files") + " (*.PN)|*.PN";
+                            openFileDialog.Filter = RefMain.ResMsg.GetString("PN_Files") + " (*.PN)|*.PN";
                             break;
                         case RtePartNoEnum.RTE_PARTNO_ETHERNETIP:
-                            openFileDiff.Filter = RefMain.ResMsg.GetString("EIP_Files") + " (*.EIP)|*.EIP";
+                            openFileDialog.Filter = RefMain.ResMsg.GetString("EIP_Files") + " (*.EIP)|*.EIP";
                             break;
                         case RtePartNoEnum.RTE_PARTNO_ETHERCAT:
-                            openFileDiff.Filter = RefMain.ResMsg.GetString("ECAT_Files") + " (*.ECAT)|*.ECAT";
+                            openFileDialog.Filter = RefMain.ResMsg.GetString("ECAT_Files") + " (*.ECAT)|*.ECAT";
                             break;
                         default:
-                            openFileDiff.Filter = RefMain.ResMsg.GetString("IE_Files") + " (*.BIN)|*.BIN";
+                            openFileDialog.Filter = RefMain.ResMsg.GetString("IE_Files") + " (*.BIN)|*.BIN";
                             break;
                     }
                     break;
@@ -500,17 +500,17 @@ namespace BraveNo
                     break;
             }
             // setting the default installation directory as file choice default 
-            openFileDiff.InitialDirectory = System.Environment.GetFolderPath(System.Environment.SpecialFolder.Personal);
+            openFileDialog.InitialDirectory = System.Environment.GetFolderPath(System.Environment.SpecialFolder.Personal);
             // Files are offered from the DistanceLaser folder below the user's documents folder.
-            openFileDiff.InitialDirectory += Path.DirectorySeparatorChar + "DistanceLaser";
-            openFileDiff.FilterIndex = 1;
+            openFileDialog.InitialDirectory += Path.DirectorySeparatorChar + "DistanceLaser";
+            openFileDialog.FilterIndex = 1;
             // RestoreDirectory keeps the process working directory unchanged after the dialog
             // closes.
-            openFileDiff.RestoreDirectory = true;
+            openFileDialog.RestoreDirectory = true;
             // just testing, the user can abort and get back to the safe download mode
-            if (openFileDiff.ShowDialog() != DialogResult.OK)
+            if (openFileDialog.ShowDialog() != DialogResult.OK)
             {
-                openFileDiff.Dispose();
+                openFileDialog.Dispose();
                 SetStatusText("File_Choice_Cancelled");
                 switch (RefMain.connection.FWDLMode)
                 {
@@ -531,7 +531,7 @@ namespace BraveNo
             // if the file operation exits with an exception the
             // saving frame has to be imported. This is the reason for
             // using exceptions in this case
-            if ((myStream = openFileDiff.OpenFile()) != null)
+            if ((myStream = openFileDialog.OpenFile()) != null)
             {
                 long fileLength = myStream.Length;
                 int starter = 0;
@@ -547,17 +547,17 @@ namespace BraveNo
                 if (iBytesRead < 2048)
                 {
                     myStream.Close();
-                    openFileDiff.Dispose();
+                    openFileDialog.Dispose();
                     SetStatusText("Invalid_Flash_File");
                     SetStatusText("Invalid_Flash_File", "Flash_file_error", SEVERITY.Error);
                     throw new Exception("OfflineFWDL.");
                 }
                 myStream.Close();
-                ModulFWName = Path.GetFileName(openFileDiff.FileName);
+                ModulFWName = Path.GetFileName(openFileDialog.FileName);
             }
             else
             {
-                openFileDiff.Dispose();
+                openFileDialog.Dispose();
                 SetStatusText("File_Open_Error");
                 SetStatusText("File_Open_Error", "Flash_file_error", SEVERITY.Error);
                 throw new Exception("OfflineFWDL.");
@@ -567,7 +567,7 @@ namespace BraveNo
             if (RefMain.connection.FWDLMode != Connection.FWDL_STATE.FWDL_READY_LSMD_LSM4_ELM4)
             {
                 // Testing the file checksum
-                FileInfo myFile = new FileInfo(openFileDiff.FileName);
+                FileInfo myFile = new FileInfo(openFileDialog.FileName);
                 // LRF / FLS is checked for the file checksum
                 if (RefMain.connection.FWDLMode == Connection.FWDL_STATE.FWDL_READY_CALROREX_IF)
                 {
@@ -579,7 +579,7 @@ namespace BraveNo
                 }
                 else if (RefMain.connection.FWDLMode == Connection.FWDL_STATE.FWDL_READY_IndustrialEthernet)
                 {
-                    string path = openFileDiff.FileName;
+                    string path = openFileDialog.FileName;
                     RteDownloadFileName = Path.GetFileName(path);
                 }
                 else
@@ -618,7 +618,7 @@ namespace BraveNo
                 }
             }
             // Disposed here for every file type, the LSMD / LSM4 / ELM4 path included.
-            openFileDiff.Dispose();
+            openFileDialog.Dispose();
         }
         #endregion
         #region file checksum testing
@@ -2035,29 +2035,29 @@ namespace BraveNo
                 // "Checksumme:" and "Cancelled:" are cut at their ':' to give "Timeout",
                 // "Checksumme" and "Cancelled". A message with neither ':' nor a device tag is kept
                 // whole.
-                string sTimout = sTmp;
+                string sErrorKey = sTmp;
                 if ((sTmp.Contains("ERROR:") == false) && (sTmp.Contains("@E") == false))
                 {
-                    int sTmpI = sTmp.IndexOf(':');
-                    if (sTmpI > 0)
-                        sTimout = sTmp.Substring(0, sTmpI);
+                    int iColon = sTmp.IndexOf(':');
+                    if (iColon > 0)
+                        sErrorKey = sTmp.Substring(0, iColon);
                 }
                 // A device reply can span several lines. Only the first line is kept, and if it
                 // holds an '@' tag, exactly 5 characters from the '@' are taken. For example,
                 // "xx@E400\r\n" gives "@E400". The tag must have at least 5 characters or
                 // Substring throws.
-                if (sTimout.Contains("\r\n") == true)
+                if (sErrorKey.Contains("\r\n") == true)
                 {
-                    int sTmpJ = sTmp.IndexOf("\r\n");
-                    sTimout = sTmp.Substring(0, sTmpJ);
-                    if (sTimout.Contains("@") == true)
+                    int iLineEnd = sTmp.IndexOf("\r\n");
+                    sErrorKey = sTmp.Substring(0, iLineEnd);
+                    if (sErrorKey.Contains("@") == true)
                     {
-                        int sTmpK = sTimout.IndexOf("@");
-                        sTimout = sTimout.Substring(sTmpK, 5);
+                        int iTag = sErrorKey.IndexOf("@");
+                        sErrorKey = sErrorKey.Substring(iTag, 5);
                     }
                 }
 
-                switch (sTimout)
+                switch (sErrorKey)
                 {
 
                     // ERROR:1001 and ERROR:1002 are treated as a stop by the user. Only the
@@ -2069,7 +2069,7 @@ namespace BraveNo
                         buttonModule.Enabled = bDLButtonState;
                         btDownloadIndustrialEthernet.Enabled = bDLIndustrialEthernetButtonState;
                         RteDownloadState = RteDownloadStateEnum.FW_DL_RTE_ST_IDLE;
-                        SetStatusText(sTimout + ": " + RefMain.ResMsg.GetString("IE_Download_Stop_User"));
+                        SetStatusText(sErrorKey + ": " + RefMain.ResMsg.GetString("IE_Download_Stop_User"));
                         SetStatusText("IE_Download_Stop_User", "Instruction", SEVERITY.Message);
                         break;
 
@@ -2092,19 +2092,19 @@ namespace BraveNo
                         btDownloadIF.Enabled = bDLIFButtonState;
                         buttonModule.Enabled = bDLButtonState;
                         btDownloadIndustrialEthernet.Enabled = bDLIndustrialEthernetButtonState;
-                        if (sTimout == "Checksumme")
+                        if (sErrorKey == "Checksumme")
                         {
-                            SetStatusText(sTimout + ": " + RefMain.ResMsg.GetString("Checksum_Failed"));
+                            SetStatusText(sErrorKey + ": " + RefMain.ResMsg.GetString("Checksum_Failed"));
                             SetStatusText("Checksum_Failed", "Industrial Ethernet download failed", SEVERITY.Warning);
                         }
-                        else if (sTimout == "@E400")
+                        else if (sErrorKey == "@E400")
                         {
-                            SetStatusText(sTimout + ": " + RefMain.ResMsg.GetString("IE_Download_RTE_Lost"));
+                            SetStatusText(sErrorKey + ": " + RefMain.ResMsg.GetString("IE_Download_RTE_Lost"));
                             SetStatusText("IE_Download_RTE_Lost", "Industrial Ethernet download failed", SEVERITY.Warning);
                         }
                         else
                         {
-                            SetStatusText(sTimout + ": " + RefMain.ResMsg.GetString("Status_ConnectFail"));
+                            SetStatusText(sErrorKey + ": " + RefMain.ResMsg.GetString("Status_ConnectFail"));
                             SetStatusText("Status_ConnectFail", "Industrial Ethernet download failed", SEVERITY.Warning);
                         }
                         RteDownloadState = RteDownloadStateEnum.FW_DL_RTE_ST_IDLE;
@@ -2126,13 +2126,13 @@ namespace BraveNo
                         btDownloadIndustrialEthernet.Enabled = bDLIndustrialEthernetButtonState;
                         RteDownloadState = RteDownloadStateEnum.FW_DL_RTE_ST_IDLE;
 
-                        if (sTimout == "ERROR:1000" || sTimout == "@E401")
+                        if (sErrorKey == "ERROR:1000" || sErrorKey == "@E401")
                         {
-                            SetStatusText(sTimout + ": " + RefMain.ResMsg.GetString("Status_ConnectFail"));
+                            SetStatusText(sErrorKey + ": " + RefMain.ResMsg.GetString("Status_ConnectFail"));
                         }
-                        else if (sTimout == "Cancelled")
+                        else if (sErrorKey == "Cancelled")
                         {
-                            SetStatusText(sTimout + ": " + RefMain.ResMsg.GetString("File_Choice_Cancelled"));
+                            SetStatusText(sErrorKey + ": " + RefMain.ResMsg.GetString("File_Choice_Cancelled"));
                         }
                         // The buffer is cleared first so that only the reply to the abort can
                         // match the ERROR:1003 check.
@@ -2166,7 +2166,7 @@ namespace BraveNo
                     default:
                         // Unknown error texts are shown whole with their parsed key, and then the
                         // device is treated as lost.
-                        SetStatusText(sTimout + ": btDownloadIndustrialEthernet: " + ExSeri.Message, "Error", SEVERITY.Error);
+                        SetStatusText(sErrorKey + ": btDownloadIndustrialEthernet: " + ExSeri.Message, "Error", SEVERITY.Error);
                         RteDownloadState = RteDownloadStateEnum.FW_DL_RTE_ST_IDLE;
                         RefMain.connection.Disconnect();
                         SetStatusText("Restart_Device", "Instruction", SEVERITY.Message);

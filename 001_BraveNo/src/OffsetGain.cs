@@ -67,7 +67,7 @@ namespace BraveNo
 				// transparent against the panel.
 				Bitmap b1 = new Bitmap(pbFormula.Image);
 				b1.MakeTransparent(Color.White);
-				pbFormula.Image = (Image)(b1);
+				pbFormula.Image = b1;
 			}
 			catch (System.Exception)
 			{
@@ -108,7 +108,7 @@ namespace BraveNo
 		public void SetOffset(float Offset)
 		{
 			// round to 0.1
-			Offset = (float)Math.Round((double)Offset, 1);
+			Offset = (float)Math.Round(Offset, 1);
 
 			// The sign is reset first so that a positive value clears a minus left over from
 			// earlier input.
@@ -351,7 +351,7 @@ namespace BraveNo
 				float Offset = System.Convert.ToSingle(tbOffset.Text);
 				// Text that carries more than one decimal is rewritten at 0.1 precision, so the
 				// box never shows more than the module receives; e.g. "2.34" becomes "2.3".
-				float RoundOffset = (float)Math.Round((double)Offset, 1);
+				float RoundOffset = (float)Math.Round(Offset, 1);
 				if(RoundOffset!=Offset)
 					// set to rounded value
 					tbOffset.Text=RoundOffset.ToString();

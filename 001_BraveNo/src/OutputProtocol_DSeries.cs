@@ -140,7 +140,7 @@ namespace BraveNo
 		public void SetOffset(float Offset)
 		{
 			// Offset is kept to one decimal place, matching the tenths sent on download.
-			Offset = (float)Math.Round((double)Offset, 1);
+			Offset = (float)Math.Round(Offset, 1);
 			cbOffsetPlusMinus.SelectedIndex = 0;
 			if (Offset < 0)
 			{

@@ -391,21 +391,21 @@ namespace BraveNo
                 BinReader = new BinaryReader(FileToRead);
                 lbStatusLine.Text = ResMsg.GetString("Status_OK");
 
-                int iNewConfigDummyVal = 4;
+                int iNewConfigFormat = 4;
 
                 // (ID automatically saved at datapoints of newer devices)
                 // Read Format Check
-                int Dum = BinReader.ReadInt32();
+                int iFormatMarker = BinReader.ReadInt32();
 
-                if (Dum == iNewConfigDummyVal)
+                if (iFormatMarker == iNewConfigFormat)
                 {
                     iFileFormat = 4;
                 }
-                else if (Dum == 3)
+                else if (iFormatMarker == 3)
                 {
                     iFileFormat = 3;
                 }
-                else if (Dum == 12345678) //From version 1.0.6
+                else if (iFormatMarker == 12345678) //From version 1.0.6
                 {
                     iFileFormat = 2;
                 }
@@ -420,7 +420,7 @@ namespace BraveNo
                 int iDeviceId = 0;
                 if (iFileFormat == 1)
                 {
-                    connection.SetModuleID(Dum);
+                    connection.SetModuleID(iFormatMarker);
                 }
                 else
                 {
@@ -747,12 +747,12 @@ namespace BraveNo
                 FileToWrite = new FileStream(sFileName, FileMode.Create);
                 BinWriter = new BinaryWriter(FileToWrite);
 
-                // Dummy value for new configuration file
-                int iNewConfigDummyVal = 4;
+                // Format marker of new configuration files
+                int iNewConfigFormat = 4;
 
                 // Format Check
                 // (ID automatically saved at datapoints of newer devices)
-                BinWriter.Write(iNewConfigDummyVal);
+                BinWriter.Write(iNewConfigFormat);
 
                 // Device ID
                 BinWriter.Write(connection.ModuleID);
@@ -767,20 +767,20 @@ namespace BraveNo
                 BinWriter.Write(connection.GetActivePortSettings());
 
                 // Dist. unit
-                byte iUDummy;
-                iUDummy = singleMeas.measUnitControl_Single.GetCheckUnit();
-                BinWriter.Write(iUDummy);
-                iUDummy = UserSingleMeas.measUnitControl_Single.GetCheckUnit();
-                BinWriter.Write(iUDummy);
+                byte iUnit;
+                iUnit = singleMeas.measUnitControl_Single.GetCheckUnit();
+                BinWriter.Write(iUnit);
+                iUnit = UserSingleMeas.measUnitControl_Single.GetCheckUnit();
+                BinWriter.Write(iUnit);
 
                 // Track
-                iUDummy = tracking.measUnitControl_Tracking.GetCheckUnit();
-                BinWriter.Write((byte)iUDummy);
+                iUnit = tracking.measUnitControl_Tracking.GetCheckUnit();
+                BinWriter.Write(iUnit);
                 // A sample time box that does not hold a number makes Convert.ToSingle throw here.
                 // The file is then left cut short after the fields already written.
                 BinWriter.Write(Convert.ToSingle(tracking.tbSampleTimeTr.Text.Replace(",", "."), CultureInfo.InvariantCulture));
-                iUDummy = UserTracking.measUnitControl_Tracking.GetCheckUnit();
-                BinWriter.Write((byte)iUDummy);
+                iUnit = UserTracking.measUnitControl_Tracking.GetCheckUnit();
+                BinWriter.Write(iUnit);
 
                 // Track buffer
                 BinWriter.Write(Convert.ToSingle(autoStart.tbAutoSampleTime.Text));
@@ -3663,17 +3663,17 @@ static void Main(string[] args)
 				lbStatusLine.Text = ResMsg.GetString("Status_OK");
 
 				// Check Format, BinaryReader automaticaly converts to little edian!!
-				int iNewFormatDummyVal = 4;
-				int Dum = BinReader.ReadInt32();
-				if(Dum == iNewFormatDummyVal)
+				int iNewConfigFormat = 4;
+				int iFormatMarker = BinReader.ReadInt32();
+				if(iFormatMarker == iNewConfigFormat)
 				{
 					iConfigFormat = 4;
 				}
-				else if(Dum == 3)
+				else if(iFormatMarker == 3)
 				{
 					iConfigFormat = 3;
 				}
-				else if(Dum == 12345678) //From version 1.0.6
+				else if(iFormatMarker == 12345678) //From version 1.0.6
 				{
 					iConfigFormat = 2;
 				}
