@@ -465,11 +465,11 @@ namespace BraveNo
 
 			if(bStarted==true)
 			{
-				MyBufferingControl.Enable(2);
+				MyBufferingControl.Enable((int)BufferingControl.Status.Enabled);
 			}
 			else
 			{
-				MyBufferingControl.Enable(0);
+				MyBufferingControl.Enable((int)BufferingControl.Status.Disabled);
 			}
 		}
 

@@ -49,7 +49,7 @@ namespace BraveNo
 			bOn = false;
 			bOnOnce = false;
 
-			Enable(0);
+			Enable((int)Status.Disabled);
 		}
 
 		public void SetMain(frmMain FrmMain)
@@ -278,7 +278,7 @@ namespace BraveNo
 		public void Enable(int iEnable)
 		{
 			// are the Measurement buttons enabled
-			bool bEnable = (iEnable != 0);
+			bool bEnable = (iEnable != (int)Status.Disabled);
 			
 			
 			// Mode 0 disables the whole control, so child states are left as they were.
@@ -289,14 +289,14 @@ namespace BraveNo
 				
 				// Elements are only usable in mode 2 and while no sampled readout runs; the stop
 				// button follows the opposite rule.
-				bEnable = ( (iEnable == 2) && !bOn );
+				bEnable = ( (iEnable == (int)Status.Enabled) && !bOn );
 				btManualReadOut.Enabled = bEnable;
 
 				lbSampleTimeReadOut.Enabled = bEnable;
 				lbSampleTimeReadOutUnit.Enabled = bEnable;
 				tbSampleTimeReadOut.Enabled = bEnable;
 				btStartSampledReadOut.Enabled = bEnable;
-				btStopSampledReadOut.Enabled = (bOn && (iEnable == 2));
+				btStopSampledReadOut.Enabled = (bOn && (iEnable == (int)Status.Enabled));
 			}
 		}
 

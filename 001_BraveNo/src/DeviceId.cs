@@ -89,11 +89,11 @@ namespace BraveNo {
                 RefMain.bUserAutoStartConfigStarted = false;
 
                 #region TabTracking
-                RefMain.AutoStartConfigBufferingControl.Enable(0);
+                RefMain.AutoStartConfigBufferingControl.Enable((int)BufferingControl.Status.Disabled);
                 RefMain.autoStart.unCheck();
                 #endregion
                 #region TabTrackingBuffering
-                RefMain.UserAutoStartConfigBufferingControl.Enable(0);
+                RefMain.UserAutoStartConfigBufferingControl.Enable((int)BufferingControl.Status.Disabled);
                 RefMain.UserAutoStart.unCheck();
                 #endregion
                 #region RefMain.TrackingBuffering

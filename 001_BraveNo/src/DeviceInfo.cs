@@ -483,7 +483,7 @@ namespace BraveNo
 				RefMain.bTrackingBufferingStarted = false; 
 				RefMain.bUserTrackingBufferingStarted = false; 
 				RefMain.bAutomaticStarted = false; 
-				RefMain.AutomaticBufferingControl.Enable(0);
+				RefMain.AutomaticBufferingControl.Enable((int)BufferingControl.Status.Disabled);
 				RefMain.automatic.unCheck(); 
 				RefMain.trackingBuffering.trackingbufferingControl.StopReadOut(); 
 				RefMain.ConfigTrackingBuffering.trackingbufferingControl.StopReadOut();  
@@ -572,7 +572,7 @@ namespace BraveNo
 				RefMain.bTrackingBufferingStarted = false; 
 				RefMain.bUserTrackingBufferingStarted = false; 
 				RefMain.bAutomaticStarted = false; 
-				RefMain.AutomaticBufferingControl.Enable(0);
+				RefMain.AutomaticBufferingControl.Enable((int)BufferingControl.Status.Disabled);
 				RefMain.automatic.unCheck(); 
 				RefMain.trackingBuffering.trackingbufferingControl.StopReadOut(); 
 				RefMain.ConfigTrackingBuffering.trackingbufferingControl.StopReadOut();  
@@ -723,7 +723,7 @@ namespace BraveNo
 				RefMain.bTrackingBufferingStarted = false; 
 				RefMain.bUserTrackingBufferingStarted = false; 
 				RefMain.bAutomaticStarted = false; 
-				RefMain.AutomaticBufferingControl.Enable(0);
+				RefMain.AutomaticBufferingControl.Enable((int)BufferingControl.Status.Disabled);
 				RefMain.automatic.unCheck(); 
 				RefMain.trackingBuffering.trackingbufferingControl.StopReadOut(); 
 				RefMain.ConfigTrackingBuffering.trackingbufferingControl.StopReadOut();  

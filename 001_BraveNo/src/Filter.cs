@@ -193,9 +193,9 @@ namespace BraveNo
                 RefMain.bUserTrackingBufferingStarted = false;
                 RefMain.bAutoStartConfigStarted = false;
                 RefMain.bUserAutoStartConfigStarted = false;
-                RefMain.AutoStartConfigBufferingControl.Enable(0);
+                RefMain.AutoStartConfigBufferingControl.Enable((int)BufferingControl.Status.Disabled);
                 RefMain.autoStart.unCheck();
-                RefMain.UserAutoStartConfigBufferingControl.Enable(0);
+                RefMain.UserAutoStartConfigBufferingControl.Enable((int)BufferingControl.Status.Disabled);
                 RefMain.UserAutoStart.unCheck();
                 RefMain.trackingBuffering.trackingbufferingControl.StopReadOut();
                 RefMain.UserTrackingBuffering.trackingbufferingControl.StopReadOut();

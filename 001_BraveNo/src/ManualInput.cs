@@ -23,7 +23,7 @@ namespace BraveNo {
 		private  int DataBit=7;
 		private  Serial_Class.Parity Parity=Serial_Class.Parity.Even;
 		private  const int DefActivePortSettings=7;
-		private  Serial_Class.Stop StopBit = 0;
+		private  Serial_Class.Stop StopBit = Serial_Class.Stop.One;
 		private const int DefModuleID = 0;
 
 		private System.Windows.Forms.TextBox tBManCmdInput;

@@ -472,9 +472,9 @@ namespace BraveNo
 				RefMain.bUserAutoStartConfigStarted = false;
 				// Stopping the module ends tracking and buffering, so every started flag and
 				// readout is cleared to match the stopped state.
-				RefMain.AutoStartConfigBufferingControl.Enable(0);
+				RefMain.AutoStartConfigBufferingControl.Enable((int)BufferingControl.Status.Disabled);
 				RefMain.autoStart.unCheck();
-				RefMain.UserAutoStartConfigBufferingControl.Enable(0);
+				RefMain.UserAutoStartConfigBufferingControl.Enable((int)BufferingControl.Status.Disabled);
 				RefMain.UserAutoStart.unCheck();
 				RefMain.trackingBuffering.trackingbufferingControl.StopReadOut();
 				RefMain.UserTrackingBuffering.trackingbufferingControl.StopReadOut();
@@ -521,9 +521,9 @@ namespace BraveNo
 				RefMain.bUserTrackingBufferingStarted = false;
 				RefMain.bAutoStartConfigStarted = false;
 				RefMain.bUserAutoStartConfigStarted = false;
-				RefMain.AutoStartConfigBufferingControl.Enable(0);
+				RefMain.AutoStartConfigBufferingControl.Enable((int)BufferingControl.Status.Disabled);
 				RefMain.autoStart.unCheck();
-				RefMain.UserAutoStartConfigBufferingControl.Enable(0);
+				RefMain.UserAutoStartConfigBufferingControl.Enable((int)BufferingControl.Status.Disabled);
 				RefMain.UserAutoStart.unCheck();
 				RefMain.trackingBuffering.trackingbufferingControl.StopReadOut();
 				RefMain.UserTrackingBuffering.trackingbufferingControl.StopReadOut();

@@ -824,7 +824,7 @@ namespace BraveNo
 				RefMain.bTrackingStarted = false;
 				RefMain.bTrackingBufferingStarted = false;
 				RefMain.bAutoStartConfigStarted = false;
-				RefMain.AutoStartConfigBufferingControl.Enable(0);
+				RefMain.AutoStartConfigBufferingControl.Enable((int)BufferingControl.Status.Disabled);
 				RefMain.autoStart.unCheck();
 				RefMain.trackingBuffering.trackingbufferingControl.StopReadOut();
 				RefMain.AutoStartConfigBufferingControl.StopReadOut();

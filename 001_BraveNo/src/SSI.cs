@@ -50,10 +50,10 @@ namespace BraveNo
                 this.RefMain.bAutoStartConfigStarted = false;
                 this.RefMain.bUserAutoStartConfigStarted = false;
 
-                this.RefMain.AutoStartConfigBufferingControl.Enable(0);
+                this.RefMain.AutoStartConfigBufferingControl.Enable((int)BufferingControl.Status.Disabled);
                 this.RefMain.autoStart.unCheck();
 
-                this.RefMain.UserAutoStartConfigBufferingControl.Enable(0);
+                this.RefMain.UserAutoStartConfigBufferingControl.Enable((int)BufferingControl.Status.Disabled);
                 this.RefMain.UserAutoStart.unCheck();
 
                 this.RefMain.trackingBuffering.trackingbufferingControl.StopReadOut();

@@ -4429,9 +4429,9 @@ static void Main(string[] args)
 						bUserTrackingBufferingStarted = false;
 						bAutoStartConfigStarted = false;
 						bUserAutoStartConfigStarted = false;
-						AutoStartConfigBufferingControl.Enable(0);
+						AutoStartConfigBufferingControl.Enable((int)BufferingControl.Status.Disabled);
 						autoStart.unCheck();
-						UserAutoStartConfigBufferingControl.Enable(0);
+						UserAutoStartConfigBufferingControl.Enable((int)BufferingControl.Status.Disabled);
 						UserAutoStart.unCheck();
                         trackingBuffering.trackingbufferingControl.StopReadOut();
 						UserTrackingBuffering.trackingbufferingControl.StopReadOut();
@@ -4453,9 +4453,9 @@ static void Main(string[] args)
 						bUserTrackingBufferingStarted = false;
 						bAutoStartConfigStarted = false;
 						bUserAutoStartConfigStarted = false;
-						AutoStartConfigBufferingControl.Enable(0);
+						AutoStartConfigBufferingControl.Enable((int)BufferingControl.Status.Disabled);
 						autoStart.unCheck();
-						UserAutoStartConfigBufferingControl.Enable(0);
+						UserAutoStartConfigBufferingControl.Enable((int)BufferingControl.Status.Disabled);
 						UserAutoStart.unCheck();
 						trackingBuffering.trackingbufferingControl.StopReadOut();
 						UserTrackingBuffering.trackingbufferingControl.StopReadOut();
@@ -4477,9 +4477,9 @@ static void Main(string[] args)
 						bUserTrackingBufferingStarted = false;
 						bAutoStartConfigStarted = false;
 						bUserAutoStartConfigStarted = false;
-						AutoStartConfigBufferingControl.Enable(0);
+						AutoStartConfigBufferingControl.Enable((int)BufferingControl.Status.Disabled);
 						autoStart.unCheck();
-						UserAutoStartConfigBufferingControl.Enable(0);
+						UserAutoStartConfigBufferingControl.Enable((int)BufferingControl.Status.Disabled);
 						UserAutoStart.unCheck();
 						trackingBuffering.trackingbufferingControl.StopReadOut();
 						UserTrackingBuffering.trackingbufferingControl.StopReadOut();
@@ -4504,9 +4504,9 @@ static void Main(string[] args)
 						bAutoStartConfigStarted = false;
 						bUserAutoStartConfigStarted = false;
 						autoStart.unCheck();
-						AutoStartConfigBufferingControl.Enable(0);
+						AutoStartConfigBufferingControl.Enable((int)BufferingControl.Status.Disabled);
 						UserAutoStart.unCheck();
-						UserAutoStartConfigBufferingControl.Enable(0);
+						UserAutoStartConfigBufferingControl.Enable((int)BufferingControl.Status.Disabled);
 						trackingBuffering.trackingbufferingControl.StopReadOut();
 						UserTrackingBuffering.trackingbufferingControl.StopReadOut();
 						AutoStartConfigBufferingControl.StopReadOut();
