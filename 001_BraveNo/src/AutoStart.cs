@@ -450,18 +450,18 @@ namespace BraveNo
 		public void Refresh()
 		{
 			bool bStarted;
-			bool bUser;
+			bool bAutoMode;
 			
 			bStarted=m_bUser ? RefMain.bUserAutoStartConfigStarted : RefMain.bAutoStartConfigStarted;
 
 			// Automatic area
-			bUser=cbAutoMode.Checked;
+			bAutoMode=cbAutoMode.Checked;
 
-			lbAutoSampleTime.Enabled=bUser;
-			tbAutoSampleTime.Enabled=bUser;
-			lbAutoSampleTimeUnit.Enabled=bUser;
+			lbAutoSampleTime.Enabled=bAutoMode;
+			tbAutoSampleTime.Enabled=bAutoMode;
+			lbAutoSampleTimeUnit.Enabled=bAutoMode;
 
-			cbFastTracking.Enabled=bUser;
+			cbFastTracking.Enabled=bAutoMode;
 
 			if(bStarted==true)
 			{

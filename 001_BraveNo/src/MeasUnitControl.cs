@@ -42,25 +42,25 @@ namespace BraveNo
 		{
 			string MsgOut = "0";
 
-			float Temp = (float)MsgValue;
+			float Distance = MsgValue;
 			if (bGain == true)
 			{
 				// Example with mm: a raw value of 12345 times 0.1 shows "1234.5".
-				Temp *= DistGain;
+				Distance *= DistGain;
 			}
 
 			//Display value depending on resolution
 			if (Math.Abs(DistGain - 0.1f) < 0.001f)
 			{
-				MsgOut = String.Format("{0:0.0}", Temp);
+				MsgOut = String.Format("{0:0.0}", Distance);
 			}
 			else if (Math.Abs(DistGain - 0.01f) < 0.0001f)
 			{
-				MsgOut = String.Format("{0:0.00}", Temp);
+				MsgOut = String.Format("{0:0.00}", Distance);
 			}
 			else if (Math.Abs(DistGain - 0.0001f) < 0.00001f)
 			{
-				MsgOut = String.Format("{0:0.0000}", Temp);
+				MsgOut = String.Format("{0:0.0000}", Distance);
 			}
 			lbDist.Text = MsgOut;
 		}
