@@ -1297,7 +1297,7 @@ namespace Flash_Download
         public void Download_R8C(byte[] buffer)
         {
             Int32 index = 0;
-            Boolean flag = false;
+            Boolean downloadDoneOk = false;
             Boolean eraseFlashingDone = false;
             Boolean matchFirst = true;
             Boolean firstProgramming = true;
@@ -1348,7 +1348,7 @@ namespace Flash_Download
                     // block is flushed when the next one starts, so the last block is never sent.
                     if ((index % iTxStringBufferSize_LSM) == 0 && index != 0)
                     {
-                        flag = false;
+                        downloadDoneOk = false;
                         eraseFlashingDone = false;
                         passTimeout = 500;
 
@@ -1386,7 +1386,7 @@ namespace Flash_Download
                                     {
                                         DoMatchTest(Temp);
                                         matchFirst = false;
-                                        flag = true;
+                                        downloadDoneOk = true;
                                         SetOverallProgress(20);
                                         RS232.ClearBuffer();
                                         Temp = "";
@@ -1410,7 +1410,7 @@ namespace Flash_Download
                                                         SetOverallProgress(40);
                                                         SetStatusText("Erased_Flashing");
                                                         DoEvents();
-                                                        flag = true;
+                                                        downloadDoneOk = true;
                                                         firstProgramming = true;
                                                     }
                                                     break;
@@ -1424,7 +1424,7 @@ namespace Flash_Download
                                                             SetStatusText("Download_RAM_Code");
                                                             DoEvents();
                                                         }
-                                                        flag = true;
+                                                        downloadDoneOk = true;
                                                         firstProgramming = false;
                                                     }
                                                     RS232.ClearBuffer();
@@ -1440,7 +1440,7 @@ namespace Flash_Download
                                                             DoEvents();
                                                             totalCounter = 0;
                                                         }
-                                                        flag = true;
+                                                        downloadDoneOk = true;
                                                         firstProgramming = false;
                                                         totalCounter++;
                                                     }
@@ -1491,7 +1491,7 @@ namespace Flash_Download
                                     }
                                 }
                             }
-                            while (!flag);
+                            while (!downloadDoneOk);
                             RS232.ClearBuffer();
                             str = "";
                         }
