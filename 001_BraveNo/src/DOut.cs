@@ -1135,8 +1135,7 @@ namespace BraveNo
 		{
 			// The source is the combo index, 0 to 3, which is also the number sent to the device.
 			// Reordering the resource items would change what is sent.
-			float returnValue = Convert.ToInt32(Convert.ToSingle(cbSource1.SelectedIndex));
-			return returnValue;
+			return cbSource1.SelectedIndex;
 		}
 
 		/// <summary>
@@ -1159,8 +1158,7 @@ namespace BraveNo
 
 		public float GetSource2()
 		{
-			float returnValue = Convert.ToInt32(Convert.ToSingle(cbSource2.SelectedIndex));
-			return returnValue;
+			return cbSource2.SelectedIndex;
 		}
 
 		public float GetFunction2()
